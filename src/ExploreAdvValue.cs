@@ -1,0 +1,8 @@
+/// <summary>
+/// One adventure entry, given by index and id.
+/// </summary>
+public class ExploreAdvValue
+{
+    public int idx;
+    public int advid;
+}

@@ -1,0 +1,4 @@
+public class ForgeEquipAttributeValue{
+    public string leftAttribute;
+    public string rightAttribute;
+}

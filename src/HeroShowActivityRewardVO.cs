@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class HeroShowActivityRewardVO
+{
+    public HeroShowOnlineVO heroShowOnlineVO;
+    public List<ResourceValue> listRes;
+}

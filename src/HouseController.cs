@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HouseController
+{
+    protected void InitView()
+    {
+
+    }
+}

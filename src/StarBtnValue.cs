@@ -1,0 +1,12 @@
+/// <summary>
+/// A star filter button with its selected state.
+/// </summary>
+public class StarBtnValue
+{
+    public bool select;
+    public int quality;
+
+    public StarBtnValue()
+    {
+    }
+}

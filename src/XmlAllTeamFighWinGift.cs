@@ -1,0 +1,5 @@
+public class XmlAllTeamFighWinGift
+{
+    public int id;
+    public string reward;
+}

@@ -1,0 +1,5 @@
+public class XmlAllTeamFightReward
+{
+    public int id;
+    public string reward;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class XmlArtistPost
+{
+	public int id;      //公告id
+	public string thank_dec;
+}

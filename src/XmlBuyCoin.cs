@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class XmlBuyCoin
+{
+    public int lv;
+    public int get_coin;
+}

@@ -1,0 +1,5 @@
+public class XmlBuyCoinGift
+{
+	public int time;
+	public string gift;
+}

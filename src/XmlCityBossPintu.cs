@@ -1,0 +1,5 @@
+public class XmlCityBossPintu
+{
+	public int id;
+	public string gender;
+}

@@ -1,0 +1,7 @@
+public class XmlDragon
+{
+    public int id;
+    public string name;
+    public int hp;
+    public string gift;
+}

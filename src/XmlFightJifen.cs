@@ -1,0 +1,6 @@
+public class XmlFightJifen
+{
+    public int id;
+    public int refresh_buy;
+    public int fight_buy;
+}

@@ -1,0 +1,5 @@
+public class XmlFightJifenreward 
+{
+    public int id;
+    public string reward;
+}

@@ -1,0 +1,5 @@
+public class XmlFightJifenwin 
+{
+    public int id;
+    public string reward;
+}

@@ -1,0 +1,6 @@
+public class XmlFightPaiweireward 
+{
+    public int id;
+    public string reward;
+    public int chenghao;
+}

@@ -1,0 +1,7 @@
+public class XmlFormationCombine 
+{
+    public int id;
+    public string order;
+    public string dec;
+    public int type;
+}

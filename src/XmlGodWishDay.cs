@@ -1,0 +1,6 @@
+public class XmlGodWishDay 
+{
+    public int id;
+    public int need_num;
+    public string reward;
+}

@@ -1,0 +1,6 @@
+public class XmlGuajiGift 
+{
+    public int id;
+    public string gift;
+    public int next_gift;
+}

@@ -1,0 +1,6 @@
+public class XmlHellShop 
+{
+	public int id;
+	public string spend_type;
+	public int spend_num;
+}

@@ -1,0 +1,6 @@
+public class XmlMystery 
+{
+    public int id;
+    public int spend_type;
+    public int spend_num;
+}

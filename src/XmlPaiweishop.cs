@@ -1,0 +1,6 @@
+public class XmlPaiweishop 
+{
+    public int id;
+    public string cost;
+    public string reward;
+}

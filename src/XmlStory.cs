@@ -1,0 +1,6 @@
+public class XmlStory 
+{
+    public int id;
+    public string image;
+    public string desc;
+}
