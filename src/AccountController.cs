@@ -1,6 +1,4 @@
 using UnityEngine;
-using WPFramework;
-using WPFramework.Models.Login;
 
 public class AccountController : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using WP;
 
 /// <summary>
 /// AppStore平台账号

@@ -527,9 +527,9 @@ public class ArenaController : Controller
             // The effect object destroys itself when it finishes, so a new one is created whenever
             // the reference has been cleared.
             GameObject prefab = Load("ArenaEffect");
-            GameObject obj = NGUITools.AddChild(gameObject, prefab);
-            obj.SetActive(true);
-            mArenaWinEffect = ScriptManager.AddScript(obj, "AreanWinEffectController");
+            GameObject effect = NGUITools.AddChild(gameObject, prefab);
+            effect.SetActive(true);
+            mArenaWinEffect = ScriptManager.AddScript(effect, "AreanWinEffectController");
             mArenaWinEffect.onTrigger = OnAreanWinEffectTrigger;
         }
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 using ProtoBuf;
-using Snake.Unity;
-using WCBG_ProtoBuf;
-using Snake.Unity.Service;
 using System;
 /// <summary>
 /// Guild boss dungeon screen. Data is applied on the next Update, so it may be set before Start has

@@ -1,8 +1,5 @@
 using UnityEngine;
 using ProtoBuf;
-using Snake.Unity;
-using WCBG_ProtoBuf;
-using Snake.Unity.Service;
 /// <summary>
 /// Guild activity feed window. It shows a ListCollection that is passed in through Data, applied on
 /// the next Update.

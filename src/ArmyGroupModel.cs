@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using AssetBundles;
-using TalvoTra.Json;
-using com.Renveno.GameLogger;
 
 public class ArmyGroupModel : Model {
 	/// <summary>

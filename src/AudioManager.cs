@@ -30,14 +30,14 @@ public class AudioManager
         PlaySound("Sound",name,1f,delay);
     }
 
-    public void PlaySound(string folder, string name, float pitch)
+    public void PlaySound(string folder, string name, float pitch = 1f)
     {
         string path = AssetURI.GetAudioPath(folder, name);
         AudioClip clip = AssetManager.Load<AudioClip>(path);
         PlaySound(clip, pitch);
     }
 
-    public void PlaySound(AudioClip clip, float pitch)
+    public void PlaySound(AudioClip clip, float pitch = 1f)
     {
         if (!mIsEffect || mEffectSource == null || clip == null)
         {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Newbie;
 
 /// <summary>
 /// Screen controller for hero awakening: owns the main canvas, the skill reroll and choose

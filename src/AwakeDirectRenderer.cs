@@ -1,5 +1,4 @@
 using UnityEngine;
-using Kampai.Util;
 
 using System;
 

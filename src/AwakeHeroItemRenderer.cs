@@ -1,6 +1,4 @@
 using UnityEngine;
-using proto;
-using xmlconfig;
 
 /// <summary>
 /// List cell that wraps the shared hero cell and adds an awaken button.

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using proto;
-using xmlconfig;
 
 /// <summary>
 /// Panel that lists one description row for each awaken skill.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using proto;
-using xmlconfig;
 
 /// <summary>
 /// One row showing an awaken skill's name, text and icon, which are looked up from config by the

@@ -1,6 +1,4 @@
 using UnityEngine;
-using proto;
-using xmlconfig;
 
 /// <summary>
 /// Popup with a single instance that shows one awaken skill and its description.

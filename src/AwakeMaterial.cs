@@ -1,6 +1,4 @@
 using UnityEngine;
-using proto;
-using xmlconfig;
 
 
 /// <summary>

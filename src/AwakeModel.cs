@@ -1,6 +1,5 @@
 using proto;
 using System.Collections.Generic;
-using xmlconfig;
 
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
-using proto;
 using System.Collections.Generic;
-using xmlconfig;
 
 /// <summary>
 /// Screen for choosing which rolled skill replaces the current awaken skill, together with the cost

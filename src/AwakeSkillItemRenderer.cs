@@ -1,6 +1,4 @@
 using UnityEngine;
-using proto;
-using xmlconfig;
 
 /// <summary>
 /// Cell for an awaken skill slot that shows either the skill or a lock with the level needed to

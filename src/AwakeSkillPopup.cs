@@ -1,6 +1,4 @@
 using UnityEngine;
-using proto;
-using xmlconfig;
 
 /// <summary>
 /// Popup that shows an awaken skill the player has just gained.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using ASObject = PCustomDataType.ASObject;
-using ASArray = PCustomDataType.ASArray;
 
 /// <summary>
 /// Wraps the event's two socket calls, 24/62 to load the list and 24/63 to open a box, and notifies

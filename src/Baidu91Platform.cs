@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using WP;
 
 /// <summary>
 /// 百度91平台账号

@@ -88,4 +88,12 @@ public class BattleFightValue
     /// </summary>
     [ProtoMember(18)]
     public BattleHellRewardValue hellreward;
+
+    /** 战斗场景 The battle's scene */
+    [ProtoMember(19)]
+    public string fire_scene;
+
+    /** 战斗音乐 The battle's music */
+    [ProtoMember(20)]
+    public string fire_music;
 }

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using WPFramework;
 
 public class BattleLinkage : UIScriptBehaviour
 {
@@ -168,7 +167,7 @@ public class BattleLinkage : UIScriptBehaviour
         }
     }
 
-    public void SetSkill(string id1, string id2, string id3, bool locker)
+    public void SetSkill(string id1, string id2, string id3, bool locker = false)
     {
         if (!mIsStart) Start();
 

@@ -140,7 +140,7 @@ public class BattleSceneController : UIAutoCommitBehaviour
         mPart2.spriteName = name + "_2";
     }
 
-    public void ChangeScene(string name, float scale, float speed, EventDelegate.Callback onFinish)
+    public void ChangeScene(string name, float scale, float speed, EventDelegate.Callback onFinish = null)
     {
         // Fades out over 0.25/speed seconds, swaps the atlas and scale, then fades back in; speed
         // must not be zero.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WPFramework.Models.Login;
 
 public class ChannelController : MonoBehaviour
 {

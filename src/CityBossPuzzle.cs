@@ -1,5 +1,4 @@
 using System;
-using LANRARIA;
 using UnityEngine;
 
 /// <summary>

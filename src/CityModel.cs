@@ -1163,7 +1163,7 @@ public class CityModel : Model
     /// <param name="name"></param>
     /// <param name="value"></param>
     /// <param name="num"></param>
-    public void UpdateFlag(String name, Boolean value, int num)
+    public void UpdateFlag(String name, Boolean value, int num = 0)
     {
         // Sends "UpdateFlag" only when the value changes: true when the name is absent or stored
         // false, false only when it is stored true. A repeated identical call notifies nobody.

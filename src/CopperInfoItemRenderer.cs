@@ -1,5 +1,4 @@
 using UnityEngine;
-using ASCommon;
 
 /// <summary>
 /// List row for the occupation info panel; a row whose "index" is 2 shows a live countdown, other

@@ -1,4 +1,3 @@
-using ASCommon;
 using UnityEngine;
 
 /// <summary>

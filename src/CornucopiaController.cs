@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using ASObjectHelper;
-using ASCommon;
 
 using UnityEngine;
 //聚财界面

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using ASCommon;
-using ASObjectHelper;
 
 using UnityEngine;
 //聚财

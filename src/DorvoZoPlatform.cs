@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using WP;
 
 /// <summary>
 /// 安峰平台账号

@@ -222,7 +222,7 @@ public class DragonController : Controller
             // added at the end.
             for (int i = 0; i < mDragonModel.Rewards.Count; i++)
             {
-                IValue value = mDragonModel.Rewards[i].ToValueByBID();
+                object value = mDragonModel.Rewards[i].ToValueByBID();
                 list.Add(value);
             }
             DragonRewardPopupController.Show(list, "[ffd800]重鑄完成！成功回收如下資源：", false);
@@ -274,8 +274,8 @@ public class DragonController : Controller
             mDragonRecast.gameObject.SetActive(false);
 
             mDragonSmelt.Clean();
-            // MojoyType selects what the breakdown panel lists: 7 for heroes, 1 for equipment.
-            mDragonSmelt.MojoyType = 7;
+            // ObdenixType selects what the breakdown panel lists: 7 for heroes, 1 for equipment.
+            mDragonSmelt.ObdenixType = 7;
             mDragonSmelt.gameObject.SetActive(true);
         }
     }
@@ -289,7 +289,7 @@ public class DragonController : Controller
             mDragonRecast.gameObject.SetActive(false);
 
             mDragonSmelt.Clean();
-            mDragonSmelt.MojoyType = 1;
+            mDragonSmelt.ObdenixType = 1;
             mDragonSmelt.gameObject.SetActive(true);
         }
     }

@@ -304,7 +304,7 @@ public class DragonRecastController : Controller
         ArrayList list = new ArrayList();
         for (int i = 0; i < mDragonModel.Rewards.Count; i++)
         {
-            IValue value = mDragonModel.Rewards[i].ToValueByBID();
+            object value = mDragonModel.Rewards[i].ToValueByBID();
             // Rewards that ToValueByBID cannot turn into a value are left out of the preview.
             if (value != null)
             {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using app.domain;
 
 /// <summary>
 /// Picker for melting ("Smelt", up to 10 picks) or rebuilding ("Recast", exactly 1 pick); on OK it

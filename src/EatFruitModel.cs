@@ -1,6 +1,4 @@
 using UnityEngine;
-using Protocols;
-using ASsocial;
 
 /// <summary>
 /// Wraps the meal-stop messages: module 24, command 1 asks for the status and command 2 eats.

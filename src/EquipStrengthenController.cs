@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Game.UI;
 
 /// <summary>
 /// Upgrade panel for one equipment item: shows current and next-level stats, the cost of one and

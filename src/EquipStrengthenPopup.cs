@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Game.UI;
 
 /// <summary>
 /// Upgrade popup with a single and an automatic upgrade. Each step plays hammer, glow, a crit or

@@ -62,7 +62,7 @@ public class FightingModel :Model{
 			// references held by views go stale.
 			mFightingInfoVO = ObjectHelper.Get<FightingDayVO> (response);
 			mFightingBattleListContent = new ListCollection ();
-			for (int i = 0; i < mFightingInfoVO.info.battle.Count; i++)
+			for (int i = 0; i < mFightingInfoVO.info.battle.Length; i++)
 			{
 				mFightingBattleListContent.Add (mFightingInfoVO.info.battle[i]);
 			}

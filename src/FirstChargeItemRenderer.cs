@@ -30,7 +30,7 @@ public class FirstChargeItemRenderer : UIItemRenderer
 	void OnClickItem (GameObject go)
 	{
 		ResourceValue resourceValue = (ResourceValue)mData;
-		ItemValue _resourceValue = resourceValue.ToValueByBID ();
+		object _resourceValue = resourceValue.ToValueByBID ();
 		UIGoodsItemRenderer.ShowItem(_resourceValue);
 	}
 
@@ -40,7 +40,7 @@ public class FirstChargeItemRenderer : UIItemRenderer
 		if (mData != null)
 		{
 			ResourceValue resourceValue = (ResourceValue)mData;
-			ItemValue _resourceValue = resourceValue.ToValueByBID();
+			object _resourceValue = resourceValue.ToValueByBID();
 			mItem.Data = _resourceValue;
 
 			// Both branches are needed because list cells are reused and must reset the effect.

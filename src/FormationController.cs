@@ -1,10 +1,8 @@
 using Mu3.Foundation;
-using Mw.Config;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Mw;
 
 /// <summary>
 /// Controller for the lineup screen; it routes clicks from the lineup and backup views to model

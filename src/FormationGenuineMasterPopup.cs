@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using WPFramework.Utility;
-using WPFramework.Model;
-using WPFramework.Extensions;
 using WPFramework;
 
 /// <summary>

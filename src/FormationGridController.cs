@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using WPFramework;
-using WPFramework.Model;
-using WPFramework.Extensions;
 
 /// <summary>
 /// 英雄卡牌布陣控制器

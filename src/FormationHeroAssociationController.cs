@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WPFramework;
-using WPFramework.Model;
-using WPFramework.Utility;
 
 /// <summary>
 /// 英雄協會的MVC控制器

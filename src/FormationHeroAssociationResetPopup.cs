@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using WPFramework.Extensions;
-using WPFramework.Utility;
-using WPFramework;
 
 /// <summary>
 /// 重置效果提示框

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using WPFramework;
-using WPFramework.Model;
 
 /// <summary>
 /// 英雄屬性說明介面

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using LitJson;
-using Mosframe;
 using UnityEngine;
 public class FormationModel:Model
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using LitJson;
-using PMGLite;
 
 public class OpenGodWisherListValue
 {

@@ -2,7 +2,6 @@ using System;
 using LitJson;
 using System.Security.Cryptography;
 using UnityEngine;
-using WPFramework;
 using Object = UnityEngine.Object;
 
 public partial class GuideController : Controller

@@ -1246,7 +1246,7 @@ public partial class GuideController : Controller
         else
         {
             // The extra offset of -20 moves the arrow relative to the chest.
-            ShowGuideObject(target, HELPER, 0, extraOffset: -20);
+            ShowGuideObject(target, HELPER, 0, yOffset: -20);
             UIEventListener.Get(target).onClick += ClickRender;
         }
 

@@ -1137,7 +1137,7 @@ public partial class GuideController : Controller
 		// NEED = 242 + 6 * 132 = 1034, so if Config.RealHeight is 900 the list is moved up by 134;
 		// at 1034 or more nothing scrolls.
 		const int NEED = 242 + NUM * 132;
-		int off = Config.RealHeight;
+		int off = (int)Config.RealHeight;
 		if (off < NEED)
 		{
 			// The offset is positive here because off < NEED, so the view only ever moves one way;
@@ -1235,7 +1235,7 @@ public partial class GuideController : Controller
 		// Same fit check as the other activity step but nine rows down: NEED = 242 + 9 * 132 =
 		// 1430, so a RealHeight of 1280 scrolls by 150.
 		const int NEED = 242 + NUM * 132;
-		int off = Config.RealHeight;
+		int off = (int)Config.RealHeight;
 		if (off < NEED)
 		{
 			float offsetY = NEED - off;

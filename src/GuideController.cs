@@ -3,6 +3,7 @@ using System;
 using System.Reflection;
 using System.Collections.Generic;
 using ALRITRA.Plugins;
+using WP.Plugins;
 
 public partial class GuideController : Controller {
 

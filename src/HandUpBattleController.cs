@@ -7,7 +7,12 @@ public enum BattleDirection {
     Owner = 0,
     Enemy = 1,
     Bottom = 2,
-    Top = 3
+    Top = 3,
+    // The player's own side, under the names the battle renderers use.
+    Player = Owner,
+    Friend = Owner,
+    Left = Owner,
+    LeftRight = Owner
 }
 /// <summary>
 /// Drives the playback of one server-computed battle: it builds the hero cards, replays each course

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using WPFramework;
 /// <summary>
 /// Victory or defeat banner for an auto-battle; expects mData to be a BattleRewardValue and raises
 /// "FinishConfirm" through eventHandler once its animation ends.

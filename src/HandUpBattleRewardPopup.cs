@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WPFramework;
 /// <summary>
 /// Popup listing silver, experience and items. Its data is either a HandUpLeaveValue or a
 /// List&lt;ResourceValue&gt;.

@@ -1,6 +1,4 @@
 using System;
-using UMNet;
-using WPFramework;
 /// <summary>
 /// Scrolls a 2400-unit backdrop in steps and gives card positions in its local space.
 /// </summary>
@@ -156,7 +154,7 @@ public class HandUpBattleSceneController : UIAutoCommitBehaviour
 		this.mPart2.spriteName = name + "_2";
 	}
 
-	public void ChangeScene(string name, float scale, float speed, EventDelegate.Callback onFinish)
+	public void ChangeScene(string name, float scale, float speed, EventDelegate.Callback onFinish = null)
 	{
 		// Speed divides the fade time, so speed 2 fades in 0.125 s; zero speed would give an
 		// infinite duration.

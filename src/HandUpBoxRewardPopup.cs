@@ -1,5 +1,4 @@
 using System;
-using WPFramework;
 /// <summary>
 /// Stage-reward preview. "OnClickMopup" with 5 is sent to the handler when claiming.
 /// </summary>

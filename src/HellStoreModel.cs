@@ -1,7 +1,4 @@
 using UnityEngine;
-using GameUI;
-using Game;
-using Game.Comm;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Game;
-using Game.Comm;
-using GameUI;
 
 /// <summary>
 /// Exchange screen with four tabs. Item lists and the exchange result come from HellBattleModel,

@@ -35,7 +35,7 @@ public class HeroPresentsModel : Model {
 
         presentsRewardCollection = new ListCollection();
         // Must only run after a successful reply, since heroPresentsValue is null before it.
-        ResourceValue[] canGet = heroPresentsValue.can_get_reward;
+        ResourceValue[] canGet = heroPresentsValue.can_get_reward.ToArray();
         foreach (ResourceValue resource in canGet) {
             presentsRewardCollection.Add(resource);
         }

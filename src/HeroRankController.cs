@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Restraint;
 using UnityEngine;
 using Arena;
 using System;

@@ -2,19 +2,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using WPFramework.Loader;
-using WPFramework.HighPoly.Models;
-using WPFramework.Interactives;
-using WPFramework.ModelSpace;
-using WPFramework.Modules;
-using WPFramework.Foundation.Observers;
 
 using LitJson;
 
-using ASObject = System.Collections.Generic.Dictionary<string, object>;
-using ASArray = System.Collections.Generic.List<object>;
-using WPFramework.Foundation.Cryptography;
-using WPFramework.Network;
 
 /// <summary>
 /// Client-side state for the ranked hero arena. Each Do method sends one request on message group

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Arena;
 
 /// <summary>
 /// 擂台赛准备界面

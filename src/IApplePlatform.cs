@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Calrivio.Util;
 
 /// <summary>
 /// iApple正版

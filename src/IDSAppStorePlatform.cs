@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ALRITRA;
-using ALRITRA.XmlData;
 using System.IO;
 using LitJson;
 using System.Collections.Generic;

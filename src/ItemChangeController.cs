@@ -1,11 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.game;
-using com.game.Utils;
-using com.game.Modules;
-using com.game.Manager;
-using com.game.Events;
-using com.game.sound;
 
 /// <summary>
 /// Exchange activity screen: fetches the offer list, runs the countdown and sends one exchange per

@@ -1,6 +1,4 @@
 using System;
-using com.game.module.test;
-using com.game;
 
 /// <summary>
 /// Socket requests for the exchange activity; replies are turned into observer notifications.

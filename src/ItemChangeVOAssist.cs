@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using com.game.Modules.helper;
-using com.game.module.test;
 
 /// <summary>
 /// Per-cell data; isLast marks the last cost item in a row.

@@ -2,14 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using com.game.Modules.helper;
-using com.game;
-using com.game.vo;
-using com.game.Modules.view.component;
-using com.game.Modules;
-using com.game.sound;
-using com.game.Utils;
-using com.game.Controller;
 
 /// <summary>
 /// Level reward popup; flag 1 is claimed, 2 claimable, 3 not yet reached.

@@ -2,16 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.game;
-using com.game.Utils;
-using com.game.vo;
-using com.game.Modules;
-using com.game.Modules.text;
-using com.game.Modules.view.component;
-using com.game.Controller;
-using com.game.open;
-using com.game.manager;
-using com.game.Modules.helper;
 
 /// <summary>
 /// One level row: title, reward items and a claim button whose state follows the row's flag.

@@ -1,11 +1,5 @@
 using System;
 using System.Collections.Generic;
-using com.game;
-using com.game.test;
-using com.game.Modules.helper;
-using com.game.vo;
-using com.game.module.test;
-using com.game.Modules;
 
 /// <summary>
 /// Socket requests for level gifts; failures show the server's message in an alert.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Bacon;
 
 /// <summary>
 /// Screen for three skill slots: a setting tab to equip or replace skills, and a strengthen tab

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bacon;
 /// <summary>
 /// Brief popup during auto-battle showing a newly gained skill in a given slot; it closes itself
 /// after 5 seconds.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.lorratix.libs;
 
 /// <summary>
 /// Lifetime card state; fields mirror the common card with a lux_ prefix.

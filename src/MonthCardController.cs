@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using com.lorratix.libs;
 
 /// <summary>
 /// Shows the common and lifetime cards; each button switches between buy and claim depending on the

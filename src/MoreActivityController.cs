@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.lorratix.libs;
 
 public class MoreActivityController : Controller
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PN;
 
 public class OptionalGiftModel : Model
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using sdeditor;
 
 // SDK事件类型
 public class PlatformEventType

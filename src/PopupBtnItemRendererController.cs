@@ -1,5 +1,4 @@
 using UnityEngine;
-using Phantom;
 /// <summary>
 /// One action button in a popup; its Data is an ASObject whose "type" picks the label and whose
 /// optional "change" shows the corner badge.

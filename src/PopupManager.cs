@@ -9,7 +9,7 @@ public class PopupManager
     /// Attaches a popup under the parent, or under the first UIRoot when none is given. It does
     /// nothing without a parent or popup.
     /// </summary>
-    public static void AddPopup(GameObject popup, bool isModal = true, bool isOverlay = false, Transform parent = null)
+    public static void AddPopup(GameObject popup, bool isModal = true, bool isOverlay = false, Transform parent = null, bool uiBlackClose = false)
     {
         if (parent == null && UIRoot.list.Count > 0)
         {
@@ -42,6 +42,12 @@ public class PopupManager
                 // A popup that is not at world y 0 has its collider moved down half a screen. For
                 // example, a height of 640 gives a center y of -320.
                 collider.center = new Vector3(0, -Config.RealHeight / 2f, 0);
+            }
+
+            if (uiBlackClose)
+            {
+                // The modal collider is the backdrop: a tap on it closes the popup.
+                UIEventListener.Get(popup).onClick = delegate { RemovePopup(popup); };
             }
         }
 

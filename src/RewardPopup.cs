@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using PartUtily;
 using PartHeroPopup;
 using System;
 using PartTreasurePopup;

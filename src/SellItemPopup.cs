@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
 using WPFramework;
-using WPFramework.Controls;
-using WPFramework.Loaders;
 
 /// <summary>
 /// Singleton popup for bulk selling; the major type picks the row kind: 7 heroes, 6 gear, 3

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Module.Log;
 using Object = UnityEngine.Object;
 using UnityEngine;
-using WPFramework;
-using WPFramework.Interface;
 
 /// <summary>
 /// Popup for new-server login rewards (type 1) and daily top-up premium rewards (type 2), built by

@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using Game.Data;
-using Module.Log;
-using WPFramework;
-using WPFramework.Interface;
 
 /// <summary>
 /// Socket client for module 24: messages 5 and 6 for login info and claims, 27 and 28 for premium

@@ -1,4 +1,3 @@
-using GCGame;
 using System.Collections.Generic;
 
 public class ShareBlissEventType

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaInterface;
 using System;
 
 public class SnatchTreasureComposeEffectController : UIAutoCommitBehaviour

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using XmlData;
 
 /// <summary>
 /// Holds the gem filter choices and the filtered and sellable lists, and turns server replies into

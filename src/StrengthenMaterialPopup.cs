@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using ProtoBuf;
 using WPFramework;
-using WPFramework.Controls;
 
 /// <summary>
 /// Popup for choosing material treasures or heroes to feed into another one, capped at 10 picks,

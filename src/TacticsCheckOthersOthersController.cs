@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Candlelight.UI;
 
 /// <summary>
 /// 陣法他人查看控制脚本 

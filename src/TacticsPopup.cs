@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Candlelight.UI;
 
 public class TacticsPopup : UIScriptBehaviour
 {

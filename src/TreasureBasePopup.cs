@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
 using WPFramework;
-using WPFramework.Controls;
-using WPFramework.Loaders;
 
 /// <summary>
 /// Detail popup for treasures of minor type 7 and above, with a dynamic row of action buttons built

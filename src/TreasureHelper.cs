@@ -162,7 +162,7 @@ public class TreasureHelper
 			resource.id=int.Parse(parts1[1]);
 			resource.num=int.Parse(parts1[2]);
 			item.info=resource;
-			DirectItemValue value=model.GetDirectByID(resource.id);
+			DirectValue value=model.GetDirectByID(resource.id);
 			item.num=value==null?0:value.num;
 			if(resource.num>0)
 			{

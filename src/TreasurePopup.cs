@@ -1,7 +1,5 @@
 using UnityEngine;
 using ProtoBuf;
-using WPFramework;
-using WPFramework.Controls;
 
 /// <summary>
 /// Button flag names, plus the entry point that picks between the union popup and the base treasure

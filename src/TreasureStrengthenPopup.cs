@@ -281,7 +281,7 @@ public class TreasureStrengthenPopup : UIAutoCommitBehaviour
 		XmlModel xmlMode = ModelManager.GetModel<XmlModel>();
 		XmlItemTreasure xItem = xmlMode.GetXmlItem<XmlItemTreasure>(Data.item_id);
 
-		string etid = Data.etid;
+		int etid = Data.etid;
 		int type = xItem.minor_type;
 		ListCollection materials = new ListCollection(globalMode.GetExpMaterialTreasures(type, etid));
 		materials.Sort (new ListCollection.CompareFunc (Compare));

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Phantom;
 
 /// <summary>
 /// Singleton popup showing one treasure: stats, set bonuses, socketed gems and one action button

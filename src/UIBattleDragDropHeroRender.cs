@@ -1,7 +1,4 @@
 using UnityEngine;
-using Abelkhan;
-using GameData;
-using WPL;
 
 public class UIBattleDragDropHeroRender : UIDragDropItem
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WPL;
 
 public class UIBattleGlobalDamageRenderer : MonoBehaviour
 {

@@ -795,7 +795,7 @@ public class UIBattleHalfBodyRender : MonoBehaviour
 	}
 	#endregion
 	#region 伤害
-	public void InjureOnce(float speed, EventDelegate.Callback onFinish)
+	public void InjureOnce(float speed, EventDelegate.Callback onFinish = null)
 	{
 		if (mIsShaking) return;
 		mIsShaking = true;
@@ -816,7 +816,7 @@ public class UIBattleHalfBodyRender : MonoBehaviour
 		}, 0.3f / speed);
 	}
 
-	public void InjureMore(int times, float speed, EventDelegate.Callback onFinish)
+	public void InjureMore(int times, float speed, EventDelegate.Callback onFinish = null)
 	{
 		SetColor(Color.red, false);
 		Vector3 pos = root.transform.localPosition;
@@ -862,7 +862,7 @@ public class UIBattleHalfBodyRender : MonoBehaviour
 	}
 	#endregion
 	#region 特殊攻击
-	public void Dodge(float speed, EventDelegate.Callback onFinish)
+	public void Dodge(float speed, EventDelegate.Callback onFinish = null)
 	{
 		GameObject[] shadow = new GameObject[5];
 		float offset = 10;

@@ -134,7 +134,7 @@ public class UIDungeonsItemRenderer : UIItemRenderer
                     {                      
                         for(int i = 0; i < mModel.mGeneralDungeonList.Count; i++)
                         {
-                            FubenDungeonListVO general = mModel.mGeneralDungeonList[i];
+                            FubenDungeonListVO general = (FubenDungeonListVO)mModel.mGeneralDungeonList[i];
                             if (general.dungeon_id == (xmlVo.open_mission_id - 1))
                             {
                                 if (mModel.isNormalDungeonPass(general.npc_info))

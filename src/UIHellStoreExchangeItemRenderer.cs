@@ -1,7 +1,4 @@
 using UnityEngine;
-using Game.UI;
-using Game;
-using GameUI;
 
 /// <summary>
 /// Row for one exchange entry. It sets the button state from star requirement and limits, then

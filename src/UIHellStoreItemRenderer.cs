@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameUI;
-using Game;
 
 /// <summary>
 /// Row for the buy/refresh shop. It sends "click_buy" with its data and shows the goods cell, price

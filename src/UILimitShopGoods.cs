@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bacon;
 /// <summary>
 /// Small in-scene icon for a pending limited offer, counting down the time left and closing when it
 /// expires.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Com.Game.Module;
 
 /// <summary>
 /// Finds the parts of a hero entry; no data is drawn onto them yet.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Phantom;
 
 /// <summary>
 /// Singleton popup for the player's profile: head, level, VIP, currencies, stamina and endurance

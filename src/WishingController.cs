@@ -1,7 +1,6 @@
 using UnityEngine;
 using Network;
 using System.Collections.Generic;
-using WP;
 
 /// <summary>
 /// Event screen where the player offers currency and six digit reels roll to show the amount

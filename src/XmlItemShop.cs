@@ -12,4 +12,13 @@ public class XmlItemShop
     public string vip_show;
     public string need_cost_change;
     public int open_lv;
+
+    /// <summary>
+    /// The first number of goods_show, as UIShopGoodsItemRenderer reads it.
+    /// </summary>
+    public enum GoodsType
+    {
+        ItemGoods = 6,
+        Hero = 7
+    }
 }

@@ -2,9 +2,6 @@ using Protocols;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using CustomLitJson;
-using ASSocket;
-using ASEnum;
 
 namespace Modules.Equip
 {

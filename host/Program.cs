@@ -1,0 +1,42 @@
+// The start: boots the game and carries out the commands typed on standard input, one a line, pacing frames in
+// real time between them.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		Thread reader = new Thread(delegate ()
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				lines.Add(line);
+			}
+			lines.Add("quit");
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		GameHost.Boot();
+		while (!EngineLoop.QuitRequested)
+		{
+			string line;
+			if (lines.TryTake(out line))
+			{
+				string output = GameHost.Execute(line, true);
+				if (output.Length > 0)
+				{
+					Console.WriteLine(output.TrimEnd('\n'));
+				}
+				continue;
+			}
+			GameHost.Wait(GameHost.FrameTime, true);
+		}
+		return 0;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Attribute game stage view reply.
+/// </summary>
+public class AttributeGameBattleViewVO
+{
+    public AttributeGameBattleInfoVO info;
+}

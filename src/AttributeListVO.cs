@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Blessing altar list reply.
+/// </summary>
+public class AttributeListVO
+{
+    public List<AttributeNatureInfoVO> info;
+}

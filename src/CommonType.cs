@@ -1,0 +1,7 @@
+/// <summary>
+/// Socket cmds under SocketCmdId.COMMON.
+/// </summary>
+public enum CommonType
+{
+    RankChange = 1,
+}

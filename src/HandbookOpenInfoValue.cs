@@ -1,0 +1,9 @@
+/// <summary>
+/// Open flag and progress of one collection handbook.
+/// </summary>
+public class HandbookOpenInfoValue
+{
+    public int openF;
+    public int curNum;
+    public int maxNum;
+}

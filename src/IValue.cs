@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker of the value objects a reward converts to (see ResourceValue.ToValueByBID).
+/// </summary>
+public interface IValue
+{
+}

@@ -1,0 +1,10 @@
+namespace Wp
+{
+    /// <summary>
+    /// Socket cmds under SocketType.US.
+    /// </summary>
+    public enum UserSignal
+    {
+        InviteNum = 1,
+    }
+}

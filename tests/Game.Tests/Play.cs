@@ -1,0 +1,141 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// The engine and the game keep static state: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the game in-process, as a player runs it: the server stand-in with the run's replies on free loopback
+/// ports, the http_proxy setting pointing at it, and the host booting the scene "Main".
+/// </summary>
+public sealed class Play : IDisposable
+{
+	public static readonly string Root = GameHost.Root = FindRoot();
+
+	private readonly GameServer mServer;
+
+	private Play(string[] replies)
+	{
+		Reset();
+		JsonNode merged = Read(Path.Combine(Root, "stubs", "GameServer", "replies.json"));
+		foreach (string file in replies)
+		{
+			foreach (var entry in Read(Path.Combine(Root, "tests", "Game.Tests", file)).AsObject())
+			{
+				merged[entry.Key] = entry.Value == null ? null : entry.Value.DeepClone();
+			}
+		}
+		mServer = new GameServer(merged.ToJsonString(), Path.Combine(Root, "src", "Data"));
+		mServer.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + mServer.HttpPort);
+		GameHost.Boot();
+	}
+
+	/// <summary>Boots on the Login screen with the sample replies, overridden key by key by the given files.</summary>
+	public static Play Start(params string[] replies)
+	{
+		Play play = new Play(replies);
+		try
+		{
+			// The Login screen is ready once the server list has named the channel.
+			play.WaitFor(() => play.Find("Login/Bottom/ChannelButton/Label") != null
+				&& play.Find("Login/Bottom/ChannelButton/Label").GetComponent<UILabel>().text != string.Empty, "the server list");
+			play.Do("wait 1");
+		}
+		catch
+		{
+			play.Dispose();
+			throw;
+		}
+		return play;
+	}
+
+	/// <summary>Boots, presses Enter and waits for the city.</summary>
+	public static Play ToCity(params string[] replies)
+	{
+		Play play = Start(replies);
+		try
+		{
+			play.Do("click Login/Bottom/EnterButton");
+			play.WaitFor(() => play.Find("City") != null, "the city");
+			play.Do("wait 1");
+		}
+		catch
+		{
+			play.Dispose();
+			throw;
+		}
+		return play;
+	}
+
+	/// <summary>Runs one host command (click, type, wait, show) and returns what it printed.</summary>
+	public string Do(string command)
+	{
+		return GameHost.Execute(command);
+	}
+
+	public GameObject Find(string path)
+	{
+		return GameHost.Find(path);
+	}
+
+	public string Show(string path = "")
+	{
+		return GameHost.Show(path);
+	}
+
+	/// <summary>The requests the server stand-in received, one line each: "dest-cmd {json}" or "METHOD /path".</summary>
+	public string[] Requests
+	{
+		get { return mServer.Requests; }
+	}
+
+	/// <summary>Runs frames until the condition holds; fails after 20 s of real time.</summary>
+	public void WaitFor(Func<bool> condition, string what)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!condition())
+		{
+			Assert.True(watch.Elapsed.TotalSeconds < 20, "timed out waiting for " + what + "\n" + Show() + string.Join("\n", Requests));
+			GameHost.Wait(GameHost.FrameTime);
+		}
+	}
+
+	public void Dispose()
+	{
+		mServer.Stop();
+		Reset();
+	}
+
+	// Clears the engine and the statics that a boot expects empty, whatever ran before.
+	private static void Reset()
+	{
+		EngineLoop.Reset();
+		// What GameManager.RetrunLogin clears, and the statics the next boot expects empty.
+		ModelManager.DisposeInstance();
+		UpdateManager.DisposeInstance();
+		SocketManager.DisposeInstance();
+		PlatformManager.mInstance = null;
+		ModuleManager.Current = null;
+		ModuleManager.City = null;
+		ModuleManager.Parent = null;
+		Config.IsLogined = false;
+	}
+
+	// The checkout's root, from where this file was compiled.
+	private static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string source = "")
+	{
+		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
+	}
+
+	private static JsonNode Read(string path)
+	{
+		JsonDocumentOptions options = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
+		return JsonNode.Parse(File.ReadAllText(path), null, options);
+	}
+}
