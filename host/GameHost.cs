@@ -1,6 +1,7 @@
 // The start: does what Unity and the phone do for the game, and no more. It registers the SDK stand-in, sets up the
 // scene "Main" (a UIRoot with a UICamera and the game's boot component GameMain), runs frames and carries out typed
-// commands: click <path>, type <path> <text>, wait <seconds>, show [path], quit. Paths start at the UIRoot.
+// commands: click <path>, type <path> <text>, wait <seconds>, show [path], quit. Paths start at the UIRoot; a
+// segment #N is the N-th child.
 using System;
 using System.IO;
 using System.Text;
@@ -58,9 +59,25 @@ public static class GameHost
 		{
 			return null;
 		}
-		Transform root = UIRoot.list[0].transform;
-		Transform node = string.IsNullOrEmpty(path) ? root : root.Find(path);
-		return node != null ? node.gameObject : null;
+		// A segment "#N" is the N-th child, for rows that share a name.
+		Transform node = UIRoot.list[0].transform;
+		foreach (string name in string.IsNullOrEmpty(path) ? new string[0] : path.Split('/'))
+		{
+			int index;
+			if (name.StartsWith("#") && int.TryParse(name.Substring(1), out index))
+			{
+				node = index < node.childCount ? node.GetChild(index) : null;
+			}
+			else
+			{
+				node = node.Find(name);
+			}
+			if (node == null)
+			{
+				return null;
+			}
+		}
+		return node.gameObject;
 	}
 
 	/// <summary>Carries out one typed command and returns what it prints.</summary>
