@@ -379,9 +379,9 @@ public class CityModel : Model
 
             for (int i = 0; i < rewardList.Count; i++)
             {
-                // Each reward is stored under its own type key. A repeated type overwrites the
-                // earlier value.
-                results[rewardList[i].type] = rewardList[i].value;
+                // Each reward is stored under its own type key, as the int the city reads ("gold",
+                // "silver"). A repeated type overwrites the earlier value.
+                results[rewardList[i].type] = int.Parse(rewardList[i].value);
             }
 
             results["result"] = (int)1;

@@ -77,7 +77,10 @@ public class CupPlayController : Controller
 
 	public static void Show(EventHandler closeHandler = null)
 	{
-
+		GameObject module = AssetManager.LoadModule("CupPlay");
+		CupPlayController controller = module.GetComponent<CupPlayController>();
+		controller.CloseHandler = closeHandler;
+		controller.Open();
 	}
 	
 	public void Open()
