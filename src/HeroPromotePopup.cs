@@ -135,6 +135,11 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
 
     private void OnDestroy()
     {
+        // Closing destroys the popup, so the next Show must build a new one.
+        if (mInstance == this)
+        {
+            mInstance = null;
+        }
         if (mHeroModel != null)
         {
             mHeroModel.RemoveObserver("ReliveSucceed", this.UpdateHeroInfo);

@@ -71,6 +71,7 @@ public class TimerAndTableTests
 
 		EngineLoop.Reset();
 		ModelManager.DisposeInstance();
+		SocketManager.DisposeInstance();
 		Config.XmlPath = "file://" + folder;
 		Config.XmlVersion = 1;
 		Config.ScriptVersion = 0;
@@ -106,6 +107,7 @@ public class TimerAndTableTests
 
 		EngineLoop.Reset();
 		ModelManager.DisposeInstance();
+		SocketManager.DisposeInstance();
 		Directory.Delete(folder, true);
 	}
 

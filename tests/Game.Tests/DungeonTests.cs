@@ -1,0 +1,343 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The dungeon and challenge jobs (issue 19), each played from the city with its own replies.
+/// </summary>
+public class DungeonTests
+{
+	private const string MODULES = "City/AnchorModule/";
+
+	private static int Sent(Play play, string request)
+	{
+		return Array.FindAll(play.Requests, line => line.StartsWith(request + " ") || line == request).Length;
+	}
+
+	/// <summary>Runs frames until what the screen shows under path holds text (replies come in real time).</summary>
+	private static void Until(Play play, string path, string text)
+	{
+		play.WaitFor(() => play.Find(path) != null && play.Show(path).Contains(text), "\"" + text + "\" under " + path);
+	}
+
+	private static string Text(Play play, string path)
+	{
+		return play.Find(path).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>Opens a hub (Activity, Training) from the city and taps the row of the module.</summary>
+	private static void OpenFromHub(Play play, string hub, string module)
+	{
+		play.Do("click City/AnchorBottom/Navigations/" + hub);
+		play.Do("wait 0.5");
+		foreach (UIItemRenderer row in play.Find(MODULES + hub).GetComponentsInChildren<UIItemRenderer>())
+		{
+			object data = row.Data;
+			if (data != null && (string)data.GetType().GetField("module").GetValue(data) == module)
+			{
+				Assert.True(UICamera.Click(row.transform.Find("Image").gameObject), module);
+				play.Do("wait 0.5");
+				return;
+			}
+		}
+		Assert.Fail("no row " + module + " in " + hub);
+	}
+
+	/// <summary>Taps the row of a list whose data matches, as a finger on that row.</summary>
+	private static void ClickRow(Play play, string list, Predicate<object> match)
+	{
+		foreach (UIItemRenderer row in play.Find(list).GetComponentsInChildren<UIItemRenderer>())
+		{
+			if (match(row.Data))
+			{
+				Assert.True(UICamera.Click(row.gameObject));
+				play.Do("wait 0.5");
+				return;
+			}
+		}
+		Assert.Fail("no such row in " + list + "\n" + play.Show(list));
+	}
+
+	/// <summary>Taps the index-th tab of a grid of tabs.</summary>
+	private static void ClickTab(Play play, string grid, int index)
+	{
+		Assert.True(UICamera.Click(play.Find(grid).transform.GetChild(index).gameObject));
+		play.Do("wait 0.5");
+	}
+
+	private static Play ToDungeons(string replies)
+	{
+		Play play = Play.ToCity(replies);
+		play.Do("click City/AnchorBottom/Navigations/Dungeon");
+		Until(play, MODULES + "Dungeon/ScrollView", "黃巾之亂");
+		return play;
+	}
+
+	[Fact]
+	public void DungeonNormalListsChaptersOpensTheMapAndClaimsABox()
+	{
+		using (Play play = ToDungeons("Replies/dungeon-normal.json"))
+		{
+			string list = play.Show(MODULES + "Dungeon/ScrollView");
+			Assert.Contains("黃巾之亂", list);
+			Assert.Contains("40級開啟", list);
+			Assert.Equal(1, Sent(play, "4-1"));
+
+			play.Do("click " + MODULES + "Dungeon/ScrollView/ListContent/DungeonsItemRenderer(Clone)");
+			play.Do("wait 0.5");
+			string map = MODULES + "Dungeon/DungeonMap(Clone)/";
+			Assert.Equal("7/9", Text(play, map + "Top/Stars"));
+			play.Do("click " + map + "Boxes/Box1");
+			Until(play, "", "恭喜您獲得如下獎勵");
+			Assert.Contains("\"cstar\":3", Array.Find(play.Requests, line => line.StartsWith("4-10 ")));
+
+			play.Do("click " + map + "ScrollView/Map/Cpoint(Clone)");
+			Until(play, "", "請先佈陣");
+			Assert.Contains("\"npc_id\":10101", Array.Find(play.Requests, line => line.StartsWith("4-7 ")));
+			Assert.Equal("請先佈陣", Text(play, "Alert/Message"));
+		}
+	}
+
+	[Fact]
+	public void DungeonEliteShowsAttemptsAndChallenges()
+	{
+		using (Play play = ToDungeons("Replies/dungeon-elite.json"))
+		{
+			play.Do("click " + MODULES + "Dungeon/Tabs/Elite");
+			Until(play, MODULES + "Dungeon/ScrollView", "精英·張角");
+			Assert.Equal(1, Sent(play, "4-4"));
+			Assert.Equal("今日剩餘[00ff00]4[ffffff]次", Text(play, MODULES + "Dungeon/DungeonCountPanel/Count"));
+			Assert.Contains("開啟條件：通關討伐董卓", play.Show(MODULES + "Dungeon/ScrollView"));
+
+			ClickRow(play, MODULES + "Dungeon/ScrollView/ListContent", data => data is FubenEliteListVO vo && vo.elite_id == 1);
+			string fight = MODULES + "Dungeon/DungeonEliteFight(Clone)/";
+			Assert.Equal("精英·張角", Text(play, fight + "Name"));
+			play.Do("click " + fight + "Fight");
+			Until(play, "", "請先佈陣");
+			Assert.Contains("\"elite_id\":1", Array.Find(play.Requests, line => line.StartsWith("4-8 ")));
+			Assert.Equal("請先佈陣", Text(play, "Alert/Message"));
+		}
+	}
+
+	[Fact]
+	public void DungeonActivityListsStagesAndBuysAnAttempt()
+	{
+		using (Play play = ToDungeons("Replies/dungeon-activity.json"))
+		{
+			string list = MODULES + "Dungeon/ScrollView/ListContent";
+			play.Do("click " + MODULES + "Dungeon/Tabs/Activity");
+			Until(play, list, "周日，六開啟");
+			Assert.Contains("今日剩餘次數：2", play.Show(list));
+			Assert.Contains("周日，六開啟", play.Show(list));
+
+			// The exp dungeon has no attempts left: buying one.
+			ClickRow(play, list, data => data is FubenActivityListVO vo && vo.dungeon_id == 2);
+			Until(play, "", "GoldBuyWin(Clone)");
+			Assert.Equal(1, Sent(play, "4-14"));
+			Assert.Equal("20", Text(play, "GoldBuyWin(Clone)/DescBackground/PayGoldDescLabel/GoldIcon/Label"));
+			play.Do("click GoldBuyWin(Clone)/Cofirm");
+			Until(play, list, "今日剩餘次數：1");
+			Assert.Equal(1, Sent(play, "4-15"));
+			Assert.Contains("今日剩餘次數：1", play.Show(list));
+
+			// Now it opens the difficulty choice; the hard one needs level 60.
+			ClickRow(play, list, data => data is FubenActivityListVO vo && vo.dungeon_id == 2);
+			string select = MODULES + "Dungeon/DungeonNewFightSelect(Clone)/";
+			Assert.Equal("剩餘次數: 1", Text(play, select + "Count"));
+			Assert.False(play.Find(select + "List/1/Fight").GetComponent<UIButton>().isEnabled);
+			play.Do("click " + select + "List/0/Fight");
+			Until(play, "", "請先佈陣");
+			Assert.Contains("\"dungeon_id\":250002", Array.Find(play.Requests, line => line.StartsWith("4-12 ")));
+			Assert.Equal("請先佈陣", Text(play, "Alert/Message"));
+		}
+	}
+
+	[Fact]
+	public void LockDemonTowerSweepsAClearedFloorAndClaimsItsReward()
+	{
+		using (Play play = Play.ToCity("Replies/lock-demon-tower.json"))
+		{
+			OpenFromHub(play, "Activity", "LockDemonTower");
+			string tower = MODULES + "LockDemonTower/";
+			Until(play, tower + "CurFloor", "第3層");
+			Assert.Equal("第3層", Text(play, tower + "CurFloor"));
+			Assert.Equal("需要等級40級開放", Text(play, tower + "Interaction/LimitLevel"));
+			Assert.False(play.Find(tower + "Interaction/Fight").GetComponent<UIButton>().isEnabled);
+
+			play.Do("click " + tower + "LastFloor");
+			play.Do("wait 3");
+			Assert.Equal("第2層", Text(play, tower + "CurFloor"));
+			play.Do("click " + tower + "Interaction/MopUp");
+			play.Do("click Alert/YesButton");
+			Until(play, tower + "TowerRewardPopup/Background/Victory/Reward/Silver/Value", "2400");
+			Assert.Contains("8-4 {\"cur\":2}", play.Requests);
+			Assert.Equal("剩餘掃蕩次數：[00ff00]2", Text(play, tower + "Interaction/ChallengeCount"));
+
+			play.Do("click " + tower + "RewardPreview");
+			play.Do("wait 0.5");
+			play.Do("click " + tower + "TowerAllSpecialReward(Clone)/ScrollView/ListContent/SpecialRewardItemRenderer(Clone)/Get");
+			Until(play, tower + "TowerAllSpecialReward(Clone)", "已領取");
+			Assert.Contains("8-10 {\"floor\":2}", play.Requests);
+			Assert.Equal("已領取", Text(play, tower + "TowerAllSpecialReward(Clone)/ScrollView/ListContent/SpecialRewardItemRenderer(Clone)/Get/Label"));
+		}
+	}
+
+	[Fact]
+	public void ExpeditionClaimsAChestAndFightsTheOpenFloor()
+	{
+		using (Play play = Play.ToCity("Replies/expedition.json"))
+		{
+			OpenFromHub(play, "Training", "Expedition");
+			string screen = MODULES + "Expedition/";
+			Until(play, screen + "Bottom", "剩餘重置次數");
+			Assert.Equal("剩餘重置次數：1", Text(play, screen + "Bottom/ResetTimes"));
+			play.Do("click " + screen + "ScrollView/ExpeditionPart0/ExpeditionNode(Clone)/Chest");
+			Until(play, "", "恭喜您獲得如下獎勵");
+			Assert.Contains("4-24 {\"floor_id\":1}", play.Requests);
+			play.Do("click " + screen + "ScrollView/ExpeditionPart2/ExpeditionNode(Clone)/Chest");
+			Assert.Contains("請先征服本片區域的守關英雄。", play.Show());
+
+			foreach (UIScriptBehaviour node in play.Find(screen + "ScrollView").GetComponentsInChildren<UIScriptBehaviour>())
+			{
+				if (node.Data is ExpeditionNodeValue floor && floor.floor_id == 2)
+				{
+					Assert.True(UICamera.Click(node.transform.Find("HeroBody").gameObject));
+				}
+			}
+			play.Do("wait 0.5");
+			Assert.Equal("Lv.22 [ffff00]守關2[-][ff7100][聯盟][-]", Text(play, screen + "ExpeditionUserinfo(Clone)/Panel/Nickname"));
+			play.Do("click " + screen + "ExpeditionUserinfo(Clone)/Panel/Confirm");
+			play.WaitFor(() => Sent(play, "4-23") == 1, "the fight request");
+		}
+	}
+
+	[Fact]
+	public void HellBattleShowsTheRankingAndStartsARun()
+	{
+		using (Play play = Play.ToCity("Replies/hell-battle.json"))
+		{
+			OpenFromHub(play, "Activity", "HellBattle");
+			string hell = MODULES + "HellBattle/";
+			Until(play, hell + "HellBattleNormal/Bottom", "挑戰次數");
+			Assert.Equal("挑戰次數：1", Text(play, hell + "HellBattleNormal/Bottom/LabelPlayTime"));
+			Assert.Equal("[01fd30]闖關：4  得星：9", Text(play, hell + "HellBattleNormal/Bottom/LabelDesc"));
+			play.Do("click " + hell + "HellBattleNormal/Border/BtnRank");
+			Until(play, hell + "HellBattleRankPanle", "甲");
+			Assert.Equal("您的排名：未上榜", Text(play, hell + "HellBattleRankPanle/Popup/LabelName"));
+			play.Do("click " + hell + "HellBattleRankPanle/Popup/BtnClose");
+
+			play.Do("click " + hell + "HellBattleNormal/BtnStart");
+			Until(play, hell + "HellBattleCopyPanel/CopyCanvas/ScrollView", "簡單");
+			Assert.Equal(1, Sent(play, "33-4"));
+			Assert.False(play.Find(hell + "HellBattleNormal").activeSelf);
+			Assert.Equal("[f8e406]第[ffffff]1[f8e406]關", Text(play, hell + "HellBattleCopyPanel/CopyCanvas/Tittle/LabelCopy"));
+		}
+	}
+
+	[Fact]
+	public void HellExchangeExchangesTwoOfAnItem()
+	{
+		using (Play play = Play.ToCity("Replies/hell-exchange.json"))
+		{
+			OpenFromHub(play, "Activity", "HellBattle");
+			Until(play, MODULES + "HellBattle/HellBattleNormal/Bottom", "挑戰次數");
+			play.Do("click " + MODULES + "HellBattle/HellBattleNormal/Border/HellStore");
+			string store = MODULES + "HellStoreNew/";
+			Until(play, store + "ScrollView", "英雄令");
+			Assert.Equal("[FFFF00]120[-]", Text(play, store + "TabBackground/Background/CurJuHuaLabel/Icon/ExchangeNum"));
+			play.Do("click " + store + "ScrollView/ListContent/HellStoreExchangeItemRenderer(Clone)/Use");
+			string window = store + "HellStoreChangeWindow(Clone)/";
+			Assert.Equal("共可購買 [ffff00]12[-] 個", Text(play, window + "Form/Number"));
+			play.Do("click " + window + "Form/Increase");
+			play.Do("click " + window + "Confirm");
+			play.WaitFor(() => Sent(play, "33-16") == 1, "the exchange");
+			Assert.Contains("33-16 {\"exid\":1,\"num\":2}", play.Requests);
+
+			// The orange tab: its item needs 30 best stars, the player has 9.
+			ClickTab(play, store + "TabBackground/Grid", 2);
+			Assert.Equal("30", Text(play, store + "ScrollView/ListContent/HellStoreExchangeItemRenderer(Clone)/LimitLabel/Label"));
+			Assert.False(play.Find(store + "ScrollView/ListContent/HellStoreExchangeItemRenderer(Clone)/Use").GetComponent<UIButton>().isEnabled);
+		}
+	}
+
+	[Fact]
+	public void GhostCatchesATargetRefreshesAndChecksTheRewards()
+	{
+		using (Play play = Play.ToCity("Replies/ghost.json"))
+		{
+			OpenFromHub(play, "Training", "Ghost");
+			string ghost = MODULES + "Ghost/";
+			Until(play, ghost + "GhostChoose", "今日捉妖怪次數");
+			Assert.Equal("今日捉妖怪次數：[00FF00]8/10[-]", Text(play, ghost + "GhostChoose/TodayTimes"));
+			play.Do("click " + ghost + "GhostChoose/Grid/GhostChooseItemRenderer(Clone)");
+			Until(play, ghost + "GhostChoose/TodayTimes", "7/10");
+			Assert.Contains("7-2 {\"pos\":1}", play.Requests);
+			Assert.Equal("今日捉妖怪次數：[00FF00]7/10[-]", Text(play, ghost + "GhostChoose/TodayTimes"));
+			Assert.Contains("獎勵[00FF00]4[-]賞金", Text(play, ghost + "GhostTarget/GhostGas"));
+
+			play.Do("click " + ghost + "GhostChoose/Refresh");
+			play.Do("click Alert/YesButton");
+			Until(play, ghost + "GhostChoose/BottomInfo/FreeLabel", "剩餘免費次數：2次");
+
+			play.Do("click " + ghost + "GhostChoose/BottomInfo/Reward");
+			Until(play, ghost + "RewardPanel/NowGas", "當前妖氣:48");
+			play.Do("click " + ghost + "RewardPanel/Get");
+			Assert.Contains("沒有可領取的獎勵！", play.Show());
+			play.Do("click " + ghost + "RewardPanel/Close");
+			play.Do("click " + ghost + "GhostChoose/Ghost/OneKeyCatch");
+			Until(play, "", "元寶不足");
+			Assert.Equal(1, Sent(play, "7-7"));
+		}
+	}
+
+	[Fact]
+	public void HeroChallengeFightsOnceAndRefusesTwelveWithoutTokens()
+	{
+		using (Play play = Play.ToCity("Replies/hero-challenge.json"))
+		{
+			OpenFromHub(play, "Activity", "HeroChallance");
+			string screen = MODULES + "HeroChallance/";
+			Until(play, screen + "Canvas/HeroPanel", "40級開放");
+			play.Do("click " + screen + "Canvas/HeroPanel/Grid/HeroChallanceItemRenderer(Clone)");
+			play.Do("wait 0.5");
+			string view = screen + "HeroChallanceFightView(Clone)/Background/DescBackground/NormalReward/";
+			Assert.Equal("[00ff00]3/1", Text(play, view + "NormalGetButton/NeedLabel"));
+			Assert.Equal("Heart", play.Find(view + "Lucky/Grid/Sprite2").GetComponent<UISprite>().spriteName);
+			play.Do("click " + view + "MoreGetButton");
+			Assert.Contains("英雄令不夠，無法挑戰！", play.Show());
+			play.Do("click " + view + "NormalGetButton");
+			play.WaitFor(() => Sent(play, "2-24") == 1, "the fight request");
+			Assert.Contains("2-24 {\"hero_id\":2001,\"num\":1}", play.Requests);
+		}
+	}
+
+	[Fact]
+	public void DragonQuestHitsTheBossAndBuysAnAttempt()
+	{
+		using (Play play = Play.ToCity("Replies/dragon-quest.json"))
+		{
+			OpenFromHub(play, "Activity", "DragonQuest");
+			string screen = MODULES + "DragonQuest/";
+			Until(play, screen + "Boss/Name", "青龍神");
+			Assert.Equal("5/10", Text(play, screen + "Bottom/HPProgress/Label"));
+			Assert.Equal("次數：2/40", Text(play, screen + "Bottom/BtnCount/Label"));
+
+			play.Do("click " + screen + "Boss/Body");
+			Until(play, screen + "Bottom/HPProgress/Label", "3/10");
+			play.Do("wait 1");
+			play.Do("click " + screen + "Boss/Body");
+			// The boss died: its kill reward, then the next boss with no attempts left.
+			Until(play, screen + "Boss/Name", "白龍神");
+			Assert.Equal(2, Sent(play, "17-10"));
+			Assert.NotNull(play.Find("RewardPopup(Clone)"));
+			Assert.Equal("10", Text(play, screen + "Bottom/BtnCount/Gold"));
+
+			play.Do("click " + screen + "Bottom/BtnOneClickAttack");
+			Assert.Contains("當前次數已經用完了", play.Show());
+			play.Do("click " + screen + "Bottom/BtnCount");
+			play.Do("click Alert/YesButton");
+			Until(play, screen + "Bottom/BtnCount/Label", "次數：1/40");
+			Assert.Equal(1, Sent(play, "17-11"));
+		}
+	}
+}
