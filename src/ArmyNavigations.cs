@@ -3,13 +3,13 @@ using UnityEngine;
 namespace Phantom
 {
     /// <summary>
-    /// Guild navigation bar. Its buttons (Manage, Member, Pattern, Chat, Dynamic, Return) raise
+    /// Guild navigation bar. Its buttons (Manage, Member, Pattern, Chat, Dynamic, Cangku = the warehouse, Return) raise
     /// their own name through eventHandler; OnShow makes one guild window visible, and each button
     /// holds a "Flag" child that OnUpdateFlag turns on or off.
     /// </summary>
     public class ArmyNavigations : UIItemRenderer
     {
-        private static readonly string[] BUTTONS = { "Manage", "Member", "Pattern", "Chat", "Dynamic", "Return" };
+        private static readonly string[] BUTTONS = { "Manage", "Member", "Pattern", "Chat", "Dynamic", "Cangku", "Return" };
 
         protected override void Start()
         {

@@ -13,12 +13,7 @@ public class CityTests
 
 	private static Play ToCity(params string[] replies)
 	{
-		Play play = Play.Start(Array.ConvertAll(replies, r => "Replies/" + r + ".json"));
-		play.Do("wait 1");
-		play.Do("click Login/Bottom/EnterButton");
-		play.WaitFor(() => play.Find("City") != null, "the city");
-		play.Do("wait 1");
-		return play;
+		return Play.ToCity(Array.ConvertAll(replies, r => "Replies/" + r + ".json"));
 	}
 
 	private static bool Sent(Play play, string request)
