@@ -53,6 +53,16 @@ public static class GameHost
 		}
 	}
 
+	/// <summary>The Login screen is ready for a tap once the server list has named the channel.</summary>
+	public static bool IsLoginReady
+	{
+		get
+		{
+			GameObject label = Find("Login/Bottom/ChannelButton/Label");
+			return label != null && label.GetComponent<UILabel>().text != string.Empty;
+		}
+	}
+
 	public static GameObject Find(string path)
 	{
 		if (UIRoot.list.Count == 0)

@@ -23,6 +23,11 @@ public static class Program
 		reader.Start();
 
 		GameHost.Boot();
+		// A player taps once the Login screen shows the server list: typed commands wait for it (10 s at most).
+		for (int i = 0; i < 300 && !GameHost.IsLoginReady && !EngineLoop.QuitRequested; i++)
+		{
+			GameHost.Wait(GameHost.FrameTime, true);
+		}
 		while (!EngineLoop.QuitRequested)
 		{
 			string line;

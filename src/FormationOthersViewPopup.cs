@@ -18,6 +18,11 @@ public class FormationOthersViewPopup : MonoBehaviour
         {
             GameObject prefab = AssetManager.LoadAtModule("FormationOthersViewPopup", "Formation");
             mInstance = NGUITools.AddChild(parent.gameObject, prefab).GetComponent<FormationOthersViewPopup>();
+            // The panels HeroPromotePopup shares come from their own view files.
+            foreach (string name in new string[] { "HeroStrengthen", "HeroRelive", "HeroAssociation" })
+            {
+                NGUITools.AddChild(mInstance.gameObject, AssetManager.LoadAtModule(name, "Formation")).name = name;
+            }
         }
         mInstance.mType = type;
         Transform t = mInstance.transform;

@@ -16,6 +16,14 @@ public class UICheckFormationHeadItemRenderer : UIItemRenderer
         base.Start();
     }
 
+    private void OnClick()
+    {
+        if (eventHandler != null)
+        {
+            eventHandler("ClickHead", mData);
+        }
+    }
+
     protected override void CommitData()
     {
         FormationItemValue value = mData as FormationItemValue;

@@ -18,7 +18,7 @@ namespace WPFramework
         {
             mLevel = UnityHelper.GetLabel(transform, "Level");
             mSelect = UnityHelper.GetObject(transform, "Select");
-            UIEventListener.Get(gameObject).onClick = OnClick;
+            UIEventListener.Get(gameObject).onClick = OnClickItem;
             base.Start();
         }
 
@@ -34,7 +34,7 @@ namespace WPFramework
             mLevel.text = joined ? "Lv." + hero.race_level : string.Empty;
         }
 
-        private void OnClick(GameObject go)
+        private void OnClickItem(GameObject go)
         {
             if (eventHandler != null && mData != null)
             {

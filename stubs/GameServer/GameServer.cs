@@ -37,6 +37,7 @@ public class GameServer
 	private readonly TcpListener mHttpListener;
 	private readonly List<TcpClient> mClients = new List<TcpClient>();
 	private readonly List<string> mRequests = new List<string>();
+	private volatile int mHandledSn;
 
 	public GameServer(string replies, string dataFolder, int socketPort = 0, int httpPort = 0)
 	{
@@ -55,6 +56,12 @@ public class GameServer
 	public int HttpPort
 	{
 		get { return ((IPEndPoint)mHttpListener.LocalEndpoint).Port; }
+	}
+
+	// The sn of the last socket request of the current connection that is answered (or has no reply listed).
+	public int HandledSn
+	{
+		get { return mHandledSn; }
 	}
 
 	// The requests received so far, one line each, in order.
@@ -118,6 +125,7 @@ public class GameServer
 	// One connection of the game's socket: request frames in, reply frames out.
 	private void ServeSocket(NetworkStream stream)
 	{
+		mHandledSn = 0;
 		while (true)
 		{
 			ByteBuffer head = Read(stream, 8);
@@ -138,6 +146,7 @@ public class GameServer
 			JsonElement reply;
 			if (!NextReply(key, out reply))
 			{
+				mHandledSn = sn;
 				continue;
 			}
 			ASObject body = (ASObject)ToValue(reply);
@@ -155,6 +164,7 @@ public class GameServer
 			{
 				WriteFrame(stream, 0, (int)push["dest"], (int)push["cmd"], 0, AMFCoder.Encode(push["body"]), EEncodeFormat.Amf);
 			}
+			mHandledSn = sn;
 		}
 	}
 

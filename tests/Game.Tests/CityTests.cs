@@ -306,10 +306,8 @@ public class CityTests
 			CityMonster[] monsters = play.Find("City/Monster").GetComponentsInChildren<CityMonster>();
 			Assert.Equal(new[] { 0, 2 }, Array.ConvertAll(monsters, m => m.place));
 			Assert.True(UICamera.Click(monsters[0].gameObject));
-			play.Do("wait 0.5");
+			play.WaitFor(() => play.Show("City/Monster").Contains("Gold label=\"+20\"") && play.Show("City/Monster").Contains("Silver label=\"+300\""), "the loot");
 			Assert.Contains("24-14 {\"place\":0}", play.Requests);
-			Assert.Contains("Gold label=\"+20\"", play.Show("City/Monster"));
-			Assert.Contains("Silver label=\"+300\"", play.Show("City/Monster"));
 			play.Do("wait 2");
 			// Once the loot has flown, the monsters are fetched again: only place 2 is left.
 			Assert.True(Sent(play, "24-13"));

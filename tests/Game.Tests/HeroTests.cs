@@ -127,4 +127,142 @@ public class HeroTests
 			Assert.Contains("TargetAttribute/Hp label=\"5808\"", result);
 		}
 	}
+
+	// Clicks a node, failing when it is missing or not clickable, and lets half a second pass.
+	private static void Click(Play play, string path)
+	{
+		Assert.Equal(string.Empty, play.Do("click " + path));
+		play.Do("wait 0.5");
+	}
+
+	private const string FORMATION = "City/AnchorModule/Formation";
+	private const string LINEUP = FORMATION + "/Lineup";
+
+	private static Play ToFormation(string replies)
+	{
+		Play play = Play.ToCity("Replies/heroes.json", replies);
+		play.Do("click City/AnchorBottom/Navigations/Formation");
+		play.Do("wait 0.5");
+		return play;
+	}
+
+	[Fact]
+	public void FormationLineupPutsAHeroOnAnEmptySlot()
+	{
+		using (Play play = ToFormation("Replies/formation-lineup.json"))
+		{
+			Assert.Contains("Tester", play.Show(LINEUP + "/HeroPanel/HeroAttribute/HeroName"));
+			// Slot 3 is empty: its gear cannot be chosen, its body opens the bench.
+			Click(play, LINEUP + "/HeadPanel/ScrollView/List/#2");
+			Click(play, LINEUP + "/HeroPanel/HeroEquip/Equip1");
+			Assert.Contains("請先上陣英雄", play.Show("LabelAlert(Clone)"));
+			Click(play, LINEUP + "/HeroPanel/HeroBody/Grid/Body2");
+			Assert.Contains("選擇英雄", play.Show(FORMATION + "/Backup/Top/Title"));
+			Click(play, FORMATION + "/Backup/ScrollView/List/#0/Lineup");
+			play.WaitFor(() => play.Find(FORMATION + "/Backup").activeSelf == false, "the lineup");
+			Assert.Equal(1, Sent(play, "2-5 {\"pos\":3,\"htid\":12}"));
+			Assert.Contains("張飛", play.Show(LINEUP + "/HeroPanel/HeroAttribute/HeroName"));
+			Assert.Contains("label=\"3\"", play.Show(LINEUP + "/HeadPanel/ScrollView/List/#2/Level"));
+		}
+	}
+
+	[Fact]
+	public void HeroAssociationJoinsThenResets()
+	{
+		using (Play play = ToFormation("Replies/hero-association.json"))
+		{
+			const string PANEL = FORMATION + "/FormationOthersViewPopup(Clone)/HeroAssociation";
+			Click(play, LINEUP + "/HeadPanel/ScrollView/List/#1");
+			Click(play, LINEUP + "/HeroPanel/TabPanel/Association");
+			Assert.Contains("HeroItems label=\"20\"", play.Show(PANEL + "/Top"));
+			// The player's own hero has no association.
+			Click(play, LINEUP + "/HeadPanel/ScrollView/List/#0");
+			Assert.Contains("該英雄不能使用協會功能", play.Show("LabelAlert(Clone)"));
+
+			Click(play, PANEL + "/Center/Hero");
+			play.WaitFor(() => play.Show(PANEL + "/Center/Hero").Contains("Lv.1"), "the association");
+			Assert.Contains("選擇協會成功", play.Show());
+			Assert.Equal(1, Sent(play, "2-21 {\"htid\":11,\"ctype\":1}"));
+
+			// Choosing the other association offers the 8 hero marks back, then resets.
+			Click(play, PANEL + "/Center/Wack");
+			Assert.Contains("label=\"8\"", play.Show("FormationHeroAssociationResetPopup(Clone)/Popup/Reward"));
+			Click(play, "FormationHeroAssociationResetPopup(Clone)/Popup/Confirm");
+			play.WaitFor(() => play.Show().Contains("重置協會成功"), "the reset");
+			Assert.Equal(1, Sent(play, "2-22 {\"htid\":11}"));
+			Assert.DoesNotContain("Lv.1", play.Show(PANEL + "/Center"));
+		}
+	}
+
+	[Fact]
+	public void FormationPartnerBuysASlotAndSeatsAPartner()
+	{
+		using (Play play = ToFormation("Replies/formation-partner.json"))
+		{
+			const string HEADS = LINEUP + "/FormationPartner/PartnerControl/Heads/ScrollView/Grid";
+			const string UNION = LINEUP + "/FormationPartner/PartnerControl/Union/Grid";
+			Click(play, LINEUP + "/HeadPanel/Partner");
+			Assert.Equal(1, Sent(play, "2-4 {}"));
+			Assert.Contains("Name label=\"[8A2BE2]趙雲[-]\"", play.Show(UNION));
+			Assert.Contains("[A4A4A4]五虎: 生命+10%", play.Show(UNION));
+
+			// Slot 12 opens at level 60 or VIP 6 only; slot 11 may be bought (refused once for lack of gold).
+			Click(play, HEADS + "/#5");
+			Assert.Contains("需達到vip6或者達到60級", play.Show());
+			Click(play, HEADS + "/#4");
+			Assert.Contains("200", play.Show("Alert/Message"));
+			Click(play, "Alert/YesButton");
+			Assert.Contains("元寶不足", play.Show());
+			Assert.DoesNotContain("Addition", play.Show(HEADS + "/#4"));
+			Click(play, HEADS + "/#4");
+			Click(play, "Alert/YesButton");
+			Assert.Equal(2, Sent(play, "2-20 {\"pos\":11}"));
+			Assert.Contains("Addition", play.Show(HEADS + "/#4"));
+
+			// Zhang Fei into slot 7 completes Zhao Yun's union.
+			Click(play, HEADS + "/#0");
+			Click(play, FORMATION + "/Backup/ScrollView/List/#0/Lineup");
+			Assert.Equal(1, Sent(play, "2-6 {\"pos\":7,\"htid\":12}"));
+			play.WaitFor(() => play.Show(HEADS + "/#0").Contains("sprite=2002"), "the partner");
+			Assert.Contains("[FFFF00]五虎: 生命+10%", play.Show(UNION));
+		}
+	}
+
+	[Fact]
+	public void CheckFormationShowsAnotherPlayersLineup()
+	{
+		using (Play play = Play.ToCity("Replies/pvp.json", "Replies/arena.json", "Replies/check-formation.json"))
+		{
+			const string POPUP = "CheckFormationPopup(Clone)";
+			const string HEADS = POPUP + "/Lineup/HeadPanel/ScrollView/List/";
+			Click(play, "City/AnchorBottom/Navigations/Activity");
+			UIItemRenderer arena = Array.Find(play.Find("City/AnchorModule/Activity").GetComponentsInChildren<UIItemRenderer>(),
+				row => row.Data is ActivityValue a && a.module == "Arena");
+			Assert.True(UICamera.Click(arena.transform.Find("Image").gameObject));
+			play.Do("wait 0.5");
+			Click(play, "City/AnchorModule/Arena/TabBackground/Grid/#1");
+			UIItemRenderer rival = Array.Find(play.Find("City/AnchorModule/Arena/ScrollView/ListContent").GetComponentsInChildren<UIItemRenderer>(),
+				row => row.Data is ArenaDefianterInfoValue d && d.userid == 30001);
+			Assert.True(UICamera.Click(rival.transform.Find("LineUpBtn").gameObject));
+			play.WaitFor(() => play.Find(HEADS + "#1") != null, "the lineup");
+			play.Do("wait 0.5");
+			Assert.Equal(1, Sent(play, "2-11 {\"check_user_id\":30001}"));
+			string attribute = play.Show(POPUP + "/Lineup/HeroPanel/HeroAttribute");
+			Assert.Contains("諸葛亮", attribute);
+			Assert.Contains("生命: [-][ffffff]9000", attribute);
+			Assert.Contains("Lv.35", play.Show(POPUP + "/Lineup/HeadPanel"));
+
+			// Zhao Yun's attributes; the stones open at 55 only; the collections.
+			Click(play, HEADS + "#1");
+			Assert.Contains("生命: [-][ffffff]7000", play.Show(POPUP + "/Lineup/HeroPanel/HeroAttribute"));
+			Click(play, HEADS + "#3");
+			Assert.Contains("需要55級開放", play.Show());
+			Assert.Equal(0, Sent(play, "31-12 "));
+			Click(play, HEADS + "#4");
+			Assert.Equal(1, Sent(play, "36-6 {\"userid\":30001}"));
+			string collection = play.Show(POPUP + "/Collection");
+			Assert.Contains("裝備圖鑑", collection);
+			Assert.Contains("/Lock", collection);
+		}
+	}
 }

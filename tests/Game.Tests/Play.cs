@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
+using System.Reflection;
 using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -42,9 +44,7 @@ public sealed class Play : IDisposable
 		Play play = new Play(replies);
 		try
 		{
-			// The Login screen is ready once the server list has named the channel.
-			play.WaitFor(() => play.Find("Login/Bottom/ChannelButton/Label") != null
-				&& play.Find("Login/Bottom/ChannelButton/Label").GetComponent<UILabel>().text != string.Empty, "the server list");
+			play.WaitFor(() => GameHost.IsLoginReady, "the server list");
 			play.Do("wait 1");
 		}
 		catch
@@ -73,10 +73,42 @@ public sealed class Play : IDisposable
 		return play;
 	}
 
-	/// <summary>Runs one host command (click, type, wait, show) and returns what it printed.</summary>
+	/// <summary>Runs one host command (click, type, wait, show), then lets the network settle; returns what it printed.</summary>
 	public string Do(string command)
 	{
-		return GameHost.Execute(command);
+		string output = GameHost.Execute(command);
+		Settle();
+		return output;
+	}
+
+	private static readonly BindingFlags PRIVATE = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+	// Runs frames until every request the game has sent is answered and every reply handed to the game (5 s at most),
+	// so that a busy machine gives the same run as an idle one.
+	private void Settle()
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		for (int quiet = 0; quiet < 3 && watch.Elapsed.TotalSeconds < 5; )
+		{
+			quiet = IsNetworkIdle() ? quiet + 1 : 0;
+			GameHost.Wait(GameHost.FrameTime);
+		}
+	}
+
+	private bool IsNetworkIdle()
+	{
+		object manager = typeof(SocketManager).GetField("mInstance", PRIVATE).GetValue(null);
+		object client = manager == null ? null : typeof(SocketManager).GetField("mSocketClient", PRIVATE).GetValue(manager);
+		if (client == null)
+		{
+			return true;
+		}
+		int sent = (int)typeof(SocketManager).GetField("mSN", PRIVATE).GetValue(manager);
+		ICollection received = (ICollection)client.GetType().GetField("mRecvQueue", PRIVATE).GetValue(client);
+		lock (client.GetType().GetField("mLocker", PRIVATE).GetValue(client))
+		{
+			return mServer.HandledSn >= sent && received.Count == 0;
+		}
 	}
 
 	public GameObject Find(string path)

@@ -10,11 +10,25 @@ public class SdkTests
 	[Fact]
 	public void SdkSignsInThenLogsOutToLogin()
 	{
-		using (Play play = Play.ToCity())
+		using (Play play = Play.ToCity("Replies/recharge.json"))
 		{
 			string login = play.Requests.First(r => r.StartsWith("99-1 "));
 			Assert.Contains("\"userName\":\"tester\"", login);
 			Assert.Contains(GameHost.Sdk.Calls, c => c.StartsWith("U3DSDKLogin"));
+
+			// Pay from the recharge screen: the SDK stand-in answers unpaid, so no gold comes in.
+			string gold = MODULES + "Shop/SubUserInfoBattle(Clone)/GoldValue";
+			play.Do("click " + BOTTOM + "Navigations/Shop");
+			play.Do("wait 0.5");
+			play.Do("click " + MODULES + "Shop/Menu/RechargeBtn");
+			play.Do("wait 1");
+			play.Do("click RechargePopup(Clone)/Canvas/RechargeCanvas/ScrollView/ListContent/#0/RechargeBtn");
+			play.Do("wait 1");
+			Assert.Contains(GameHost.Sdk.Calls, c => c.StartsWith("U3DSDKPay 6,1,10001,"));
+			Assert.Equal("100", play.Find(gold).GetComponent<UILabel>().text);
+			Assert.Equal(100, GlobalModel.GetUser().gold);
+			play.Do("click RechargePopup(Clone)/CloseBtn");
+			play.Do("wait 0.5");
 
 			play.Do("click " + BOTTOM + "SubNavigations/More/Other");
 			play.Do("wait 0.5");

@@ -1,0 +1,356 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The equipment, bag and treasure jobs (issue 18), each played from the city over the player of
+/// Replies/equipment.json.
+/// </summary>
+public class EquipTests
+{
+	private const string EQUIP = "City/AnchorModule/Equip";
+	private const string GEAR = EQUIP + "/ScrollView/List/EquipItemRenderer(Clone)";
+
+	private static Play ToModule(string button, string replies)
+	{
+		Play play = Play.ToCity("Replies/equipment.json", replies);
+		play.Do("click City/AnchorBottom/Navigations/" + button);
+		play.Do("wait 1");
+		return play;
+	}
+
+	// Tabs and list rows share one name, so the n-th one is clicked by its place.
+	private static void ClickChild(Play play, string path, int index)
+	{
+		Assert.True(UICamera.Click(play.Find(path).transform.GetChild(index).gameObject), "not clickable: " + path + "#" + index);
+		play.Do("wait 1");
+	}
+
+	private static void Click(Play play, string path, float wait = 0.3f)
+	{
+		Assert.Equal(string.Empty, play.Do("click " + path));
+		play.Do("wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
+	}
+
+	private static int Sent(Play play, string request)
+	{
+		return Array.FindAll(play.Requests, line => line.StartsWith(request)).Length;
+	}
+
+	[Fact]
+	public void EquipBagListsGearCombinesFragmentsAndExpands()
+	{
+		using (Play play = ToModule("Equip", "Replies/equip-bag.json"))
+		{
+			string bag = play.Show(EQUIP);
+			Assert.Contains("青龍劍", bag);
+			Assert.Contains("玄武甲", bag);
+			Assert.Contains("@趙雲", bag);
+			Assert.Contains("攜帶數:[00CC00]3/100", bag);
+
+			ClickChild(play, EQUIP + "/Menu/Tab", 1);
+			Assert.Contains("10/10", play.Show(EQUIP + "/ScrollView"));
+			Click(play, EQUIP + "/ScrollView/List/EquipFragmentItemRenderer(Clone)/ButtonCompose");
+			Assert.Contains("3-7 {\"etid\":201}", play.Requests);
+			Assert.Contains("恭喜你獲得青龍劍", play.Show(""));
+			play.Do("wait 2");
+
+			ClickChild(play, EQUIP + "/Menu/Tab", 0);
+			Assert.Contains("攜帶數:[00CC00]4/100", play.Show(EQUIP));
+			Click(play, EQUIP + "/Menu/ExpansionBtn");
+			Click(play, "Alert/YesButton");
+			Assert.Contains("元寶不足", play.Show(""));
+			Click(play, EQUIP + "/Menu/ExpansionBtn");
+			Click(play, "Alert/YesButton");
+			Assert.Equal(2, Sent(play, "3-8 {\"bid\":1}"));
+			Assert.Contains("擴儲成功", play.Show(""));
+			Assert.Contains("攜帶數:[00CC00]4/110", play.Show(EQUIP));
+		}
+	}
+
+	private const string PROMOTE = "EquipPromotePopup(Clone)";
+
+	[Fact]
+	public void EquipStrengthenOnceAndFiveTimes()
+	{
+		using (Play play = ToModule("Equip", "Replies/equip-strengthen.json"))
+		{
+			Click(play, GEAR + "/ButtonStrengthen");
+			string view = play.Show(PROMOTE + "/EquipStrengthenView");
+			Assert.Contains("等級: 5", view);
+			Assert.Contains("Once/Price label=\"250\"", view);
+			Click(play, PROMOTE + "/EquipStrengthenView/Bottom/Once");
+			Assert.Contains("3-2 {\"etid\":101,\"num\":1}", play.Requests);
+			Assert.Contains("強化成功", play.Show(""));
+			play.Do("wait 2");
+			view = play.Show(PROMOTE + "/EquipStrengthenView");
+			Assert.Contains("等級: 6", view);
+			Assert.Contains("Once/Price label=\"300\"", view);
+			// The five-times reply leaves the level as it was: the silver shortage popup opens.
+			Click(play, PROMOTE + "/EquipStrengthenView/Bottom/More");
+			Assert.Contains("3-2 {\"etid\":101,\"num\":5}", play.Requests);
+			play.Do("wait 1");
+			Assert.DoesNotContain("強化成功", play.Show(""));
+			Assert.Contains("等級: 6", play.Show(PROMOTE + "/EquipStrengthenView"));
+		}
+	}
+
+	[Fact]
+	public void EquipSuccinctFeedsRefineStones()
+	{
+		using (Play play = ToModule("Equip", "Replies/equip-succinct.json"))
+		{
+			Click(play, GEAR + "/ButtonRefine");
+			string view = play.Show(PROMOTE + "/EquipSuccinctView");
+			Assert.Contains("Exp/Label label=\"30/100\"", view);
+			Assert.Contains("Exp/Level label=\"0階\"", view);
+			// The basic stone gives 10 exp: 7 of them fill the 70 still missing.
+			Click(play, PROMOTE + "/EquipSuccinctView/Bottom/Grid/EquipSuccinctMaterialItemRender(Clone)/GoodsItemRenderer(Clone)", 1.5f);
+			Assert.Contains("3-48 {\"etid\":101,\"item_str\":\"12061:7\"}", play.Requests);
+			Assert.Contains("精煉等級提升↑", play.Show(""));
+			view = play.Show(PROMOTE + "/EquipSuccinctView");
+			Assert.Contains("Exp/Label label=\"0/200\"", view);
+			Assert.Contains("Exp/Level label=\"1階\"", view);
+		}
+	}
+
+	[Fact]
+	public void ForgeEquipAddsForgeValue()
+	{
+		using (Play play = ToModule("Equip", "Replies/forge-equip.json"))
+		{
+			Click(play, GEAR + "/ButtonStrengthen");
+			Click(play, PROMOTE + "/TabPanel/Forge", 1);
+			Assert.Contains("3-33 {\"etid\":101}", play.Requests);
+			string view = play.Show(PROMOTE + "/ForgeEquipView");
+			Assert.Contains("鍛造值 3/10", view);
+			Assert.Contains("較低概率", view);
+			Assert.Contains("[FFFFFF]1000", view);
+			Assert.Contains("攻擊：[-][00ff00]+50", view);
+			Click(play, PROMOTE + "/ForgeEquipView/Bottom/Forge");
+			Assert.Contains("3-34 {\"etid\":101,\"type\":0}", play.Requests);
+			Assert.Contains("鍛造成功！增加1點鍛造值", play.Show(""));
+			view = play.Show(PROMOTE + "/ForgeEquipView");
+			Assert.Contains("鍛造值 4/10", view);
+			Assert.Contains("中等概率", view);
+			// The red-diamond store is closed (ctime > 0).
+			Click(play, PROMOTE + "/ForgeEquipView/RedDiamond");
+			Assert.Contains("鑽石商城暫未開放", play.Show(""));
+		}
+	}
+
+	[Fact]
+	public void EquipPromoteSwitchesItemsAndTabs()
+	{
+		using (Play play = ToModule("Equip", "Replies/equip-strengthen.json"))
+		{
+			Click(play, GEAR + "/ButtonStrengthen");
+			Transform heads = play.Find(PROMOTE + "/HeadPanel/ScrollView/ListContent").transform;
+			Assert.Equal(3, heads.childCount);
+			// The hero first, then his sword (level 5) and armour (level 3).
+			Assert.Contains("Level/Label label=\"5\"", play.Show(PROMOTE + "/HeadPanel"));
+			Assert.True(UICamera.Click(heads.GetChild(2).Find("GoodsItemRenderer(Clone)").gameObject));
+			play.Do("wait 0.3");
+			Assert.Contains("等級: 3", play.Show(PROMOTE + "/EquipStrengthenView"));
+			Assert.Contains("生命", play.Show(PROMOTE + "/EquipStrengthenView"));
+			// The armour has no forging.
+			Click(play, PROMOTE + "/TabPanel/Forge");
+			Assert.Contains("該裝備不能鍛造", play.Show(""));
+			Assert.NotNull(play.Find(PROMOTE + "/EquipStrengthenView"));
+			Click(play, PROMOTE + "/TabPanel/Succinct");
+			Assert.Contains("0/100", play.Show(PROMOTE + "/EquipSuccinctView"));
+			Click(play, PROMOTE + "/HeadPanel/Back");
+			Assert.Null(play.Find(PROMOTE));
+		}
+	}
+
+	[Fact]
+	public void EquipWashRollsAndKeepsExtraStats()
+	{
+		using (Play play = Play.ToCity("Replies/equipment.json", "Replies/equip-wash.json"))
+		{
+			// Nothing in the game calls the wash: the model is driven as its callers would.
+			EquipModel model = ModelManager.GetModel<EquipModel>();
+			EquipValue washed = null;
+			model.AddObserver("Wash", data => washed = data as EquipValue);
+			model.DoWash(101, 1, 0);
+			play.Do("wait 0.3");
+			Assert.Null(washed);
+			Assert.Contains("洗練石不足", play.Show(""));
+			model.DoWash(101, 1, 0);
+			play.Do("wait 0.3");
+			Assert.Equal(30, washed.wash_data.attack_add);
+			model.DoReplaceWash(101);
+			play.Do("wait 0.3");
+			Assert.Equal(30, ModelManager.GetModel<GlobalModel>().GetEquipByTID(101).property_add.attack_add);
+			Assert.Contains("3-3 {\"etid\":101,\"wtype\":1,\"proc\":0}", play.Requests);
+			Assert.Contains("3-4 {\"etid\":101}", play.Requests);
+		}
+	}
+
+	private const string BAG = "City/AnchorModule/Bag";
+
+	private static void ClickRow(Play play, string list, int index, string button)
+	{
+		Assert.True(UICamera.Click(play.Find(list).transform.GetChild(index).Find(button).gameObject), "not clickable: " + button);
+		play.Do("wait 0.3");
+	}
+
+	[Fact]
+	public void BagUsesItemsOpensAChestAndExpands()
+	{
+		using (Play play = ToModule("Bag", "Replies/bag.json"))
+		{
+			string bag = play.Show(BAG);
+			Assert.Contains("自選寶箱", bag);
+			Assert.Contains("銀幣袋", bag);
+			Assert.Contains("攜帶數: [00ff00]4/200", bag);
+
+			// Three silver bags: the count window, all of them.
+			ClickRow(play, BAG + "/ListPanel/List", 2, "ButtonUse");
+			Click(play, BAG + "/BagUseWindow(Clone)/Window/Max");
+			Assert.Contains("3/3", play.Show(BAG + "/BagUseWindow(Clone)"));
+			Click(play, BAG + "/BagUseWindow(Clone)/Window/Confirm");
+			Assert.Contains("3-13 {\"etid\":301,\"num\":3,\"inkey\":0}", play.Requests);
+			Assert.Contains("您獲得了 2000 銀幣", play.Show(""));
+
+			// The chest: confirming with nothing chosen is refused, then the first reward is taken.
+			ClickRow(play, BAG + "/ListPanel/List", 0, "ButtonUse");
+			Click(play, BAG + "/BagSelectRewardWindow(Clone)/Window/Confirm");
+			Assert.Contains("請選擇一個獎勵", play.Show(""));
+			Assert.True(UICamera.Click(play.Find(BAG + "/BagSelectRewardWindow(Clone)/Window/Grid").transform.GetChild(0).gameObject));
+			Click(play, BAG + "/BagSelectRewardWindow(Clone)/Window/Confirm");
+			Assert.Contains("3-13 {\"etid\":302,\"num\":1,\"inkey\":0}", play.Requests);
+			play.Do("wait 0.5");
+			string reward = play.Show("RewardPopup(Clone)");
+			Assert.Contains("初級精煉石", reward);
+			Assert.Contains("500", reward);
+			Click(play, "RewardPopup(Clone)/Popup/Confirm");
+
+			Click(play, BAG + "/Menu/ButtonExpand");
+			Click(play, "Alert/YesButton");
+			// The refusal comes in a message box.
+			Assert.Contains("元寶不足", play.Show("Alert"));
+			Click(play, "Alert/YesButton");
+			Click(play, BAG + "/Menu/ButtonExpand");
+			Click(play, "Alert/YesButton");
+			Assert.Equal(2, Sent(play, "3-8 {\"bid\":6}"));
+			Assert.Contains("擴儲成功", play.Show(""));
+			Assert.Contains("/210", play.Show(BAG + "/Bottom"));
+		}
+	}
+
+	[Fact]
+	public void TreasureUpgradeFeedsTreasuresAndRefines()
+	{
+		using (Play play = ToModule("Bag", "Replies/treasure-upgrade.json"))
+		{
+			ClickChild(play, BAG + "/Menu/Tab", 1);
+			Assert.Contains("等級: 1", play.Show(BAG + "/ListPanel/List/BagTreasureRenderer(Clone)"));
+			ClickRow(play, BAG + "/ListPanel/List", 0, "ButtonStrengthen");
+			string view = PROMOTE + "/TreasureStrengthenView";
+			Assert.Contains("Exp label=\"50/200\"", play.Show(view));
+			// Nothing chosen yet, then the two exp treasures are added.
+			Click(play, view + "/Border/Bottom/Strengthen");
+			Assert.Contains("請選擇作為強化材料的寶物", play.Show(""));
+			Click(play, view + "/Border/Bottom/AutoAdd");
+			Assert.Contains("獲得經驗: 200", play.Show(view));
+			Assert.Contains("消耗銀幣:    3000", play.Show(view));
+			Click(play, view + "/Border/Bottom/Strengthen", 3);
+			Assert.Contains("3-15 {\"etid\":401,\"istr\":\"402,403\"}", play.Requests);
+			Assert.Contains("Level label=\"2\"", play.Show(view));
+			Assert.Contains("Exp label=\"50/300\"", play.Show(view));
+			Assert.Contains("獲得經驗: 0", play.Show(view));
+
+			// Refining needs a second seal, which the server finds missing.
+			Click(play, PROMOTE + "/TabPanel/Succinct");
+			view = PROMOTE + "/TreasureRefineView";
+			Assert.Contains("Target/Attribute label=\"攻擊 +20\"", play.Show(view));
+			Assert.Contains("消耗銀幣:    1000", play.Show(view));
+			Click(play, view + "/Border/Bottom/Refine");
+			Assert.Contains("3-16 {\"etid\":401}", play.Requests);
+			Assert.Contains("精煉材料不足", play.Show(""));
+		}
+	}
+
+	[Fact]
+	public void DressStrengthensAndTakesOffTheWornDress()
+	{
+		using (Play play = ToModule("Hero", "Replies/dress.json"))
+		{
+			Click(play, "City/AnchorModule/Hero/ListPanel/List/HeroItemRenderer(Clone)/ButtonOperate", 1);
+			string dress = "City/AnchorModule/Dress";
+			Assert.Contains("攻擊 [00ff00]+65[-]", play.Show(dress));
+			Assert.Contains("Icon sprite=5001", play.Show(dress));
+			// The worn dress: replace, strengthen and take off.
+			Click(play, dress + "/DressForm/Center/DressItem");
+			Assert.Contains("白龍袍 Lv.3", play.Show("DressPopup(Clone)"));
+			ClickRow(play, "DressPopup(Clone)/Popup/Buttons", 1, "Button");
+			string popup = dress + "/DressStrengthenPopup(Clone)";
+			Assert.Contains("Lv.3", play.Show(popup));
+			Click(play, popup + "/Popup/Strengthen");
+			Assert.Contains("時裝強化石不足", play.Show(""));
+			Click(play, popup + "/Popup/Strengthen");
+			Assert.Equal(2, Sent(play, "49-1 {\"etid\":501}"));
+			Assert.Contains("Lv.4", play.Show(popup));
+			Assert.Contains("攻擊 [00ff00]+70[-]", play.Show(dress + "/DressForm"));
+			Click(play, popup + "/Popup/Close");
+			Assert.Null(play.Find(popup));
+
+			Click(play, dress + "/DressForm/Center/DressItem");
+			ClickRow(play, "DressPopup(Clone)/Popup/Buttons", 2, "Button");
+			Assert.Contains("49-2 {\"etid\":501}", play.Requests);
+			Assert.Contains("攻擊 [00ff00]+0[-]", play.Show(dress + "/DressForm"));
+			Assert.False(play.Find(dress + "/DressForm/Center/DressItem/Icon").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void TreasureEvolutionFusesTwoTreasures()
+	{
+		using (Play play = Play.ToCity("Replies/equipment.json", "Replies/treasure-evolution.json"))
+		{
+			Click(play, "City/AnchorBottom/SubNavigations/More/Other");
+			Click(play, "City/AnchorBottom/SubNavigations/More/OtherNavigations/Buttons/TreasureEvoluation", 1);
+			string evo = "City/AnchorModule/TreasureEvoluation";
+			Assert.Contains("3-46 {}", play.Requests);
+			Assert.Contains("PeiTai sprite=peitai_1", play.Show(evo));
+			Assert.Contains("25%[00FF00]+5%", play.Show(evo));
+			// Both treasure slots empty.
+			Click(play, evo + "/Bottom/SupperEvolution");
+			Assert.Contains("請先填充滿材料寶物", play.Show(""));
+			for (int slot = 1; slot <= 2; slot++)
+			{
+				ClickRow(play, evo + "/Bottom/ScrollView/ListContent", slot, "GoodsItemRenderer(Clone)");
+				play.Do("wait 1");
+				Assert.Contains("孫子兵法", play.Show(evo + "/CommonListPopup"));
+				ClickRow(play, evo + "/CommonListPopup/Popup/ScrollView/List", slot - 1, "ButtonEvoluation");
+			}
+			Assert.Contains("傳國玉璽", play.Show(evo + "/Bottom"));
+			Click(play, evo + "/Bottom/SupperEvolution", 1);
+			Assert.Contains("3-40 {\"idstr\":\"405:404\"}", play.Requests);
+			// No orange treasure: the consolation popup, and the table is now at level 2.
+			string result = play.Show("TreasureEvoluationPopup(Clone)");
+			Assert.Contains("聚寶盆", result);
+			Assert.Contains("Icon sprite=peitai_2", result);
+			Assert.Contains("30%[00FF00]+10%", play.Show(evo));
+		}
+	}
+
+	[Fact]
+	public void CollectionBonusShowsCollectedGear()
+	{
+		using (Play play = ToModule("Equip", "Replies/collection-bonus.json"))
+		{
+			ClickChild(play, EQUIP + "/Menu/Tab", 2);
+			string panel = play.Show(EQUIP + "/EquipCollectfPanel");
+			Assert.Contains("Buff label=\"攻擊+50\"", panel);
+			Assert.Contains("Buff label=\"生命+200\"", panel);
+			Assert.Contains("Count label=\"1/2\"", panel);
+			Assert.Contains("攻擊: [00ff00]+50", panel);
+			Assert.False(play.Find(EQUIP + "/ScrollView").activeInHierarchy);
+			// Only the active sword can be raised a level.
+			Assert.Equal(1, panel.Split("/BuffUp\n").Length - 1);
+		}
+	}
+}

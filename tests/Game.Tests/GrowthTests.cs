@@ -1,0 +1,355 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The hero growth jobs (issue 17), each played from the city as a player does.</summary>
+public class GrowthTests
+{
+	[Fact]
+	public void Fate()
+	{
+		using (Play play = Play.ToCity("Replies/fate.json"))
+		{
+			const string FATE = "City/AnchorModule/Fate/";
+			play.Do("click City/AnchorBottom/Navigations/Fate");
+			play.Do("wait 1");
+			Assert.Contains("X4", play.Show(FATE + "Costs/Stars/StarsValue"));
+			Assert.Contains("+200", play.Show(FATE + "FatePanel/FateMain/AttributeBackground/AddAttribute"));
+			// Slot 3 holds the next orb (6102, 3 stars): lighting it answers level 6103 with 1 star left.
+			Transform ring = play.Find(FATE + "FatePanel/FateMain/FateBall").transform;
+			Assert.True(UICamera.Click(ring.GetChild(3).gameObject));
+			play.Do("wait 3");
+			Assert.Contains("5-2 {}", play.Requests);
+			Assert.Contains("X1", play.Show(FATE + "Costs/Stars/StarsValue"));
+			Assert.Contains("物防[00FF00]+30", play.Show(FATE + "FatePanel/FateMain/AttributeBackground/AddAttribute"));
+			// The next orb (6103) costs 3 stars: the screen refuses it without a request.
+			UICamera.Click(ring.GetChild(4).gameObject);
+			play.Do("wait 1");
+			Assert.Single(play.Requests, r => r.StartsWith("5-2"));
+			Assert.Contains("星數不足", play.Show("Alert/Message"));
+		}
+	}
+
+	private const string MORE = "City/AnchorBottom/SubNavigations/More/";
+
+	[Fact]
+	public void DragonSmelt()
+	{
+		using (Play play = Play.ToCity("Replies/dragon-smelt.json"))
+		{
+			const string SMELT = "City/AnchorModule/Dragon/DragonSmelt/";
+			play.Do("click " + MORE + "Other");
+			play.Do("click " + MORE + "OtherNavigations/Buttons/Dragon");
+			play.Do("wait 1");
+			// No equipment to break down: the screen says so.
+			play.Do("click " + SMELT + "Bottom/BtnEquip");
+			play.Do("wait 1");
+			Assert.Contains("沒有符合分解條件的裝備", play.Show("LabelAlert(Clone)"));
+			// The three bag heroes fill the slots, lowest qualifications first.
+			play.Do("click " + SMELT + "Bottom/BtnHero");
+			play.Do("wait 1");
+			play.Do("click " + SMELT + "Materials/btnPnl/BtnSmelt");
+			play.Do("wait 2");
+			Assert.Contains("26-3 {\"type\":1,\"smelt_list\":\"22,23,21,\"}", play.Requests);
+			string reward = play.Show("RewardPopup(Clone)");
+			Assert.Contains("本次分解獲得", reward);
+			Assert.Contains("label=\"3000\"", reward);
+		}
+	}
+
+	[Fact]
+	public void HeroExchange()
+	{
+		using (Play play = Play.ToCity("Replies/hero-exchange.json"))
+		{
+			const string EXCHANGE = "City/AnchorModule/Dragon/HeroExchangeModule(Clone)/";
+			play.Do("click " + MORE + "Other");
+			play.Do("click " + MORE + "OtherNavigations/Buttons/Dragon");
+			play.Do("wait 1");
+			UICamera.Click(play.Find("City/AnchorModule/Dragon/Border/Tab/Grid").transform.GetChild(2).gameObject);
+			play.Do("wait 1");
+			play.Do("click " + EXCHANGE + "Center/HeroMain/Add");
+			play.Do("wait 1");
+			// The picker lists the two level 1 heroes of qualifications 12/13; tick Guan Yu and confirm.
+			Transform list = play.Find("HeroExchangeSelect(Clone)/ListPanel/ListContent").transform;
+			Assert.Equal(2, list.childCount);
+			Assert.True(UICamera.Click(list.GetChild(0).Find("CheckBox").gameObject));
+			play.Do("click HeroExchangeSelect(Clone)/Bottom/Bottom/BtnOK");
+			play.Do("wait 1");
+			Assert.Contains("2-25 {\"htid\":21,\"dir\":1,\"proc\":0}", play.Requests);
+			Assert.Contains("50", play.Show(EXCHANGE + "Bottom/Displace/Price"));
+			Assert.Contains("諸葛亮", play.Show(EXCHANGE + "Center/HeroTarget"));
+			// Swapping before a target is picked is refused.
+			play.Do("click " + EXCHANGE + "Bottom/Displace");
+			Assert.Contains("請先選擇目標置換英雄", play.Show("LabelAlert(Clone)"));
+			UICamera.Click(play.Find(EXCHANGE + "Center/HeroTarget").transform.GetChild(1).gameObject);
+			play.Do("click " + EXCHANGE + "Bottom/Displace");
+			play.Do("wait 1");
+			Assert.Contains("2-26 {\"htid\":21,\"dir\":2003}", play.Requests);
+			Assert.Contains("置換成功", play.Show(""));
+		}
+	}
+
+	[Fact]
+	public void Linkage()
+	{
+		using (Play play = Play.ToCity("Replies/linkage.json"))
+		{
+			const string LINKAGE = "City/AnchorModule/Linkage/";
+			play.Do("click City/AnchorBottom/Navigations/Linkage");
+			play.Do("wait 1");
+			Transform slots = play.Find(LINKAGE + "Setting/ScrollView").transform;
+			// Slot 2 cannot be filled while slot 1 is empty.
+			UICamera.Click(slots.GetChild(1).Find("Head").gameObject);
+			play.Do("wait 1");
+			Assert.Contains("技能1不能為空", play.Show("LabelAlert(Clone)"));
+			// Slot 1: the selector lists both learned skills; equip the second.
+			UICamera.Click(slots.GetChild(0).Find("Head").gameObject);
+			play.Do("wait 1");
+			Transform skills = play.Find(LINKAGE + "ScrollView/Layout").transform;
+			Assert.Equal(2, skills.childCount);
+			Assert.True(UICamera.Click(skills.GetChild(1).Find("Button").gameObject));
+			play.Do("wait 1");
+			Assert.Contains("37-2 {\"id\":102,\"pos\":1}", play.Requests);
+			Assert.Contains("雷霆一擊", play.Show(LINKAGE + "Setting/ScrollView"));
+			// Strengthen it: level 2 to 3 costs 2000 silver and 20 souls.
+			Assert.True(UICamera.Click(slots.GetChild(0).Find("Strengthen").gameObject));
+			play.Do("wait 1");
+			string popup = LINKAGE + "LinkageStrengthenPopup(Clone)/";
+			Assert.Contains("2000", play.Show(popup + "Silver/Label"));
+			play.Do("click " + popup + "Confirm");
+			play.Do("wait 1");
+			Assert.Contains("37-3 {\"id\":102}", play.Requests);
+			Assert.Contains("升級成功", play.Show("LabelAlert(Clone)"));
+			Assert.Contains("Lv.3", play.Show(popup + "Head1/Level"));
+		}
+	}
+
+	[Fact]
+	public void Tactics()
+	{
+		using (Play play = Play.ToCity("Replies/tactics.json"))
+		{
+			const string CHECK = "City/AnchorModule/Tactics/Check/";
+			play.Do("click City/AnchorBottom/Navigations/Tactics");
+			play.Do("wait 1");
+			// The wheel centres the tactic that is on.
+			Assert.Contains("魚鱗陣", play.Show(CHECK + "Bottom/Name/Label"));
+			Assert.True(play.Find(CHECK + "Bottom/ActiveIcon").activeSelf);
+			// Crane Wing, from the catalog: putting it on fails once, then succeeds.
+			PickTactic(play, "f502");
+			play.Do("click " + CHECK + "Bottom/Active");
+			play.Do("wait 1");
+			Assert.Contains("陣法正在使用中", play.Show(""));
+			play.Do("click " + CHECK + "Bottom/Active");
+			play.Do("wait 1");
+			Assert.Equal(2, play.Requests.Count(r => r == "31-3 {\"tid\":2}"));
+			Assert.Contains("成功出戰", play.Show("LabelAlert(Clone)"));
+			Assert.False(play.Find(CHECK + "Bottom/Active").activeSelf);
+			// Eight Trigrams, not composed: 10/10 fragments, compose it.
+			PickTactic(play, "f503");
+			Assert.Contains("10/10", play.Show(CHECK + "Bottom/Compose/FragmentNumber"));
+			play.Do("click " + CHECK + "Bottom/Compose/Confirm");
+			play.Do("wait 1");
+			Assert.Contains("31-2 {\"fargment_id\":603,\"form_id\":503}", play.Requests);
+			Assert.Contains("合成成功", play.Show(""));
+			Assert.Contains("八卦陣", play.Show(CHECK + "Bottom/Name/Label"));
+			Assert.True(play.Find(CHECK + "Bottom/Active").activeSelf);
+		}
+	}
+
+	// Opens the tactics catalog and taps the tactic with that icon.
+	private static void PickTactic(Play play, string icon)
+	{
+		const string BUTTON = "City/AnchorModule/Tactics/Check/Top/BtnCatalog/";
+		play.Do("click " + BUTTON + "Button");
+		play.Do("wait 1");
+		Transform layout = play.Find(BUTTON + "TacticsCatalog(Clone)/Content/ScrollView/Layout").transform;
+		for (int i = 0; i < layout.childCount; i++)
+		{
+			if (layout.GetChild(i).Find("Icon").GetComponent<UISprite>().spriteName == icon)
+			{
+				Assert.True(UICamera.Click(layout.GetChild(i).gameObject));
+			}
+		}
+		play.Do("wait 1");
+	}
+
+	[Fact]
+	public void BecomeStrong()
+	{
+		using (Play play = Play.ToCity("Replies/become-strong.json"))
+		{
+			const string GROUP = "City/AnchorModule/BecomeStrong/Canvas/ActivityGroup/";
+			play.Do("click City/AnchorHangUp/Foreground/Top/BecomeStrong");
+			play.Do("wait 1");
+			Assert.Contains("45-1 {}", play.Requests);
+			Assert.Contains("當前活躍度:65", play.Show(GROUP + "ActivityBg/ActivityNum"));
+			Transform chests = play.Find(GROUP + "Grid").transform;
+			Assert.Contains("active_chest_1", play.Show(GROUP + "Grid"));
+			// Chest 3 is not reached: a tap asks nothing. Chest 2 is ready: its reward shows.
+			UICamera.Click(chests.GetChild(2).gameObject);
+			play.Do("wait 1");
+			Assert.DoesNotContain(play.Requests, r => r.StartsWith("45-3"));
+			UICamera.Click(chests.GetChild(1).gameObject);
+			play.Do("wait 1");
+			Assert.Contains("45-3 {\"id\":2}", play.Requests);
+			string reward = play.Show("RewardPopup(Clone)");
+			Assert.Contains("label=\"2000\"", reward);
+			Assert.Contains("label=\"10\"", reward);
+		}
+	}
+
+	[Fact]
+	public void CollectActivity()
+	{
+		using (Play play = Play.ToCity("Replies/collect-activity.json"))
+		{
+			// The training list offers it only when Config.IsHideNewModules is cleared; the More menu opens it.
+			play.Do("click " + MORE + "Other");
+			play.Do("click " + MORE + "OtherNavigations/Buttons/CollectActivity");
+			play.Do("wait 1");
+			const string GRID = "City/AnchorModule/CollectActivity/ItemPanel/Grid";
+			Assert.Contains("[01fd30]20", play.Show("City/AnchorModule/CollectActivity/TopCanvas/ItemHave"));
+			Assert.Contains("攻擊+50", play.Show(GRID));
+			Transform guanYu = play.Find(GRID).transform.GetChild(0);
+			Assert.Contains("關羽", play.Show(GRID + "/" + guanYu.name + "/Name"));
+			// Activating Guan Yu (8 items, 5000 silver): refused once by the server, then done.
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(UICamera.Click(guanYu.Find("Icon").gameObject));
+				play.Do("wait 1");
+				Assert.Contains("8 / 5000", play.Show("HeroBuffAlert(Clone)/Content/Cost"));
+				play.Do("click HeroBuffAlert(Clone)/Content/Activate");
+				play.Do("wait 1");
+				Assert.Contains(i == 0 ? "煉獄幣不足" : "啟用成功", play.Show(""));
+			}
+			Assert.Equal(2, play.Requests.Count(r => r == "27-5 {\"hero_id\":2004}"));
+		}
+	}
+
+	[Fact]
+	public void Chart()
+	{
+		using (Play play = Play.ToCity("Replies/chart.json"))
+		{
+			const string CHART = "City/AnchorModule/Chart/Canvas/";
+			play.Do("click " + MORE + "Other");
+			play.Do("click " + MORE + "OtherNavigations/Buttons/Chart");
+			play.Do("wait 1");
+			// Three heroes known, Guan Yu owned; the first tab lists the two of race 1.
+			Assert.Contains("1/3", play.Show(CHART + "Minor/ProgressBgHero/Label"));
+			Assert.Contains("完成度1/2", play.Show(CHART + "LabelNum"));
+			Transform grid = play.Find(CHART + "HeroPanel/Grid").transform;
+			Assert.False(grid.GetChild(0).Find("Black").gameObject.activeSelf);
+			Assert.True(grid.GetChild(1).Find("Black").gameObject.activeSelf);
+			// Huang Zhong's popup, "view drops": only the red-diamond shop, which is closed now.
+			Assert.True(UICamera.Click(grid.GetChild(1).gameObject));
+			play.Do("wait 1");
+			Assert.True(UICamera.Click(play.Find("HeroPopup(Clone)/Border/Bottom").transform.GetChild(1).Find("Button").gameObject));
+			play.Do("wait 1");
+			const string DROP = "DropSearchCanvas(Clone)/Background/LabelDesc/";
+			Assert.Contains("紅鑽商城", play.Show(DROP + "Label"));
+			play.Do("click " + DROP + "BtnRedShop");
+			play.Do("wait 1");
+			Assert.Contains(play.Requests, r => r.StartsWith("39-1 "));
+			Assert.Contains("紅鑽商店暫未開放", play.Show("LabelAlert(Clone)"));
+			// The race 2 sub-tab lists Ma Chao.
+			play.Do("click " + DROP.Replace("LabelDesc/", "BtnBack"));
+			UICamera.Click(play.Find(CHART + "BtnGrid").transform.GetChild(1).gameObject);
+			play.Do("wait 1");
+			Assert.Contains("馬超", play.Show(CHART + "HeroPanel/Grid"));
+		}
+	}
+
+	[Fact]
+	public void Genuine()
+	{
+		using (Play play = Play.ToCity("Replies/genuine.json"))
+		{
+			const string GET = "City/AnchorModule/Genuine/GenuineGet/";
+			play.Do("click City/AnchorBottom/Navigations/Genuine");
+			play.Do("wait 1");
+			Assert.Contains("綠色真氣", play.Show(GET + "Panel/Content"));
+			Assert.Contains("5000", play.Show(GET + "GenuineCtrl/BtnGenuine/Price"));
+			// One training (5000 silver) gives a blue orb and raises the next to 20000 silver.
+			play.Do("click " + GET + "GenuineCtrl/BtnGenuine");
+			play.Do("wait 2");
+			Assert.Contains("6-2 {\"num\":1}", play.Requests);
+			Assert.Contains("藍色真氣", play.Show(GET + "Panel/Content"));
+			Assert.Contains("恭喜獲得新的真氣", play.Show(""));
+			Assert.Contains("20000", play.Show(GET + "GenuineCtrl/BtnGenuine/Price"));
+			// 10000 silver is not enough: the screen points to where silver comes from instead.
+			play.Do("wait 2");
+			play.Do("click " + GET + "GenuineCtrl/BtnGenuine");
+			play.Do("wait 1");
+			Assert.Single(play.Requests, r => r.StartsWith("6-2 "));
+			Assert.Contains("銀幣不足", play.Show("DropForwardPopup(Clone)/Background/LabelDesc"));
+		}
+	}
+
+	[Fact]
+	public void Awake()
+	{
+		using (Play play = Play.ToCity("Replies/awake.json"))
+		{
+			const string CANVAS = "City/AnchorModule/Awake/AwakeCanvas/";
+			play.Do("click City/AnchorBottom/Navigations/Awake");
+			play.Do("wait 1");
+			// Choose the hero: only Wei Yan may be awakened.
+			play.Do("click " + CANVAS + "HeroCanvas");
+			play.Do("wait 1");
+			Transform list = play.Find("City/AnchorModule/Awake/BagCanvas/ListPanel/ListContent").transform;
+			Assert.Equal(1, list.childCount);
+			Assert.True(UICamera.Click(list.GetChild(0).Find("BtnAwake").gameObject));
+			play.Do("wait 1");
+			Assert.Contains("2-27 {\"etid\":31}", play.Requests);
+			Assert.Contains("突破 [00ff00]+0", play.Show(CANVAS + "Bottom/AwakeTittle/Label"));
+			Assert.Contains("50000", play.Show(CANVAS + "Bottom/ItemCanvas/ItemSilver/Label"));
+			Assert.Contains("覺醒頭冠", play.Show(CANVAS + "Bottom/ItemCanvas/ItemSelect"));
+			// Awaken: refused once by the server, then done; the new awaken skill is shown.
+			play.Do("click " + CANVAS + "Bottom/ItemCanvas/BtnAwake");
+			play.Do("wait 1");
+			Assert.Contains("突破條件不足", play.Show("Alert/Message"));
+			play.Do("click Alert/YesButton");
+			play.Do("click " + CANVAS + "Bottom/ItemCanvas/BtnAwake");
+			play.Do("wait 4");
+			Assert.Equal(2, play.Requests.Count(r => r == "2-29 {\"etid\":31}"));
+			Assert.Contains("破軍", play.Show("City/AnchorModule/Awake/AwakeSkillPopup"));
+			Assert.Contains("突破 [00ff00]+1", play.Show(CANVAS + "Bottom/AwakeTittle/Label"));
+			Assert.Contains("80000", play.Show(CANVAS + "Bottom/ItemCanvas/ItemSilver/Label"));
+		}
+	}
+
+	[Fact]
+	public void RuneStone()
+	{
+		using (Play play = Play.ToCity("Replies/rune-stone.json"))
+		{
+			const string INSERT = "City/AnchorModule/Stone/Insert/";
+			const string SELECT = INSERT + "StoneSelectRender(Clone)/";
+			play.Do("click City/AnchorBottom/Navigations/Stone");
+			play.Do("wait 1");
+			// Zhao Yun is shown first, with his type 3 stone.
+			Assert.Contains("Lv.3", play.Show(INSERT + "Top/Stone/Levels/Level3"));
+			Assert.Contains("生命", play.Show(INSERT + "Bottom/ScrollView/Grid"));
+			// No type 2 stone in the bag: nothing to socket.
+			play.Do("click " + INSERT + "Top/Stone/Parts/Part2");
+			play.Do("wait 1");
+			play.Do("click " + SELECT + "Insert");
+			Assert.Contains("沒有符石可以裝備", play.Show("LabelAlert(Clone)"));
+			play.Do("click " + SELECT + "GoBack");
+			play.Do("wait 1");
+			// Type 1: both bag stones are listed, the first chosen; socket it.
+			play.Do("click " + INSERT + "Top/Stone/Parts/Part1");
+			play.Do("wait 1");
+			Assert.Contains("白虎符石", play.Show(SELECT + "StoneListRender(Clone)/ScrollView/Layout"));
+			Assert.Contains("青龍符石", play.Show(SELECT + "StoneDescRender(Clone)/Name"));
+			play.Do("click " + SELECT + "Insert");
+			play.Do("wait 1");
+			Assert.Contains("31-7 {\"suit\":1,\"etid\":501}", play.Requests);
+			Assert.Contains("Lv.5", play.Show(INSERT + "Top/Stone/Levels/Level1"));
+			Assert.Contains("攻擊", play.Show(INSERT + "Bottom/ScrollView/Grid"));
+		}
+	}
+}

@@ -1,0 +1,233 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The guild jobs (issue 22), each played from the city with the job's own replies.
+/// </summary>
+public class GuildTests
+{
+	private const string GUILD = "City/AnchorModule/ArmyGroup/";
+
+	private static bool Sent(Play play, string request)
+	{
+		return Array.Exists(play.Requests, line => line.StartsWith(request + " ") || line == request);
+	}
+
+	private static string Text(Play play, string path)
+	{
+		return play.Find(path).GetComponent<UILabel>().text;
+	}
+
+	private static bool Active(Play play, string path)
+	{
+		GameObject go = play.Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	// Clicks, then runs frames in real time until the requests it caused and their answers have settled.
+	private static void Click(Play play, string path)
+	{
+		play.Do("click " + path);
+		int count = -1;
+		for (int quiet = 0; quiet < 3; quiet = play.Requests.Length == count ? quiet + 1 : 0)
+		{
+			count = play.Requests.Length;
+			GameHost.Wait(0.1f, true);
+		}
+	}
+
+	[Fact]
+	public void GuildListAppliesSearchesAndRefusesACreateWithoutSilver()
+	{
+		using (Play play = Play.ToCity("Replies/guild-list.json"))
+		{
+			const string LIST = GUILD + "ListWin/";
+			const string ROWS = LIST + "ScrollView/ListContent/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Assert.True(Sent(play, "9-1 {\"page_id\":1}"));
+			Assert.Equal("白虎幫 Lv.5", Text(play, ROWS + "#0/Info/Name"));
+			Assert.Equal("12/30", Text(play, ROWS + "#1/Info/Member"));
+
+			Click(play, ROWS + "#0/Apply");
+			Assert.True(Sent(play, "9-4 {\"family_id\":12}"));
+			Assert.Equal("申請成功", Text(play, "Alert/Message"));
+			Click(play, "Alert/YesButton");
+			Assert.Equal("取消申請", Text(play, ROWS + "#0/Apply/Label"));
+
+			Click(play, LIST + "Search");
+			Assert.Contains("請輸入搜尋的名字", play.Show());
+			play.Do("type " + LIST + "Input 朱雀");
+			Click(play, LIST + "Search");
+			Assert.True(Sent(play, "9-36 {\"family_name\":\"朱雀\"}"));
+			Assert.Equal("朱雀幫 Lv.2", Text(play, ROWS + "#0/Info/Name"));
+
+			Click(play, LIST + "Create");
+			Assert.Equal("[ffff00]200000[-]", Text(play, LIST + "CreateWin/Spend2"));
+			play.Do("type " + LIST + "CreateWin/Input 玄武幫");
+			Click(play, LIST + "CreateWin/silver");
+			Click(play, "Alert/YesButton");
+			Assert.True(Sent(play, "9-2 {\"ctype\":1,\"family_name\":\"玄武幫\"}"));
+			Assert.Contains("銀幣不足", play.Show());
+			Assert.True(Active(play, LIST + "CreateWin"));
+		}
+	}
+
+	[Fact]
+	public void GuildManageEditsTheManifestoKicksAMemberAndReviewsApplications()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json"))
+		{
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Assert.True(Sent(play, "9-23") && Sent(play, "9-10"));
+			Assert.Equal("青龍幫 Lv.3", Text(play, GUILD + "MainWin/Other/InfoCanvas/ArmyInfo"));
+			Assert.Equal("3/30", Text(play, GUILD + "MainWin/Other/InfoCanvas/MemberNum"));
+			Assert.Equal("今晚打副本", Text(play, GUILD + "MainWin/Other/Post/PostInfo"));
+			Assert.Equal("幫派大廳", Text(play, GUILD + "MainWin/Panel/200001/Name"));
+			Assert.True(Active(play, GUILD + "MainWin/Panel/200001/LvUp"));
+			Assert.True(Active(play, GUILD + "Navigations/Buttons/Pattern") && Active(play, GUILD + "MemberWin") == false);
+
+			Click(play, GUILD + "Navigations/Buttons/Manage");
+			Click(play, "ManagementPopup(Clone)/Popup/Grid/XuanYan");
+			Assert.Equal("歡迎加入", play.Find("ModifyManifestoPopup(Clone)/Popup/Input").GetComponent<UIInput>().value);
+			play.Do("type ModifyManifestoPopup(Clone)/Popup/Input 招收高手");
+			Click(play, "ModifyManifestoPopup(Clone)/Popup/Confirm");
+			Assert.True(Sent(play, "9-3 {\"desc\":\"招收高手\"}"));
+			Assert.Contains("幫派宣言修改成功！", play.Show());
+
+			Click(play, GUILD + "Navigations/Buttons/Member");
+			Assert.Equal("Tester", Text(play, GUILD + "MemberWin/ScrollView/Grid/#0/Name"));
+			Assert.Equal("Gamma", Text(play, GUILD + "MemberWin/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "MemberWin/ScrollView/Grid/#2");
+			Assert.Equal("Beta", Text(play, "MilitaryAffairsPopup(Clone)/Popup/Title"));
+			Click(play, "MilitaryAffairsPopup(Clone)/Popup/Grid/TiChu");
+			Click(play, "Alert/YesButton");
+			Assert.True(Sent(play, "9-5 {\"member_id\":10002}"));
+
+			Click(play, GUILD + "MemberWin/Tab/Audit");
+			Assert.Equal("Delta", Text(play, GUILD + "MemberWin/ScrollView/Grid/#0/Name"));
+			Click(play, GUILD + "MemberWin/ScrollView/Grid/#0/Agree");
+			Assert.True(Sent(play, "9-7 {\"user_id\":10004}"));
+			Assert.Contains("已同意", play.Show());
+			Click(play, GUILD + "MemberWin/ScrollView/Grid/#1/Refuse");
+			Assert.True(Sent(play, "9-8 {\"user_id\":10005}"));
+			Assert.Contains("幫派人數已滿", play.Show());
+
+			Click(play, GUILD + "Navigations/Buttons/Dynamic");
+			Assert.Equal("Gamma 捐獻了10000銀幣", Text(play, GUILD + "DynamicWin/ScrollView/ListContent/#1/Desc"));
+		}
+	}
+
+	[Fact]
+	public void GuildHallTakesADonationUpgradesAndVisitsTheTemple()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-hall.json"))
+		{
+			const string HALL = GUILD + "HallWin/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200001/Btn");
+			Assert.True(Sent(play, "9-12"));
+			Assert.Equal("20000", Text(play, HALL + "Donate1/Cost"));
+			Assert.Equal("+50", Text(play, HALL + "Donate2/Offer"));
+			Click(play, HALL + "Donate1/Button");
+			Assert.True(Sent(play, "9-13 {\"con_id\":1,\"need\":20000}"));
+			Assert.Contains("銀兩不足", play.Show());
+			Click(play, HALL + "Donate2/Button");
+			Assert.True(Sent(play, "9-13 {\"con_id\":2,\"need\":0}"));
+			Assert.False(play.Find(HALL + "Donate1/Button").GetComponent<UIButton>().isEnabled);
+
+			Click(play, HALL + "Close");
+			Click(play, GUILD + "MainWin/Panel/200001/LvUp");
+			Assert.Equal("1500/1000", Text(play, GUILD + "MainWin/UpgradeBuildWin/Progress"));
+			Click(play, GUILD + "MainWin/UpgradeBuildWin/Confirm");
+			Assert.True(Sent(play, "9-14 {\"tid\":200001}"));
+			Assert.True(Active(play, GUILD + "Navigations/Buttons/Pattern/Flag"));
+
+			Click(play, GUILD + "MainWin/Panel/200002/Btn");
+			Assert.Equal("Lv.2", Text(play, GUILD + "YasukuniWin/Level"));
+			Assert.Equal("20", Text(play, GUILD + "YasukuniWin/Cost"));
+			Click(play, GUILD + "YasukuniWin/Worship");
+			Assert.True(Sent(play, "9-19 {\"nlevel\":2}"));
+			Assert.NotNull(play.Find("RewardPopup(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void GuildShopBuysWithContributionAndRefusesAFinePurchase()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-shop.json"))
+		{
+			const string SHOP = GUILD + "ShopWin/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200004/Btn");
+			Assert.True(Sent(play, "9-17"));
+			Assert.Equal("320", Text(play, SHOP + "Devote"));
+			Assert.Equal("銀幣袋", Text(play, SHOP + "ScrollView/Grid/#0/Name"));
+			Assert.Equal("自選寶箱", Text(play, SHOP + "ScrollView/Grid/#1/Name"));
+			Click(play, SHOP + "ScrollView/Grid/#0");
+			Assert.Equal("是否花費100貢獻購買？", Text(play, "Alert/Message"));
+			Click(play, "Alert/YesButton");
+			Assert.True(Sent(play, "9-18 {\"item_id\":11001,\"num\":1,\"nlevel\":1}"));
+			Assert.NotNull(play.Find("RewardPopup(Clone)"));
+
+			Click(play, SHOP + "Tab/Fine");
+			Assert.True(Sent(play, "9-15"));
+			Assert.Equal("220", Text(play, SHOP + "Devote"));
+			Click(play, SHOP + "ScrollView/Grid/#0");
+			Click(play, "Alert/YesButton");
+			Assert.True(Sent(play, "9-16 {\"item_id\":11002,\"num\":1}"));
+			Assert.Contains("貢獻不足", play.Show());
+		}
+	}
+
+	[Fact]
+	public void GuildActivityListsDragonBallsAndOpensTheTurntable()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/guild-turntable.json"))
+		{
+			const string HUB = GUILD + "ActivityWin/Form/";
+			const string WHEEL = GUILD + "ArmyGroupTurntable/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200005/Btn");
+			Assert.True(Sent(play, "9-47"));
+			Assert.Equal("一星龍珠", Text(play, HUB + "BomCanvas/ScrollView/ListContent/#0/Name"));
+			Assert.Equal("二星龍珠", Text(play, HUB + "BomCanvas/ScrollView/ListContent/#1/Name"));
+			Assert.Contains("總建設度：[-]1500", Text(play, HUB + "InfoLabel"));
+			Click(play, HUB + "BomCanvas/Refresh/RefreshBtn");
+			Assert.Contains("刷新太頻繁", play.Show());
+
+			Click(play, HUB + "TopCanvas/ScrollView/ListContent/#0/ActivityIcon");
+			Assert.True(Sent(play, "9-62"));
+			Assert.False(Active(play, GUILD + "ActivityWin"));
+			Assert.Equal("擁有幫派幣：2", Text(play, WHEEL + "Description/CoinNum"));
+			Assert.Contains("Beta 手氣正佳獲得", Text(play, WHEEL + "Description/Background/ScrollView/Desc"));
+			Click(play, WHEEL + "LuckPlate/RollPlate");
+			Click(play, "Alert/YesButton");
+			play.Do("wait 6");
+			Assert.True(Sent(play, "9-63"));
+			Assert.Equal(-792f, play.Find(WHEEL + "LuckPlate/Pointer").GetComponent<TweenRotation>().to.z);
+			Assert.NotNull(play.Find("RewardPopup(Clone)"));
+			Click(play, WHEEL + "LuckPlate/RollPlate");
+			Click(play, "Alert/YesButton");
+			Assert.Contains("今日次數已用完", play.Show());
+		}
+	}
+
+	[Fact]
+	public void GuildWarehouseListsTheStoredItems()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-warehouse.json"))
+		{
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "Navigations/Buttons/Cangku");
+			Assert.Contains("倉庫尚未開放", play.Show());
+			Assert.False(Active(play, GUILD + "Warehouse"));
+			Click(play, GUILD + "Navigations/Buttons/Cangku");
+			Assert.Equal(2, Array.FindAll(play.Requests, line => line.StartsWith("9-49")).Length);
+			Assert.Equal("2", Text(play, GUILD + "Warehouse/Have"));
+			Assert.Equal("幫派幣", Text(play, GUILD + "Warehouse/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "Warehouse/Close");
+			Assert.True(Active(play, GUILD + "MainWin"));
+		}
+	}
+}
