@@ -117,6 +117,7 @@ public class GameServer
 			}
 			catch (SocketException) { } // stopped
 			catch (ObjectDisposedException) { }
+			catch (InvalidOperationException) { }
 		});
 		thread.IsBackground = true;
 		thread.Start();

@@ -149,6 +149,7 @@ public sealed class Play : IDisposable
 	{
 		EngineLoop.Reset();
 		// What GameManager.RetrunLogin clears, and the statics the next boot expects empty.
+		HeroHelper.InvalidateCache();
 		ModelManager.DisposeInstance();
 		UpdateManager.DisposeInstance();
 		SocketManager.DisposeInstance();

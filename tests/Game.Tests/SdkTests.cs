@@ -21,8 +21,9 @@ public class SdkTests
 			play.Do("click " + BOTTOM + "Navigations/Shop");
 			play.Do("wait 0.5");
 			play.Do("click " + MODULES + "Shop/Menu/RechargeBtn");
-			play.Do("wait 1");
-			play.Do("click RechargePopup(Clone)/Canvas/RechargeCanvas/ScrollView/ListContent/#0/RechargeBtn");
+			string row = "RechargePopup(Clone)/Canvas/RechargeCanvas/ScrollView/ListContent/#0/RechargeBtn";
+			play.WaitFor(() => play.Find(row) != null, "the charge options");
+			play.Do("click " + row);
 			play.Do("wait 1");
 			Assert.Contains(GameHost.Sdk.Calls, c => c.StartsWith("U3DSDKPay 6,1,10001,"));
 			Assert.Equal("100", play.Find(gold).GetComponent<UILabel>().text);
