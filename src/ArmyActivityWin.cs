@@ -86,7 +86,7 @@ public class ArmyActivityWin : UIItemRenderer
     }
 
     /// <summary>
-    /// The guild war entry is added only when fsiege is 1; the turntable entry is always added. The
+    /// The guild war entry is added only when fsiege is 1; the turntable and grab-pearl entries are always added. The
     /// same value object is reused after being replaced with a new instance.
     /// </summary>
     private void InitActivity()
@@ -122,6 +122,12 @@ public class ArmyActivityWin : UIItemRenderer
         value.moduleName = "ArmyGroupTurntable";
         value.activityIcon = "zhuanpan_Icon";
         value.id = 4;
+        mActivitylist.Add(value);
+        value = new MoreActivityBtnValue();
+        value.activityName = "搶龍珠";
+        value.moduleName = "GrabPearl";
+        value.activityIcon = "grab_pearl";
+        value.id = 5;
         mActivitylist.Add(value);
     }
 

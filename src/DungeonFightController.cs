@@ -253,8 +253,26 @@ public class DungeonFightController : MonoBehaviour {
 	
 
 	
+	/// <summary>
+	/// A card's Fight ("Common_Fight") challenges the stage at its difficulty, or, with no attempts left
+	/// (the card reads "強攻"), asks the price of new ones (answered by OnDungeonGoldBuyFightResult);
+	/// "MopUp" sweeps it.
+	/// </summary>
 	void OnFightOrMopUp(string type, object data)
 	{
+		int difficulty = (int)data;
+		if (type == "MopUp")
+		{
+			mModel.DoQuickBattle(difficulty, mData.npc_id);
+		}
+		else if (mData.fight >= XmlModel.Get<XmlStronghold>(mData.npc_id).fight_times)
+		{
+			mModel.DoDungeonGetChallengeProc();
+		}
+		else
+		{
+			mModel.DoChallengeNpc(difficulty, mData.npc_id);
+		}
 	}	
 
 

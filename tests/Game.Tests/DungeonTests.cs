@@ -74,7 +74,7 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void DungeonNormalListsChaptersOpensTheMapAndClaimsABox()
+	public void DungeonNormalClaimsABoxSweepsAndBuysAttempts()
 	{
 		using (Play play = ToDungeons("Replies/dungeon-normal.json"))
 		{
@@ -91,10 +91,39 @@ public class DungeonTests
 			Until(play, "", "恭喜您獲得如下獎勵");
 			Assert.Contains("\"cstar\":3", Array.Find(play.Requests, line => line.StartsWith("4-10 ")));
 
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
 			play.Do("click " + map + "ScrollView/Map/Cpoint(Clone)");
+			play.Do("wait 0.5");
+			string card = map + "DungeonFightSelect(Clone)/NodeFightSelect/0/";
+			play.Do("click " + card + "Fight");
 			Until(play, "", "請先佈陣");
 			Assert.Contains("\"npc_id\":10101", Array.Find(play.Requests, line => line.StartsWith("4-7 ")));
 			Assert.Equal("請先佈陣", Text(play, "Alert/Message"));
+			play.Do("click Alert/YesButton");
+
+			// The sweep cools down: clearing it costs 20 gold (one clear done today), then the sweep of 6 fights.
+			Assert.Equal("20", Text(play, card + "MopUp/CD/Gold"));
+			play.Do("click " + card + "MopUp");
+			Assert.Contains("花費20元寶", Text(play, "Alert/Message"));
+			play.Do("click Alert/YesButton");
+			play.WaitFor(() => !play.Find(card + "MopUp/CD").activeSelf, "the cleared cooldown");
+			Assert.Equal("戰9次", Text(play, card + "MopUp/Label"));
+			play.Do("click " + card + "MopUp");
+			Until(play, card + "MopUp/Label", "戰3次");
+			Assert.Contains("4-3 {\"dungeon_id\":1,\"npc_id\":10101,\"type_army\":1}", play.Requests);
+			Assert.NotNull(play.Find("RewardPopup(Clone)"));
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
+
+			// Stage 10102 has no attempts left: its Fight buys them back.
+			Assert.True(UICamera.Click(play.Find(map + "ScrollView/Map").transform.GetChild(1).gameObject));
+			play.Do("wait 0.5");
+			Assert.Equal("強攻", Text(play, card + "Fight/Label"));
+			play.Do("click " + card + "Fight");
+			Until(play, "DungeonGoldBuyFightNum(Clone)", "30");
+			play.Do("click DungeonGoldBuyFightNum(Clone)/Cofirm");
+			Until(play, card + "Fight/Label", "戰鬥");
+			Assert.Contains("4-21 {\"dungeon_id\":1,\"npc_id\":10102}", play.Requests);
+			Assert.Equal(1, Sent(play, "4-7"));
 		}
 	}
 
@@ -179,6 +208,11 @@ public class DungeonTests
 			Until(play, tower + "TowerAllSpecialReward(Clone)", "已領取");
 			Assert.Contains("8-10 {\"floor\":2}", play.Requests);
 			Assert.Equal("已領取", Text(play, tower + "TowerAllSpecialReward(Clone)/ScrollView/ListContent/SpecialRewardItemRenderer(Clone)/Get/Label"));
+
+			play.Do("click " + tower + "Ranking");
+			Until(play, tower + "RankController(Clone)/ScrollView", "80層");
+			Assert.Equal("5", Text(play, tower + "RankController(Clone)/Background/MineRankSprite/Label"));
+			Assert.Contains("乙", play.Show(tower + "RankController(Clone)/ScrollView"));
 		}
 	}
 
@@ -227,8 +261,14 @@ public class DungeonTests
 			play.Do("click " + hell + "HellBattleRankPanle/Popup/BtnClose");
 
 			play.Do("click " + hell + "HellBattleNormal/BtnStart");
+			// Yesterday's 9 stars give a 3% boost of one of four kinds: taking attack.
+			Until(play, hell + "HellBattleBuffPanel/Grid", "攻擊加成");
+			Assert.Equal(4, play.Find(hell + "HellBattleBuffPanel/Grid").transform.childCount);
+			Assert.Equal("[f8e406]生命加成\n[01fd30]+3%", Text(play, hell + "HellBattleBuffPanel/Grid/HellBattleBuffItemRenderer(Clone)/Label"));
+			Assert.True(UICamera.Click(play.Find(hell + "HellBattleBuffPanel/Grid").transform.GetChild(1).Find("Btn").gameObject));
 			Until(play, hell + "HellBattleCopyPanel/CopyCanvas/ScrollView", "簡單");
 			Assert.Equal(1, Sent(play, "33-4"));
+			Assert.Contains("33-5 {\"type_id\":2}", play.Requests);
 			Assert.False(play.Find(hell + "HellBattleNormal").activeSelf);
 			Assert.Equal("[f8e406]第[ffffff]1[f8e406]關", Text(play, hell + "HellBattleCopyPanel/CopyCanvas/Tittle/LabelCopy"));
 		}
@@ -287,6 +327,42 @@ public class DungeonTests
 			play.Do("click " + ghost + "GhostChoose/Ghost/OneKeyCatch");
 			Until(play, "", "元寶不足");
 			Assert.Equal(1, Sent(play, "7-7"));
+		}
+	}
+
+	[Fact]
+	public void GhostRefreshesAndClaimsTheExchangeThenResetsTheCatches()
+	{
+		using (Play play = Play.ToCity("Replies/ghost-exchange.json"))
+		{
+			OpenFromHub(play, "Training", "Ghost");
+			string ghost = MODULES + "Ghost/";
+			Until(play, ghost + "GhostChoose/TodayTimes", "0/10");
+			play.Do("click " + ghost + "GhostChoose/Ghost/ResetCatchTime");
+			Assert.Contains("您還有捉怪人獎勵未領取哦~", play.Show());
+
+			play.Do("click " + ghost + "GhostChoose/BottomInfo/Reward");
+			Until(play, ghost + "RewardPanel/RefreshCost", "20");
+			play.Do("click " + ghost + "RewardPanel/Refresh");
+			play.Do("click Alert/YesButton");
+			Until(play, ghost + "RewardPanel/RefreshCost", "40");
+			Assert.Contains("重新整理成功", play.Show());
+			Assert.Equal(1, Sent(play, "7-6"));
+			play.Do("click " + ghost + "RewardPanel/Get");
+			play.WaitFor(() => play.Find("RewardPopup(Clone)") != null, "the claimed reward");
+			Assert.Equal(1, Sent(play, "7-5"));
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
+			play.Do("wait 0.5");
+			play.Do("click " + ghost + "RewardPanel/Get");
+			Assert.Contains("沒有可領取的獎勵！", play.Show());
+			play.Do("click " + ghost + "RewardPanel/Close");
+
+			play.Do("click " + ghost + "GhostChoose/Ghost/ResetCatchTime");
+			Assert.Contains("50", Text(play, ghost + "GhostResetCatchPanel(Clone)/Description/Desc2"));
+			play.Do("click " + ghost + "GhostResetCatchPanel(Clone)/Confirm");
+			Until(play, ghost + "GhostChoose/TodayTimes", "10/10");
+			Assert.Equal(1, Sent(play, "7-8"));
+			Assert.False(play.Find(ghost + "GhostResetCatchPanel(Clone)").activeSelf);
 		}
 	}
 

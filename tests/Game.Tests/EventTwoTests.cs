@@ -151,6 +151,15 @@ public class EventTwoTests
 			Until(play, () => Count(play, "25-12") == 2, "25-12");
 			Shows(play, L + "Buy/Label", "已領取");
 			Until(play, () => !Enabled(play, L + "Buy"), L + "Buy");
+
+			// Buying the month card: refused once (the top-up prompt), then bought.
+			Click(play, C + "Buy");
+			Until(play, () => Array.IndexOf(play.Requests, "25-14 {\"type\":0}") >= 0, "25-14 {\"type\":0}");
+			Shows(play, "MonthCardRechargePopup(Clone)/Popup/NeedGoldLabel/NeedGoldLabel", "300");
+			Click(play, "MonthCardRechargePopup(Clone)/Popup/Background/Close");
+			Click(play, C + "Buy");
+			Notice(play, "購買成功");
+			Until(play, () => Count(play, "25-14") == 2 && Count(play, "25-12") == 4, "25-12");
 		}
 	}
 
@@ -409,6 +418,19 @@ public class EventTwoTests
 			Rewarded(play, "50");
 			Until(play, () => !Active(play, MAIN + "Overlay"), MAIN + "Overlay");
 			Until(play, () => play.Find(MAIN + "Center/Reward/Item1").GetComponent<UISprite>().spriteName == "99911", "99911");
+
+			// The 80%-off voucher: none held, so it is bought for 100 gold and used; the wish then costs 400.
+			Click(play, MAIN + "Center/Discount");
+			Shows(play, "GodWishingDiscountPopup(Clone)/Center/Item2/Title", "許願九折");
+			Click(play, "GodWishingDiscountPopup(Clone)/Center/Item1/GoodsItemRenderer(Clone)");
+			Shows(play, "GodWishingDiscountUsePopup(Clone)/Use/Label", "購買並使用");
+			Click(play, "GodWishingDiscountUsePopup(Clone)/Use");
+			Assert.Contains("花費[FFFF00]100元寶", play.Show("Alert"));
+			Click(play, "Alert/YesButton");
+			Until(play, () => Array.IndexOf(play.Requests, "44-2 {\"type\":1}") >= 0, "44-2 {\"type\":1}");
+			Notice(play, "使用折扣牌成功");
+			Shows(play, MAIN + "Center/Find/Price", "400");
+			Until(play, () => Text(play, MAIN + "Center/Discount/Timer").StartsWith("許願八折"), "the discount timer");
 		}
 	}
 }

@@ -255,4 +255,67 @@ public class ExploreTests
 			Assert.False(play.Find("City/AnchorBottom/SubNavigations/More/OtherNavigations").activeSelf);
 		}
 	}
+
+	[Fact]
+	public void ExploreMapExploresAnAreaAnswersAMeetingReadsTotalsAndFinishes()
+	{
+		using (Play play = Play.ToCity("Replies/explore-map.json"))
+		{
+			play.Do("click City/AnchorBottom/SubNavigations/More/Other");
+			play.Do("click City/AnchorBottom/SubNavigations/More/OtherNavigations/Buttons/ExploreMap");
+			play.Do("wait 0.5");
+			string screen = MODULES + "ExploreMap/";
+			Assert.True(play.Find(screen + "Nodes/2").activeSelf);
+			Assert.False(play.Find(screen + "Nodes/3").activeSelf);
+
+			// Area 1, explored for two hours.
+			play.Do("click " + screen + "Nodes/1");
+			play.Do("wait 0.2");
+			Assert.Equal("青石嶺", Text(play, screen + "Node/Name"));
+			play.Do("click " + screen + "Node/Explore");
+			play.Do("wait 0.2");
+			Assert.Equal("探索2小時     20", Text(play, screen + "TimeSelector/Time2/Label"));
+			play.Do("click " + screen + "TimeSelector/Time2");
+			play.Do("wait 0.3");
+			Assert.Contains("\"area_id\":1,\"cost_id\":7200", Last(play, "15-2"));
+			string area = screen + "Area/";
+			Assert.Equal("8000", Text(play, area + "Ability/Label"));
+			Assert.Equal("2", Text(play, area + "ButtonGroup/Special/Number"));
+			Assert.Contains("你在山洞裡發現了一個寶箱。", Text(play, area + "Description/ScrollView/Label"));
+			Assert.Contains("[ff0000]山賊[-]死亡", Text(play, area + "Description/ScrollView/Label"));
+
+			play.Do("click " + area + "Map/Panel/Refresh");
+			play.Do("wait 0.2");
+			Assert.Contains("元寶不足", play.Show());
+
+			// The first meeting, answered with its first choice.
+			play.Do("click " + area + "ButtonGroup/Special");
+			play.Do("wait 0.2");
+			Assert.Contains("神秘商人", play.Show(screen + "Meeting"));
+			play.Do("click " + screen + "Meeting/ScrollView/Layout/ExploreMeetRender(Clone)/Button");
+			play.Do("wait 0.2");
+			Assert.Equal("救助他", Text(play, screen + "ExploreMeetSelector(Clone)/Select1/Label"));
+			play.Do("click " + screen + "ExploreMeetSelector(Clone)/Select1");
+			play.Do("wait 0.3");
+			Assert.Contains("\"idx\":1,\"answer_id\":1", Last(play, "15-4"));
+			Assert.Equal("1", Text(play, area + "ButtonGroup/Special/Number"));
+			Assert.Contains("RewardPopup", play.Show());
+
+			play.Do("click " + area + "ButtonGroup/Total");
+			play.Do("wait 0.3");
+			Assert.Contains("共進行了[ff7700]2[-]次探索", Text(play, screen + "Total/ScrollView/Common/Label"));
+			play.Do("click " + screen + "Total/Report");
+			play.Do("wait 0.3");
+			Assert.Contains("山賊王", play.Show(screen + "Report"));
+
+			// The next event is due: the exploration is over and can be finished.
+			play.Do("wait 3");
+			Assert.Equal(2, Sent(play, "15-1"));
+			Assert.Contains("探索結束", Text(play, area + "Description/ScrollView/Label"));
+			play.Do("click " + area + "ButtonGroup/Finish");
+			play.Do("wait 0.5");
+			Assert.Equal(1, Sent(play, "15-7"));
+			Assert.False(play.Find(screen + "Area").activeSelf);
+		}
+	}
 }

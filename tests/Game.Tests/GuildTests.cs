@@ -230,4 +230,94 @@ public class GuildTests
 			Assert.True(Active(play, GUILD + "MainWin"));
 		}
 	}
+
+	[Fact]
+	public void GuildCopyClaimsAKillBuysAnAttemptInspiresAndRanksTheDamage()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-copy.json"))
+		{
+			const string COPY = GUILD + "CopyWin/";
+			const string ROWS = COPY + "ScrollView/ListContent/";
+			const string FIGHT = COPY + "ArmyCopyFightWin(Clone)/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200003/Btn");
+			Assert.True(Sent(play, "9-64"));
+			Assert.Equal("董卓", Text(play, ROWS + "#0/CopyName"));
+			Assert.Equal("300/1200", Text(play, ROWS + "#0/Progress/Label"));
+			Assert.Equal("擊殺董卓開啟", Text(play, ROWS + "#1/ConditionLabel"));
+			Click(play, ROWS + "#2/RewardBtn");
+			Assert.True(Sent(play, "9-67 {\"fbid\":1001,\"batch\":0}"));
+			Assert.NotNull(play.Find("RewardPopup(Clone)"));
+			Assert.Equal("已領取", Text(play, ROWS + "#2/RewardBtn/Label"));
+			Click(play, COPY + "PromptCanvas/GetReward");
+			Assert.Contains("沒有獎勵可以領取", play.Show());
+
+			Click(play, ROWS + "#0");
+			Assert.Equal("剩餘次數：0", Text(play, FIGHT + "FightNum/Label"));
+			Click(play, FIGHT + "Fight");
+			Assert.Equal("是否花費20元寶購買一次挑戰次數？", Text(play, "Alert/Message"));
+			Click(play, "Alert/YesButton");
+			Assert.True(Sent(play, "9-66"));
+			Assert.Equal("剩餘次數：1", Text(play, FIGHT + "FightNum/Label"));
+			Click(play, FIGHT + "FightNum");
+			Assert.Contains("請先使用完挑戰次數", play.Show());
+			Click(play, FIGHT + "Inspir");
+			Click(play, "Alert/YesButton");
+			Assert.True(Sent(play, "9-65"));
+			Assert.Equal("鼓舞+5%", Text(play, FIGHT + "Inspir/Label"));
+			Assert.Equal("20", Text(play, FIGHT + "Inspir/Gold"));
+
+			Click(play, COPY + "HurtRank");
+			Assert.True(Sent(play, "9-69"));
+			Assert.Equal("Tester[ff6600] [青龍幫]", Text(play, COPY + "ArmyCopyDangerPopup(Clone)/ScrollView/ListContent/#0/Name"));
+			Assert.Equal("2", Text(play, COPY + "ArmyCopyDangerPopup(Clone)/ScrollView/ListContent/#1/Rank"));
+		}
+	}
+
+	[Fact]
+	public void GroupWarOpensFromTheHubSignsUpRefreshesAndRefusesTheAddition()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json"))
+		{
+			const string WAR = GUILD + "GroupWar/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200005/Btn");
+			Click(play, GUILD + "ActivityWin/Form/TopCanvas/ScrollView/ListContent/#0/ActivityIcon");
+			Assert.True(Sent(play, "40-1"));
+			Assert.Equal("接受報名中", Text(play, WAR + "Bottom/RegisterStatus"));
+			Assert.StartsWith("距離報名截至還剩餘：", Text(play, WAR + "Bottom/StartTime"));
+			Assert.Equal("已\n結\n束", Text(play, WAR + "Center/Preliminary1/Label"));
+			Assert.False(play.Find(WAR + "Center/Preliminary3").GetComponent<UIButton>().isEnabled);
+			Click(play, WAR + "Bottom/Register");
+			Assert.True(Sent(play, "40-3"));
+			Assert.Equal("已報名", Text(play, WAR + "Bottom/Register/Label"));
+			Assert.False(play.Find(WAR + "Bottom/Register").GetComponent<UIButton>().isEnabled);
+			Click(play, WAR + "Bottom/Refresh");
+			Assert.Contains("已刷新出戰名單", play.Show());
+			Click(play, WAR + "Bottom/Addition");
+			Assert.True(Sent(play, "40-5"));
+			Assert.Contains("名列前茅", play.Show());
+		}
+	}
+
+	[Fact]
+	public void GrabPearlListsTheRivalGuildsAndShowsAHostileOne()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/grab-pearl.json"))
+		{
+			const string GRAB = GUILD + "GrabPearl/";
+			const string TILES = GRAB + "ScrollView/ListContent/#0/Grid/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200005/Btn");
+			Click(play, GUILD + "ActivityWin/Form/TopCanvas/ScrollView/ListContent/#1/ActivityIcon");
+			Assert.True(Sent(play, "50-1 {\"page\":1}"));
+			Assert.Equal("剩餘搶奪次數：3", Text(play, GRAB + "GrabNum"));
+			Assert.Equal("[FF00C6]白虎幫[-]", Text(play, TILES + "MountainsItemRenderer(Clone)/NameLabel"));
+			Assert.True(Active(play, TILES + "MountainsItemRenderer(Clone)/Didui"));
+			Click(play, TILES + "MountainsItemRenderer(Clone)");
+			Assert.Equal("3級", Text(play, GRAB + "SnatchWin/From/GangLevel/GangLevelLabel"));
+			Assert.Equal("18/30", Text(play, GRAB + "SnatchWin/From/GangPeople/GangPeopleLabel"));
+			Assert.True(Active(play, GRAB + "SnatchWin/From/HostileLabel"));
+		}
+	}
 }

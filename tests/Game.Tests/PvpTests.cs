@@ -36,6 +36,12 @@ public class PvpTests
 		play.Do("wait 0.5");
 	}
 
+	/// <summary>Runs frames until the node shows the text (a reply may take a few frames, a push one more).</summary>
+	private static void Shows(Play play, string path, string text)
+	{
+		play.WaitFor(() => play.Find(path) != null && play.Show(path).Contains(text), text + " in " + path);
+	}
+
 	private static int Sent(Play play, string request)
 	{
 		return Array.FindAll(play.Requests, line => line.StartsWith(request + " ")).Length;
@@ -84,7 +90,7 @@ public class PvpTests
 			// Refresh from the player's own row: the list is asked again.
 			ClickRow<ArenaDefianterInfoValue>(play, list, d => d.userid == 10001, "RefreshBtn");
 			Assert.Equal(1, Sent(play, "14-2"));
-			Assert.Equal(2, Sent(play, "14-1"));
+			play.WaitFor(() => Sent(play, "14-1") == 2, "the list again");
 
 			// Five fights at once against the lower-ranked 乙: the rewards are shown.
 			ClickRow<ArenaDefianterInfoValue>(play, list, d => d.userid == 20002, "MutiDareBtn");
@@ -163,7 +169,7 @@ public class PvpTests
 			Assert.Contains("白虎道場", dojos);
 			Assert.Contains("1天", play.Find(war + "Top/Description").GetComponent<UILabel>().text);
 			Assert.True(play.Find(war + "Center/ScrollView/ListContent").transform.GetChild(0).Find("FireFlag").gameObject.activeSelf);
-			Assert.True(play.Find(war + "Top/Control/WinReward/RedDot").activeSelf);
+			play.WaitFor(() => play.Find(war + "Top/Control/WinReward/RedDot").activeSelf, "the win reward dot");
 
 			// Personal ranks need a guild.
 			Tap(play, war + "Top/Control/SelfRank");
@@ -177,6 +183,225 @@ public class PvpTests
 			Assert.Contains("甲[-][ff6600][聯盟]", select);
 			Assert.Contains("剩餘挑戰次數：12", select);
 			Assert.Contains("聯盟", play.Show(war + "WarFamilyBattleSelectView(Clone)/Bottom/Rank"));
+		}
+	}
+	[Fact]
+	public void FriendListsGivesRemovesAddsAndReceives()
+	{
+		using (Play play = ToCity("Replies/friend.json"))
+		{
+			string friend = MODULES + "Friend/";
+			string list = friend + "ScrollView/ListContent";
+			Tap(play, "City/AnchorBottom/Navigations/Friend");
+			Shows(play, friend + "MyFriendCanvas/HasFriendLabel", "2/100");
+			Assert.Contains("\"page_id\":1", Last(play, "13-11"));
+			Assert.Contains("甲", play.Show(list));
+
+			// Stamina to 乙, who can still get it today: the button then goes off.
+			ClickRow<MyFriendValue>(play, list, d => d.user_id == 20002, "Info/SendBtn");
+			Assert.Contains("\"user_id\":20002", Last(play, "13-3"));
+			play.WaitFor(() => !play.Find(list).transform.GetChild(1).Find("Info/SendBtn").GetComponent<UIButton>().isEnabled, "the stamina sent");
+
+			// 甲 is removed through the friend's actions and the confirm box.
+			ClickRow<MyFriendValue>(play, list, d => d.user_id == 20001, "Info/Background");
+			Assert.Contains("甲", play.Show(friend + "InterfloCanvas/Name"));
+			Tap(play, friend + "InterfloCanvas/Grid/Remove_friend");
+			Tap(play, "Alert/YesButton");
+			Assert.Contains("\"user_id\":20001", Last(play, "13-6"));
+			play.WaitFor(() => !play.Show(list).Contains("甲"), "甲 removed");
+
+			// Recommended: 丙 accepts the request, 丁's list is full; an empty search asks nothing.
+			ClickTab(play, friend + "Menu/Tab", 1);
+			Shows(play, list, "丁");
+			Assert.Equal(1, Sent(play, "13-1"));
+			ClickRow<FriendsValue>(play, list, d => d.user_id == 20003, "AddBtn");
+			Tap(play, friend + "FriendsCanvas/SendBtn");
+			Shows(play, "", "好友申請已發送");
+			ClickRow<FriendsValue>(play, list, d => d.user_id == 20004, "AddBtn");
+			Tap(play, friend + "FriendsCanvas/SendBtn");
+			Assert.Contains("\"suser_id\":20004", Last(play, "13-2"));
+			Shows(play, "", "對方好友已滿");
+			Tap(play, friend + "RecommendCanvas/SearchBtn");
+			Assert.Contains("請輸入搜尋的名字", play.Show());
+			play.Do("type " + friend + "RecommendCanvas/Input 戊");
+			Tap(play, friend + "RecommendCanvas/SearchBtn");
+			Assert.Contains("\"user_name\":\"戊\"", Last(play, "13-7"));
+			Shows(play, list, "戊");
+
+			// Stamina gifts: 甲's is taken, 乙's stays; one fewer left today.
+			ClickTab(play, friend + "Menu/Tab", 2);
+			Shows(play, friend + "ReceiveCanvas/Below/LaveLabel", "[ffff00]5[-]");
+			ClickRow<FriendEnduraceValue>(play, list, d => d.tid == 7, "ReceiveBtn");
+			Assert.Contains("\"tid\":7", Last(play, "13-5"));
+			Shows(play, friend + "ReceiveCanvas/Below/LaveLabel", "[ffff00]4[-]");
+			Assert.DoesNotContain("甲", play.Show(list));
+			Assert.Contains("乙", play.Show(list));
+
+			// A friendly fight with 乙.
+			ClickTab(play, friend + "Menu/Tab", 0);
+			ClickRow<MyFriendValue>(play, list, d => d.user_id == 20002, "Info/Background");
+			Tap(play, friend + "InterfloCanvas/Grid/Learn");
+			Assert.Contains("\"df_userid\":\"20002\"", Last(play, "13-10"));
+			play.WaitFor(() => play.Find("Battle") != null, "the fight");
+		}
+	}
+	[Fact]
+	public void TreasureMapFormsATeamFightsAndJoinsAnInvite()
+	{
+		using (Play play = ToCity("Replies/treasure-map.json"))
+		{
+			string map = MODULES + "TreasureMap/";
+			Tap(play, "City/AnchorBottom/Navigations/Bag");
+			ClickRow<DirectValue>(play, MODULES + "Bag/ListPanel/List", d => d.item_id == 12201, "ButtonUse");
+			Shows(play, map + "Center/LeftUser", "Tester");
+			Assert.Contains("\"item_id\":12201", Last(play, "38-1"));
+			Assert.True(play.Find(map + "Top/Stars/Star3").activeSelf);
+			Assert.False(play.Find(map + "Top/Stars/Star4").activeSelf);
+			Assert.False(play.Find(map + "Center/Start").GetComponent<UIButton>().isEnabled);
+
+			// Friends to invite: 乙 is taken, 甲 comes (the refresh push asks for the team again).
+			Tap(play, map + "Center/RightUser/Invite");
+			string invite = map + "TreasureMapInvite(Clone)/Center/ScrollView/Layout";
+			Shows(play, invite, "乙");
+			ClickRow<MyFriendValue>(play, invite, d => d.user_id == 20002, "Grid/Invite");
+			Shows(play, "", "對方已在其他隊伍");
+			ClickRow<MyFriendValue>(play, invite, d => d.user_id == 20001, "Grid/Invite");
+			Shows(play, map + "Center/RightUser", "甲");
+			Assert.Contains("\"invite_id\":20001", Last(play, "38-3"));
+			Assert.Contains("\"fuben_id\":501", Last(play, "38-2"));
+			Assert.False(play.Find(map + "TreasureMapInvite(Clone)").activeSelf);
+
+			// The fight is pushed and fetched; 丙's invite reaches the city.
+			Tap(play, map + "Center/Start");
+			play.WaitFor(() => Sent(play, "20-2") == 1 && play.Find("City/AnchorBottom/InviteButton").activeSelf, "the fight and the invite");
+			Assert.Contains("\"fuben_id\":501", Last(play, "38-9"));
+			Assert.Contains("\"battle_key\":\"tm-1\"", Last(play, "20-2"));
+			Assert.Null(play.Find(MODULES + "TreasureMap"));
+			Tap(play, "City/AnchorBottom/InviteButton");
+			Shows(play, "City/CityInvitePopup(Clone)/Label", "受邀次數：2/5");
+			Assert.Contains("丙", play.Show("City/CityInvitePopup(Clone)/ScrollView"));
+
+			// Joining 丙's team: the team screen as a member, who may only quit.
+			ClickRow<CityInviteValue>(play, "City/CityInvitePopup(Clone)/ScrollView/Layout", d => d.user_id == 20003, "Confirm");
+			Shows(play, map + "Center/LeftUser", "丙");
+			Assert.Contains("\"team_id\":\"t2\"", Last(play, "38-4"));
+			Assert.False(play.Find(map + "Center/Start").activeSelf);
+			Tap(play, map + "Center/Quit");
+			Shows(play, "", "你已成功離開隊伍");
+			Assert.Equal(1, Sent(play, "38-6"));
+		}
+	}
+
+	[Fact]
+	public void DiamondBattleShowsDriversRanksRewardsAndMines()
+	{
+		using (Play play = ToCity("Replies/diamond-battle.json"))
+		{
+			// The row opens once the info says the battle is open.
+			Tap(play, "City/AnchorBottom/Navigations/Activity");
+			play.WaitFor(() => Array.Exists(play.Find(MODULES + "Activity").GetComponentsInChildren<UIItemRenderer>(),
+				row => row.Data is ActivityValue data && data.module == "DiamondBattle" && data.time == 0), "the battle info");
+			ClickRow<ActivityValue>(play, MODULES + "Activity", data => data.module == "DiamondBattle", "Image");
+			string diamond = MODULES + "DiamondBattle/";
+			Shows(play, diamond + "Center/Drivers", "[ffff00]乙");
+			Assert.Contains("進行中", play.Show(diamond + "Bottom/LabelTime"));
+
+			// Today's resources: the two parts of red diamonds make one.
+			Tap(play, diamond + "Top/BtnReward");
+			Shows(play, "DiamondBattleRewardPopup(Clone)/Popup/Grid", "25");
+			Tap(play, "DiamondBattleRewardPopup(Clone)/Popup/Confirm");
+
+			// The drivers' gift: not out yet, then taken.
+			Tap(play, diamond + "Center/DriverReward");
+			Shows(play, "", "獎勵尚未發放");
+			Tap(play, diamond + "Center/DriverReward");
+			play.WaitFor(() => !play.Find(diamond + "Center/DriverReward").activeSelf, "the gift");
+			Tap(play, "RewardPopup(Clone)/Popup/Confirm");
+
+			// Ranking: the player is second.
+			Tap(play, diamond + "Top/BtnRank");
+			Shows(play, diamond + "RankCanvas/Popup/LabelName", "您的排名：2");
+			Tap(play, diamond + "RankCanvas/Popup/BtnClose");
+
+			// Mining: sent out, matched after 3 s, the fight pushed and replayed.
+			Tap(play, diamond + "Bottom/BtnMine");
+			Assert.True(play.Find(diamond + "GetCanvas").activeSelf);
+			play.WaitFor(() => Sent(play, "20-1") == 1, "the match and the fight");
+			Assert.Equal(1, Sent(play, "39-2"));
+			Assert.Equal(1, Sent(play, "39-32"));
+			Assert.Contains("\"battle_key\":\"db-1\"", Last(play, "20-1"));
+			play.WaitFor(() => play.Find("Battle") != null, "the fight");
+		}
+	}
+	[Fact]
+	public void MatchMagicalSignsUpWorshipsAndReplaysMyGame()
+	{
+		using (Play play = ToActivity("Replies/match-magical.json", "MatchMagical"))
+		{
+			string match = MODULES + "MatchMagical/";
+			Shows(play, match + "Panel/Card/NameTab/Label", "[ff990e][聯盟]");
+			Assert.True(Array.IndexOf(play.Requests, Last(play, "21-4")) < Array.IndexOf(play.Requests, Last(play, "21-1")));
+			Assert.Contains("1天01時01分01秒", play.Show(match + "Panel/Card/Label"));
+			Assert.Contains("今日剩餘膜拜次數：2", play.Show(match + "Panel/Bottom/LabelWorship"));
+
+			// Sign up: the tournament is asked again and the button says so.
+			Tap(play, match + "Panel/Bottom/BtnSign");
+			Shows(play, match + "Panel/Bottom/BtnSign", "已報名");
+			Assert.Equal(1, Sent(play, "21-2"));
+
+			// Worship: silver costs more than the player has; gold is taken, one worship left.
+			Tap(play, match + "Panel/Bottom/BtnWorship");
+			Assert.Contains("20000", play.Show(match + "Panel/WorshipPopup/Worship/SliverWorship/Cost"));
+			Tap(play, match + "Panel/WorshipPopup/Worship/SliverWorship/Panel");
+			Assert.Equal(0, Sent(play, "21-7"));
+			Tap(play, match + "Panel/WorshipPopup/Worship/GoldWorship/Panel");
+			Shows(play, "", "膜拜成功，恭喜獲得5耐力值");
+			Assert.Contains("\"ctype\":1", Last(play, "21-7"));
+			Shows(play, match + "Panel/Bottom/LabelWorship", "今日剩餘膜拜次數：1");
+			Assert.False(play.Find(match + "Panel/WorshipPopup").activeSelf);
+
+			// My games: won against 乙, lost to 丙; the first is replayed.
+			ClickTab(play, match + "TabBackground/Grid", 1);
+			Assert.Equal(1, Sent(play, "21-6"));
+			Shows(play, match + "MyGame", "丙 [ff6600][聯盟]");
+			Assert.Contains("十六強", play.Show(match + "MyGame"));
+			ClickRow<MatchMagicalMyGameVO>(play, match + "MyGame/LstMyGame/ListContent", d => d.hf_nickname == "乙", "Button");
+			Assert.Contains("\"battle_key\":\"mm-1\"", Last(play, "20-1"));
+			play.WaitFor(() => play.Find("Battle") != null, "the replay");
+		}
+	}
+
+	[Fact]
+	public void SnatchTreasureComposesAndSnatchesAFragment()
+	{
+		using (Play play = ToActivity("Replies/snatch-treasure.json", "SnatchTreasure"))
+		{
+			string snatch = MODULES + "SnatchTreasure/";
+			string bodies = snatch + "Treasure/TreasureBody/Grid/";
+			Shows(play, bodies + "Body0", "傳國玉璽");
+			Assert.Contains("{\"type\":1,\"treaid\":0}", Last(play, "16-1"));
+			Assert.False(play.Find(bodies + "Body1").activeSelf);
+
+			// The seal lacks a fragment; the art of war is whole and is composed, its fragments then gone.
+			Tap(play, snatch + "Treasure/Bottom/Compose");
+			Shows(play, "", "碎片不足，無法合成");
+			ClickRow<SnatchTreasureItemValue>(play, snatch + "Treasure/Heads/ListContent", d => d.treaid == 4002);
+			Assert.True(play.Find(bodies + "Body1").activeSelf);
+			Tap(play, snatch + "Treasure/Bottom/Compose");
+			Shows(play, "", "合成成功");
+			Assert.Contains("\"treaid\":4002", Last(play, "16-4"));
+			play.WaitFor(() => Sent(play, "16-1") == 2, "the list again");
+
+			// The seal's second fragment: 甲 and 乙 hold it; 甲 is fought.
+			ClickRow<SnatchTreasureItemValue>(play, snatch + "Treasure/Heads/ListContent", d => d.treaid == 4001);
+			Shows(play, bodies + "Body0/frag1/Count", "0");
+			Tap(play, bodies + "Body0/frag1");
+			Shows(play, snatch + "Enemy", "[FF00FF]高概率");
+			Assert.Contains("\"fragmentid\":40012", Last(play, "16-2"));
+			Assert.Contains("[FFFF00][S2]", play.Show(snatch + "Enemy"));
+			ClickRow<SnatchTreasureUserList>(play, snatch + "Enemy/ScrollView/ListContent", d => d.id == 20001, "Snatch");
+			Assert.Contains("{\"fragmentid\":40012,\"steal_type\":1,\"steal_id\":20001}", Last(play, "16-3"));
+			play.WaitFor(() => play.Find("Battle") != null, "the fight");
 		}
 	}
 }
