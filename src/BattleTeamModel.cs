@@ -6,6 +6,16 @@ public class BattleTeamModel : Model
 {
     private SocketManager mSocketManager;
 
+    private BattleTeamFightValue mFight;
+
+    /// <summary>
+    /// The last team fight fetched, which the "BattleTeam" module replays.
+    /// </summary>
+    public BattleTeamFightValue Fight
+    {
+        get { return mFight; }
+    }
+
     public BattleTeamModel()
     {
         mSocketManager = SocketManager.GetInstance();
@@ -25,6 +35,7 @@ public class BattleTeamModel : Model
             }
             return;
         }
+        mFight = fight;
         // A replay (treasure map report) and a live dungeon fight are shown by the same module.
         ModuleManager.Show("BattleTeam");
     }

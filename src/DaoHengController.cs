@@ -264,14 +264,16 @@ public class DaoHengController : Controller
             DaoHengHeroValue O = r.Data as DaoHengHeroValue;
             mCenterRender = r;
             mDaoHengModel.Game = O.hero_id;
-            HeroValue hero = mGlobalModel.GetHeroByTID(mDaoHengModel.HeroTid);
-            mLblExp.text = hero.now_exp + "/" + O.need_exp;
+            mDaoHengModel.HeroTid = mGlobalModel.GetHeroByID(O.hero_id).htid;
+            // O is the centred value: after a feeding it is the reply, which GlobalModel only takes after
+            // the screen is told, so the exp comes from O.
+            mLblExp.text = O.now_exp + "/" + O.need_exp;
             mLblExp.MakePixelPerfect();
             // Guards the division; with need_exp 0 the bar keeps its previous width.
             if (O.need_exp != 0)
             {
                 // Integer math, multiplied first: bg 300, exp 50 of 200 gives width 75.
-                mProgress.width = mProgressBg.width * hero.now_exp / O.need_exp;
+                mProgress.width = mProgressBg.width * O.now_exp / O.need_exp;
             }
             mLblDesc.text = "[ffffff]好感度越高，贈禮時直接升級的機率越大，當前機率：" + ColorConfig.GreenString + O.baoji;
             mLblDesc.MakePixelPerfect();
@@ -624,5 +626,11 @@ public class DaoHengController : Controller
 
         //拥有英雄
         mData = mDaoHengModel.GetHaveHero();
+        // The hero shown first: the one chosen before (HeroTid), else the first owned one.
+        List<DaoHengHeroValue> heroes = mData as List<DaoHengHeroValue>;
+        if (mGlobalModel.GetHeroByTID(mDaoHengModel.HeroTid) == null && heroes.Count > 0)
+        {
+            mDaoHengModel.HeroTid = mGlobalModel.GetHeroByID(heroes[0].hero_id).htid;
+        }
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Star-collection reward panel. Data is the ChangeHeroStarVO: stars collected (hasNum) against the
-/// current XmlCollectStar step (starId). Once enough stars are in, "Background/Get" claims reward1
+/// current XmlCollectStar step (starGetRewardStateAndId, the "has" of 4,18, as HandUpController and DungeonModel read it). Once enough stars are in, "Background/Get" claims reward1
 /// and "Background/GetGold" the paid reward2 (upgrad_price gold); Close hides the panel.
 /// </summary>
 public class DungeonCollectStar : UIScriptBehaviour
@@ -37,7 +37,7 @@ public class DungeonCollectStar : UIScriptBehaviour
     protected override void CommitData()
     {
         ChangeHeroStarVO value = mData as ChangeHeroStarVO;
-        XmlCollectStar step = value != null ? XmlModel.Get<XmlCollectStar>(value.starId) : null;
+        XmlCollectStar step = value != null ? XmlModel.Get<XmlCollectStar>(value.starGetRewardStateAndId) : null;
         if (step == null)
         {
             mStars.text = string.Empty;
@@ -52,7 +52,7 @@ public class DungeonCollectStar : UIScriptBehaviour
     {
         AudioManager.PlayButtonSound();
         ChangeHeroStarVO value = mData as ChangeHeroStarVO;
-        XmlCollectStar step = XmlModel.Get<XmlCollectStar>(value.starId);
+        XmlCollectStar step = XmlModel.Get<XmlCollectStar>(value.starGetRewardStateAndId);
         ModelManager.GetModel<DungeonModel>().DoDungeonCollectStarReward(step.star_need, isGold);
     }
 

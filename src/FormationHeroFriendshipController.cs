@@ -243,6 +243,7 @@ public class FormationHeroFriendshipController : UIAutoCommitBehaviour
         OnUpdateHeroPower(null);
         mLblExp.gameObject.SetActive(true);
         mLblDesc.gameObject.SetActive(true);
+        mDaoHengModel.HeroTid = mData.hero.htid;
         HeroValue myHero = mGlobalModel.GetHeroByTID(mDaoHengModel.HeroTid);
         List<DaoHengHeroValue> Herolist = mDaoHengModel.GetHaveHero();
         for (int i = 0; i < Herolist.Count; i++)

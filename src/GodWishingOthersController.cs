@@ -100,9 +100,9 @@ public class GodWishingOthersController : UIAutoCommitBehaviour
     {
         if(name =="OnGetReward")
         {
-            // Only DayScore rows carry GodWishingDayWishItemValue, and for them this cast yields
-            // null before the id is read.
-            GodWisherListTwoValue val = data as GodWisherListTwoValue;
+            // DayScore rows carry GodWishingDayWishItemValue, whose task is in .info.
+            GodWishingDayWishItemValue dayWish = data as GodWishingDayWishItemValue;
+            GodWisherListTwoValue val = dayWish != null ? dayWish.info : data as GodWisherListTwoValue;
             if(mGodWishType == GodWishType.DayPay)
             {
                mModel.DoDayWishPayShop(val.id);

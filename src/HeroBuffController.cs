@@ -101,7 +101,8 @@ public class HeroBuffController : UIScriptBehaviour
     }
 
     /// <summary>
-    /// Heroes: list_attribute is "attrId,value:cost1:cost2"; a hero adds its value to the sum once
+    /// Heroes: list_attribute is "attrId,value:?,12093,items:?,99901,silver" (bonus, then the activation cost
+    /// in items and silver); a hero adds its value to the sum once
     /// activated (1). Each stat id maps to a slot: 1 HP, 2 AT, 6 DF, 7 MDF, 32 FAT, 34 FDF.
     /// </summary>
     protected virtual void CreateData()
@@ -117,6 +118,11 @@ public class HeroBuffController : UIScriptBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             string[] parts = XmlModel.Get<XmlHero>(list[i].hero_id).list_attribute.Split(':');
+            if (parts.Length > 2)
+            {
+                list[i].need_num = int.Parse(parts[1].Split(',')[2]);
+                list[i].sliver = int.Parse(parts[2].Split(',')[2]);
+            }
             string[] attr = parts[0].Split(',');
             XmlNumericBaseCell cell = XmlModel.Get<XmlNumericBaseCell>(int.Parse(attr[0]));
             list[i].buff = cell.display + "+" + attr[1];

@@ -40,8 +40,8 @@ public class StoneSellerController : UIScriptBehaviour
 		EventDelegate.Add(back.onClick, OnClickBack);
 		
 		base.Start();
-		// Re-enabled after setup so OnEnable runs again with mLayout set and loads the list.
-		enabled = true;
+		// OnEnable ran before Start, with no mLayout yet; it is run again to load the list.
+		OnEnable();
 	}
 		
 	protected override void CommitData()

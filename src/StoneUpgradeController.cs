@@ -190,8 +190,8 @@ public class StoneUpgradeController : UIScriptBehaviour
 	private void OnClose()
 	{
 		if(gameObject != null)UnityEngine.Object.Destroy(gameObject);
-		// mHandler must be set through Handler before closing, or this call fails.
-		mHandler("HideStoneSelectRender", null);
+		// Only the Formation owner sets Handler; the Stone module leaves it null.
+		if (mHandler != null) mHandler("HideStoneSelectRender", null);
 	}
 	
 	public TypeEventHandler Handler

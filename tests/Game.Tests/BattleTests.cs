@@ -53,6 +53,68 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void DungeonStageFightPlaysItsWaveAndShowsTheNormalResult()
+	{
+		using (Play play = Play.ToCity("Replies/dungeon-normal.json", "Replies/dungeon-fight.json"))
+		{
+			string map = "City/AnchorModule/Dungeon/DungeonMap(Clone)/";
+			play.Do("click City/AnchorBottom/Navigations/Dungeon");
+			play.WaitFor(() => play.Find("City/AnchorModule/Dungeon/ScrollView/ListContent/DungeonsItemRenderer(Clone)") != null, "the chapters");
+			play.Do("click City/AnchorModule/Dungeon/ScrollView/ListContent/DungeonsItemRenderer(Clone)");
+			play.Do("click " + map + "ScrollView/Map/Cpoint(Clone)");
+			play.Do("click " + map + "DungeonFightSelect(Clone)/NodeFightSelect/0/Fight");
+			play.WaitFor(() => play.Find(BATTLE + "/BattleProgress(Clone)") != null, "the wave banner");
+			Assert.Equal("黃巾兵", play.Find(BATTLE + "/BattleProgress(Clone)/Title").GetComponent<UILabel>().text);
+			Assert.Equal("1/1", play.Find(BATTLE + "/BattleProgress(Clone)/Value").GetComponent<UILabel>().text);
+
+			// The wave is asked for with the lineup the challenge gave; both bandits fall and the victory panel counts up.
+			string finish = BATTLE + "/BattleNormalFinish(Clone)/";
+			play.WaitFor(() => play.Find(finish) != null, "the result panel");
+			Assert.Contains("4-2 {\"a1\":2001,\"a2\":2002,\"dungeon_id\":1,\"npc_id\":10101,\"type_army\":1,\"wave\":1,\"token\":\"\"}", play.Requests);
+			Assert.All(play.Find(BATTLE + "/Battleground/Scene/Enemy").GetComponentsInChildren<UIBattleHalfBodyRender>(), c => Assert.True(c.Dead));
+			play.Do("wait 1");
+			Assert.True(play.Find(finish + "Victory").activeSelf);
+			Assert.Equal("300", play.Find(finish + "Victory/Reward/Silver/Value").GetComponent<UILabel>().text);
+			Assert.Equal("60", play.Find(finish + "Victory/Reward/Exp/Value").GetComponent<UILabel>().text);
+			Assert.Contains("將魂", play.Show(finish + "Victory/Spoils"));
+			play.Do("click " + finish + "Victory/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find(BATTLE));
+			Assert.True(play.Find(map).activeInHierarchy);
+		}
+	}
+
+	[Fact]
+	public void ArenaFightShowsBothPlayersAndDrawsACardOnTheDragResult()
+	{
+		using (Play play = Play.ToCity("Replies/arena.json"))
+		{
+			ModelManager.GetModel<ArenaModel>().DoRankingFight(new ArenaDefianterInfoValue { order_num = 3, userid = 20001 });
+			play.WaitFor(() => play.Find(BATTLE + "/BattleUserInfo(Clone)") != null, "the players' bar");
+			play.Do("wait 0.1");
+			Assert.Contains("14-6 {\"order_num\":3,\"opponentid\":20001}", play.Requests);
+			Assert.Equal("甲", play.Find(BATTLE + "/BattleUserInfo(Clone)/Right/Nickname").GetComponent<UILabel>().text);
+			Assert.True(play.Find(BATTLE + "/BattleUserInfo(Clone)/Left/Sprite").activeSelf);
+			Assert.False(play.Find(BATTLE + "/BattleUserInfo(Clone)/Right/Sprite").activeSelf);
+
+			string finish = BATTLE + "/BattleDragFinish(Clone)/";
+			play.WaitFor(() => play.Find(finish) != null, "the result panel");
+			play.Do("wait 0.5");
+			Assert.True(play.Find(finish + "Victory").activeSelf);
+			Assert.Equal("50000", play.Find(finish + "UserInfo/RightAbility").GetComponent<UILabel>().text);
+			// Confirm waits for a card to be drawn; the drawn card shows the fight's silver.
+			Assert.False(play.Find(finish + "Button/Confirm").GetComponent<UIButton>().isEnabled);
+			play.Do("click " + finish + "Victory/Items/Item2");
+			play.Do("wait 1");
+			Assert.Equal("1100", play.Find(finish + "Victory/Items/Item2/Face/GoodsItemRenderer/Number").GetComponent<UILabel>().text);
+			play.Do("click " + finish + "Button/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find(BATTLE));
+			Assert.Equal(BattleType.None, ModelManager.GetModel<BattleModel>().Type);
+		}
+	}
+
+	[Fact]
 	public void HangUpShowsTheStageAndFastHangUpRewardsOnceThenRefusesAtTheLimit()
 	{
 		using (Play play = Play.ToCity("Replies/hangup.json"))
@@ -78,6 +140,75 @@ public class BattleTests
 			play.Do("wait 1");
 			Assert.Single(play.Requests, r => r.StartsWith("42-4"));
 			Assert.Contains("快速掛機次數已達上限", play.Show());
+		}
+	}
+
+	[Fact]
+	public void HangUpTimerRunsOutAndTheIdleFightPlaysInTheCity()
+	{
+		using (Play play = Play.ToCity("Replies/hangup.json", "Replies/hangup-fight.json"))
+		{
+			string view = "City/AnchorHangUp/HandUpBattleView(Clone)";
+			WaitForStage(play);
+			string silver = play.Find(HANG_UP + "Top/Silver/Label").GetComponent<UILabel>().text;
+			play.WaitFor(() => play.Find(view) != null, "the idle fight");
+			Assert.Contains(play.Requests, r => r.StartsWith("42-6"));
+			Assert.False(play.Find(HANG_UP + "Top/NextTime").activeSelf);
+
+			// Our hero walks up to the bandit and beats him; the silver drop reaches the top bar and the fight ends.
+			play.WaitFor(() => play.Find(view + "/HandUpBattleFinish(Clone)") != null, "the victory banner");
+			Assert.True(play.Find(view + "/Battleground/Scene/Enemy").GetComponentInChildren<UIBattleHalfBodyRender>().Dead);
+			play.Do("wait 3");
+			Assert.Null(play.Find(view));
+			Assert.Equal((int.Parse(silver) + 500).ToString(), play.Find(HANG_UP + "Top/Silver/Label").GetComponent<UILabel>().text);
+			Assert.StartsWith("下次遇敵：59", play.Find(HANG_UP + "Top/NextTime/Label").GetComponent<UILabel>().text);
+			Assert.True(play.Find(HANG_UP + "Top/NextTime").activeSelf);
+			Assert.False(ModelManager.GetModel<HandUpModel>().IsInBattle);
+			play.Do("click " + HANG_UP + "Bottom/FastHangUp");
+			Assert.NotNull(play.Find("HandUpFastHangUpPopup(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void HangUpClaimsTheStageBoxCollectsStarsAndSweeps()
+	{
+		using (Play play = Play.ToCity("Replies/hangup.json", "Replies/hangup-box.json"))
+		{
+			play.WaitFor(() => play.Find(HANG_UP + "Top/Title/Label").GetComponent<UILabel>().text == "第5關", "the idle-battle stage");
+			Assert.Equal("5/5", play.Find(HANG_UP + "Center/Progress/Label").GetComponent<UILabel>().text);
+			play.Do("click " + HANG_UP + "Center/Box");
+			string box = "HandUpBoxRewardPopup(Clone)/";
+			Assert.Equal("第5關獎勵", play.Find(box + "Tips").GetComponent<UILabel>().text);
+			Assert.Equal(2, play.Find(box + "ScrollView").GetComponentsInChildren<UIGoodsItemRenderer>().Length);
+			play.Do("click " + box + "Bottom/GetReward");
+			play.WaitFor(() => play.Find(HANG_UP + "Center/Progress/Label").GetComponent<UILabel>().text == "1/5", "the box bar after the claim");
+			Assert.Contains("42-5 {\"gid\":661005}", play.Requests);
+			Assert.Contains("5000", play.Show("RewardPopup(Clone)"));
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
+
+			// Four stars against the three of step 1: the free reward, then step 2 needs six.
+			play.Do("click " + HANG_UP + "Top/CollectStarButton");
+			string stars = "City/AnchorHangUp/DungeonCollectStar(Clone)/Background/";
+			Assert.Equal("4/3", play.Find(stars + "Stars").GetComponent<UILabel>().text);
+			play.Do("click " + stars + "Get");
+			play.WaitFor(() => play.Find(stars + "Stars").GetComponent<UILabel>().text == "4/6", "the next star step");
+			Assert.Contains("4-19 {\"star\":3,\"is_gold\":0}", play.Requests);
+			Assert.False(play.Find(stars + "GetGold").GetComponent<UIButton>().isEnabled);
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
+			play.Do("click " + stars + "Close");
+
+			// The quick battle (level 41): refused once, then five sweeps.
+			play.Do("click " + HANG_UP + "Center/Mopup");
+			play.Do("click HandUpMopupPopup(Clone)/Bottom/MopupFive");
+			play.Do("wait 0.5");
+			Assert.Contains("體力不足", play.Show());
+			play.Do("click Alert/YesButton");
+			play.Do("click " + HANG_UP + "Center/Mopup");
+			play.Do("click HandUpMopupPopup(Clone)/Bottom/MopupFive");
+			play.WaitFor(() => play.Find("RewardPopup(Clone)") != null, "the sweep rewards");
+			Assert.Equal(2, play.Requests.Count(r => r == "42-3 {\"num\":5}"));
+			Assert.Contains("掃蕩獎勵", play.Show("RewardPopup(Clone)"));
+			Assert.Contains("7000", play.Show("RewardPopup(Clone)"));
 		}
 	}
 

@@ -275,7 +275,7 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void GroupWarOpensFromTheHubSignsUpRefreshesAndRefusesTheAddition()
+	public void GroupWarSignsUpRefusesTheAdditionAndWatchesAPreliminaryDay()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json"))
 		{
@@ -297,11 +297,47 @@ public class GuildTests
 			Click(play, WAR + "Bottom/Addition");
 			Assert.True(Sent(play, "40-5"));
 			Assert.Contains("名列前茅", play.Show());
+			Click(play, WAR + "Center/Preliminary2");
+			Assert.True(Sent(play, "40-8 {\"day\":2,\"type\":1,\"page\":1,\"nickname\":\"\"}"));
+			const string DAY = WAR + "GroupWarPreliminary(Clone)/";
+			Assert.Equal("青龍幫\nTester", Text(play, DAY + "Bottom/Arena1/Content/Attacker/Name"));
+			Assert.True(Active(play, DAY + "Bottom/Arena1/Content/Attacker/Win"));
+			Assert.Equal("朱雀幫\nLin", Text(play, DAY + "Bottom/Arena2/Content/Defender/Name"));
+			Assert.False(Active(play, DAY + "Bottom/Arena3/Content"));
+			Click(play, DAY + "Center/GroupWarMessager(Clone)/Bar");
+			Assert.True(Sent(play, "40-21 {\"day\":2,\"cityid\":0,\"place\":0,\"ak_unique\":\"\",\"df_unique\":\"\"}"));
+			Assert.Equal("Tester 擊敗 Kai\nBeta 攻擊 Lin", Text(play, DAY + "Center/GroupWarMessager(Clone)/Panel/Report"));
+			Click(play, DAY + "Top/Chat");
+			Assert.True(Sent(play, "40-22"));
+			Assert.StartsWith("[00ff00][青龍幫][-] Beta: 好\n", Text(play, DAY + "GroupWarChat(Clone)/Popup/Messages"));
+			play.Do("type " + DAY + "GroupWarChat(Clone)/Popup/Input 集合");
+			Click(play, DAY + "GroupWarChat(Clone)/Popup/Send");
+			Assert.True(Sent(play, "40-23 {\"msg\":\"集合\"}"));
+			Assert.Contains("元寶不足", play.Show());
 		}
 	}
 
 	[Fact]
-	public void GrabPearlListsTheRivalGuildsAndShowsAHostileOne()
+	public void GroupWarFinalListsTheCityHolders()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json", "Replies/group-war-final.json"))
+		{
+			const string WAR = GUILD + "GroupWar/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200005/Btn");
+			Click(play, GUILD + "ActivityWin/Form/TopCanvas/ScrollView/ListContent/#0/ActivityIcon");
+			Assert.False(play.Find(WAR + "Center/Final2").GetComponent<UIButton>().isEnabled);
+			Click(play, WAR + "Center/Final1");
+			Assert.True(Sent(play, "40-9 {\"cityid\":0,\"round\":0,\"page\":1,\"ak_unique\":\"\",\"df_unique\":\"\"}"));
+			Assert.Equal("1: 青龍幫\n2: 白虎幫\n3: ?\n", Text(play, WAR + "GroupWarFinal(Clone)/Center/List"));
+			Assert.False(Active(play, WAR + "GroupWarFinal(Clone)/PalaceInfo"));
+			Click(play, WAR + "GroupWarFinal(Clone)/Top/Back");
+			Assert.Null(play.Find(WAR + "GroupWarFinal(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void GrabPearlListsTheRivalGuildsBuildsACrewAndSummonsWithSilver()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/grab-pearl.json"))
 		{
@@ -318,6 +354,22 @@ public class GuildTests
 			Assert.Equal("3級", Text(play, GRAB + "SnatchWin/From/GangLevel/GangLevelLabel"));
 			Assert.Equal("18/30", Text(play, GRAB + "SnatchWin/From/GangPeople/GangPeopleLabel"));
 			Assert.True(Active(play, GRAB + "SnatchWin/From/HostileLabel"));
+			Click(play, GRAB + "SnatchWin/From/SnatchBtn");
+			const string TEAM = GRAB + "GrabTeamWin/";
+			const string SLOTS = TEAM + "Bom/BomCanvas/ScrollView/PlayCanvas/";
+			const string BETA = TEAM + "Top/TopCanvas/ScrollView/ListContent/#2/";
+			Assert.Equal("Tester", Text(play, SLOTS + "Slot0/Name"));
+			Assert.True(Active(play, SLOTS + "Slot0/Crown"));
+			Assert.Equal("Gamma", Text(play, SLOTS + "Slot2/Name"));
+			Assert.Equal("Beta", Text(play, BETA + "Name"));
+			Assert.False(Active(play, BETA + "CheckToggle"));
+			Click(play, BETA + "Grid/BtnBuy");
+			Assert.Equal("250", Text(play, "GrabTeamBuyPopup(Clone)/Background/Canvas/Bg/LabelPrice/Sprite/Label"));
+			Click(play, "GrabTeamBuyPopup(Clone)/Background/Canvas/BtnBuy");
+			Assert.True(Sent(play, "50-2 {\"cuser_id\":10002}"));
+			Assert.True(Active(play, BETA + "CheckToggle"));
+			Click(play, BETA + "CheckToggle");
+			Assert.Contains("最多隻能召集兩位隊員", play.Show());
 		}
 	}
 }

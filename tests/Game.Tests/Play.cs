@@ -83,15 +83,16 @@ public sealed class Play : IDisposable
 
 	private static readonly BindingFlags PRIVATE = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-	// Runs frames until every request the game has sent is answered and every reply handed to the game (5 s at most),
-	// so that a busy machine gives the same run as an idle one.
+	// Runs frames that take no game time until every request the game has sent is answered and every reply handed to
+	// the game (5 s at most), as if the network were instant: a busy machine gives the same run as an idle one.
 	private void Settle()
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		for (int quiet = 0; quiet < 3 && watch.Elapsed.TotalSeconds < 5; )
 		{
 			quiet = IsNetworkIdle() ? quiet + 1 : 0;
-			GameHost.Wait(GameHost.FrameTime);
+			EngineLoop.Frame(0);
+			System.Threading.Thread.Sleep(1);
 		}
 	}
 
