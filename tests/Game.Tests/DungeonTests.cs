@@ -275,6 +275,67 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void HellBattleBuysAWinBuffWithStars()
+	{
+		using (Play play = Play.ToCity("Replies/hell-battle.json", "Replies/hell-battle-buff.json"))
+		{
+			OpenFromHub(play, "Activity", "HellBattle");
+			string buff = MODULES + "HellBattle/HellBattleWinBuff/";
+			Until(play, buff + "Grid", "攻擊加成");
+			Assert.Equal("[0cedde]第3關", Text(play, buff + "Canvas/LabelCopy"));
+			Assert.Equal("[f8e406]生命加成\n[01fd30]+3%", Text(play, buff + "Grid/HellBattleWinBuffItemRenderer(Clone)/Label"));
+			Assert.False(play.Find(buff + "Grid").transform.GetChild(1).Find("Btn").GetComponent<UIButton>().isEnabled);
+			Assert.True(UICamera.Click(play.Find(buff + "Grid").transform.GetChild(0).Find("Btn").gameObject));
+			play.WaitFor(() => Sent(play, "33-7") == 1, "the buff bought");
+			Assert.Contains("33-7 {\"cstar\":3}", play.Requests);
+		}
+	}
+
+	[Fact]
+	public void HellBattleResetsRunsOutOfLivesAndBuysTheMysteryGift()
+	{
+		using (Play play = Play.ToCity("Replies/hell-battle-run.json"))
+		{
+			OpenFromHub(play, "Activity", "HellBattle");
+			string hell = MODULES + "HellBattle/";
+			string copy = hell + "HellBattleCopyPanel/";
+			Until(play, copy + "CopyCanvas/ScrollView", "簡單");
+			Assert.True(play.Find(copy + "Border/Label/Grid/Life2").activeSelf);
+			Assert.False(play.Find(copy + "Border/Label/Grid/Life3").activeSelf);
+			// Reset ends the run: its rewards, then the start screen.
+			play.Do("click " + copy + "Bottom/Btn");
+			play.Do("click Alert/YesButton");
+			Until(play, "", "本次闖關總結");
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
+			Until(play, hell + "HellBattleNormal/Bottom/LabelPlayTime", "挑戰次數：1");
+
+			// A new run, auto pass-three: stage 1 won, stage 2 lost (the hint).
+			play.Do("click " + hell + "HellBattleNormal/BtnStart");
+			Until(play, copy + "CopyCanvas/ScrollView", "簡單");
+			Assert.True(play.Find(copy + "Border/Label/Grid/Life3").activeSelf);
+			play.Do("click " + copy + "Bottom/BtnAuto");
+			Until(play, hell + "HellBattleAuto/Canvas/ScrollView", "戰鬥失敗！");
+			Assert.Contains("3星挑戰失敗，建議手動選擇難度", play.Show());
+			Assert.Contains("[ffff00]第1關", play.Show(hell + "HellBattleAuto/Canvas/ScrollView"));
+			Assert.Equal("[ffff00]3", Text(play, hell + "HellBattleAuto/Canvas/HellBattleAutoReward/LabelDesc/Star/Label"));
+			// The run comes back with no life left: it ends by itself.
+			play.Do("click " + hell + "HellBattleAuto/Canvas/BtnOK");
+			play.WaitFor(() => Sent(play, "33-3") == 2, "the reset of a run with no life");
+			Assert.Contains("復活次數已用完，自動退出闖關", play.Show());
+			play.WaitFor(() => play.Find(hell + "HellBattleNormal/Bottom/BtnMysteryShop").activeSelf, "the mystery gift");
+			Assert.False(play.Find(copy.TrimEnd('/')).activeSelf);
+
+			play.Do("click " + hell + "HellBattleNormal/Bottom/BtnMysteryShop");
+			string gift = hell + "HellBattleMysteryGiftPopup(Clone)/Background/DescBackground/NormalReward/";
+			Assert.Equal("200", Text(play, gift + "OPriceLabel/Sprite/Label"));
+			Assert.Equal("100", Text(play, gift + "SPriceLabel/Sprite/Label"));
+			play.Do("click " + gift + "NormalGetButton");
+			play.WaitFor(() => Sent(play, "33-14") == 1 && play.Find(hell + "HellBattleMysteryGiftPopup(Clone)") == null, "the gift");
+			Assert.False(play.Find(hell + "HellBattleNormal/Bottom/BtnMysteryShop").activeSelf);
+		}
+	}
+
+	[Fact]
 	public void HellExchangeExchangesTwoOfAnItem()
 	{
 		using (Play play = Play.ToCity("Replies/hell-exchange.json"))

@@ -65,6 +65,34 @@ public class EquipTests
 			Assert.Equal(2, Sent(play, "3-8 {\"bid\":1}"));
 			Assert.Contains("擴儲成功", play.Show(""));
 			Assert.Contains("攜帶數:[00CC00]4/110", play.Show(EQUIP));
+
+			// The sword's detail: both set pieces are worn, so the first tier is lit; Strengthen opens the hub.
+			Click(play, GEAR + "/Item/Icon");
+			string popup = play.Show("EquipSuitPopup(Clone)");
+			Assert.Contains("等級: 5/60", popup);
+			Assert.Contains("青龍套裝", popup);
+			Assert.Contains("攻擊: +100", popup);
+			Assert.Contains("Name label=\"玄武甲\"", popup);
+			ClickRow(play, "EquipSuitPopup(Clone)/Border/Bottom", 1, "Button");
+			Assert.Null(play.Find("EquipSuitPopup(Clone)"));
+			Assert.Contains("等級: 5", play.Show(PROMOTE + "/EquipStrengthenView"));
+			Click(play, PROMOTE + "/HeadPanel/Back");
+
+			// Selling: nothing ticked is refused, then the two spare swords (rows 3 and 4) go.
+			Click(play, EQUIP + "/Menu/SellBtn");
+			Click(play, EQUIP + "/SellItemWin/Bottom/Sell");
+			Assert.Contains("還沒有選擇需要出售的物品", play.Show(""));
+			ClickRow(play, EQUIP + "/SellItemWin/ScrollView/ListContent", 2, "CheckToggle");
+			ClickRow(play, EQUIP + "/SellItemWin/ScrollView/ListContent", 3, "CheckToggle");
+			Assert.Contains("Price label=\"1000\"", play.Show(EQUIP + "/SellItemWin/Bottom"));
+			Click(play, EQUIP + "/SellItemWin/Bottom/Sell");
+			Assert.Contains("3-5 {\"bid\":1,\"istr\":\"103:1|104:1|\"}", play.Requests);
+			Assert.Contains("出售成功，獲得1000銀幣", play.Show(""));
+			Assert.False(play.Find(EQUIP + "/SellItemWin").activeSelf);
+			ClickChild(play, EQUIP + "/Menu/Tab", 1);
+			ClickChild(play, EQUIP + "/Menu/Tab", 0);
+			Assert.Contains("攜帶數:[00CC00]2/110", play.Show(EQUIP));
+			Assert.Equal(2, play.Find(EQUIP + "/ScrollView/List").transform.childCount);
 		}
 	}
 
@@ -165,6 +193,29 @@ public class EquipTests
 	}
 
 	[Fact]
+	public void IntensifyMasterShowsTheGearTier()
+	{
+		using (Play play = ToModule("Formation", "Replies/equip-promote.json"))
+		{
+			Click(play, "City/AnchorModule/Formation/Lineup/HeroPanel/HeroAttribute/Attribute/IntensifyMaster");
+			string panel = "City/AnchorModule/Formation/FormationIntensifyMasterPanel(Clone)";
+			// The armour at level 8 holds the four pieces below the first tier (level 10).
+			Assert.Contains("Title/Label label=\"裝備強化大師0級\"", play.Show(panel));
+			Assert.Contains("四件裝備強化到10級", play.Show(panel + "/Attribute"));
+			Assert.Contains("Progress/Label label=\"8/10\"", play.Show(panel + "/Equip/Grid"));
+			Click(play, panel + "/Top/EquipRefine");
+			Assert.Contains("裝備精煉大師0級", play.Show(panel + "/Attribute"));
+			Click(play, panel + "/Top/EquipStrength");
+			// The second sword is at the cap (twice the player's level); the armour opens the hub.
+			ClickChild(play, panel + "/Equip/Grid", 1);
+			Assert.Contains("強化等級已達上限！", play.Show(""));
+			Assert.Null(play.Find(PROMOTE));
+			ClickChild(play, panel + "/Equip/Grid", 3);
+			Assert.Contains("等級: 8", play.Show(PROMOTE + "/EquipStrengthenView"));
+		}
+	}
+
+	[Fact]
 	public void EquipWashRollsAndKeepsExtraStats()
 	{
 		using (Play play = Play.ToCity("Replies/equipment.json", "Replies/equip-wash.json"))
@@ -237,6 +288,23 @@ public class EquipTests
 			Assert.Equal(2, Sent(play, "3-8 {\"bid\":6}"));
 			Assert.Contains("擴儲成功", play.Show(""));
 			Assert.Contains("/210", play.Show(BAG + "/Bottom"));
+
+			// Selling treasures: the quality filter ticks the two spare quality-4 ones.
+			ClickChild(play, BAG + "/Menu/Tab", 1);
+			Click(play, BAG + "/Menu/ButtonSell");
+			string sell = "SellItemPopup(Clone)";
+			Click(play, sell + "/Bottom/Sell");
+			Assert.Contains("還沒有選擇需要出售的物品", play.Show(""));
+			Click(play, sell + "/Top/Filter");
+			Click(play, sell + "/TreasureSellFilterPanel(Clone)/Qualities/Quality4");
+			Click(play, sell + "/TreasureSellFilterPanel(Clone)/Confirm");
+			Assert.Contains("Select/Label label=\"2\"", play.Show(sell));
+			Assert.Contains("Price/Label label=\"2000\"", play.Show(sell));
+			Click(play, sell + "/Bottom/Sell");
+			Assert.Contains("3-5 {\"bid\":3,\"istr\":\"405:1|404:1|\"}", play.Requests);
+			Assert.Contains("Select/Label label=\"0\"", play.Show(sell));
+			play.WaitFor(() => play.Find(sell + "/ScrollView/ListContent").transform.childCount == 2, "two rows left");
+			Assert.DoesNotContain("孫子兵法", play.Show(BAG + "/ListPanel"));
 		}
 	}
 
@@ -247,7 +315,19 @@ public class EquipTests
 		{
 			ClickChild(play, BAG + "/Menu/Tab", 1);
 			Assert.Contains("等級: 1", play.Show(BAG + "/ListPanel/List/BagTreasureRenderer(Clone)"));
-			ClickRow(play, BAG + "/ListPanel/List", 0, "ButtonStrengthen");
+			// The exp treasure's detail, then the worn seal's, whose Strengthen opens the hub.
+			ClickRow(play, BAG + "/ListPanel/List", 4, "Item");
+			string popup = play.Show("TreasureBasePopup(Clone)");
+			Assert.Contains("Name label=\"聚寶盆\"", popup);
+			Assert.Contains("強化攻擊寶物的經驗", popup);
+			ClickRow(play, "TreasureBasePopup(Clone)/Content/ButtonGrid", 0, "Button");
+			Assert.Null(play.Find("TreasureBasePopup(Clone)"));
+			ClickRow(play, BAG + "/ListPanel/List", 0, "Item");
+			popup = play.Show("TreasureUnionPopup(Clone)");
+			Assert.Contains("Normal label=\"攻擊 +110\"", popup);
+			Assert.Contains("Level label=\"等級: 1\"", popup);
+			ClickRow(play, "TreasureUnionPopup(Clone)/Border/Bottom", 0, "Button");
+			Assert.Null(play.Find("TreasureUnionPopup(Clone)"));
 			string view = PROMOTE + "/TreasureStrengthenView";
 			Assert.Contains("Exp label=\"50/200\"", play.Show(view));
 			// Nothing chosen yet, then the two exp treasures are added.
@@ -351,6 +431,118 @@ public class EquipTests
 			Assert.False(play.Find(EQUIP + "/ScrollView").activeInHierarchy);
 			// Only the active sword can be raised a level.
 			Assert.Equal(1, panel.Split("/BuffUp\n").Length - 1);
+			// Its level-up popup: level 1 now, 2 next, for 1000 silver, two 煉獄幣 (none owned) and the spare sword.
+			Assert.True(UICamera.Click(play.Find(EQUIP + "/EquipCollectfPanel/ItemPanel/Grid").transform.GetChild(0).Find("BuffUp").gameObject));
+			play.Do("wait 0.5");
+			string popup = "EquipBuffUp(Clone)/Content";
+			string up = play.Show(popup);
+			Assert.Contains("收集等級: [00ff00]2級", up);
+			Assert.Contains("當前屬性: [00ff00]攻擊+100", up);
+			Assert.Contains("label=\"[ffff00]1000\"", up);
+			Assert.Contains("Material2/Number label=\"0/2\"", up);
+			Assert.Contains("Material1/Number label=\"1/1\"", up);
+			Click(play, popup + "/BtnYes");
+			Assert.Contains("煉獄幣不足", play.Show(""));
+			Click(play, popup + "/BtnYes");
+			Assert.Equal(2, Sent(play, "36-2 {\"itemid\":2001}"));
+			Assert.Contains("升級成功", play.Show(""));
+			play.Do("wait 2");
+			Assert.Contains("收集等級: [00ff00]3級", play.Show(popup));
+			Assert.Equal(2, ModelManager.GetModel<GlobalModel>().GetEquipCollectByID(2001).level);
+		}
+	}
+
+	private static Play ToTreasureStone()
+	{
+		Play play = Play.ToCity("Replies/equipment.json", "Replies/treasure-stone.json");
+		Click(play, "City/AnchorBottom/Navigations/Training", 1);
+		foreach (UITrainingItemRenderer row in play.Find("City/AnchorModule/Training").GetComponentsInChildren<UITrainingItemRenderer>())
+		{
+			if (((TrainningValue)row.Data).module == "TreasureStone")
+			{
+				Assert.True(UICamera.Click(row.transform.Find("Image").gameObject));
+			}
+		}
+		play.Do("wait 1");
+		return play;
+	}
+
+	[Fact]
+	public void TreasureStoneGamblesACrystalAndBuysOne()
+	{
+		using (Play play = ToTreasureStone())
+		{
+			string gamble = "City/AnchorModule/TreasureStone/TreasureStoneGamble(Clone)";
+			Click(play, "City/AnchorModule/TreasureStone/Top/GambleStone");
+			Assert.Contains("結晶碎片：120", play.Show(gamble + "/Top"));
+			Click(play, gamble + "/Center/Start");
+			Assert.Contains("請先選擇一個結晶", play.Show(""));
+			Click(play, gamble + "/Center/LuckPlate/RollPlate");
+			ClickRow(play, gamble + "/CommonListPopup/Popup/ScrollView/List", 0, "Insert");
+			Click(play, gamble + "/Center/Start", 2);
+			Assert.Contains("52-4 {\"etid\":602}", play.Requests);
+			Assert.Contains("初級精煉石", play.Show("RewardPopup(Clone)"));
+			Assert.Contains("結晶碎片：100", play.Show(gamble + "/Top"));
+			Click(play, "RewardPopup(Clone)/Popup/Confirm");
+			// The store: the attack crystal for 50 shards.
+			Click(play, gamble + "/Top/Stone");
+			string store = "City/AnchorModule/TreasureStone/TreasureStoneStore(Clone)";
+			Assert.Contains("攻擊結晶", play.Show(store + "/List"));
+			ClickRow(play, store + "/List", 1, "Exchange");
+			Assert.Contains("52-3 {\"id\":1}", play.Requests);
+			Assert.Contains("兌換成功", play.Show(""));
+			Assert.Contains("結晶碎片：50", play.Show(store + "/Top/Cuilian"));
+		}
+	}
+
+	[Fact]
+	public void TreasureStoneSocketsACrystal()
+	{
+		using (Play play = ToTreasureStone())
+		{
+			string stone = "City/AnchorModule/TreasureStone";
+			Assert.Contains("52-1 {}", play.Requests);
+			Click(play, stone + "/Center/Treasure");
+			Assert.Contains("孫子兵法", play.Show(stone + "/CommonListPopup"));
+			ClickChild(play, stone + "/CommonListPopup/Popup/ScrollView/List", 0);
+			Assert.Contains("傳國玉璽[-] [00FF00]精煉+3", play.Show(stone + "/Center/Treasure/TreasureDesc"));
+			Assert.Contains("攻擊 +50", play.Show(stone + "/Bottom/AttributeAdd"));
+			// Slot 3 opens at refine stage 5: tapping it asks nothing.
+			Assert.Contains("精煉+5", play.Show(stone + "/Bottom/Grid"));
+			ClickChild(play, stone + "/Bottom/Grid", 2);
+			Assert.Contains("開啟孔位需要提升寶物的精煉等級", play.Show(""));
+			// Slot 2 is open and empty: the life crystal (highest level first) goes in.
+			ClickChild(play, stone + "/Bottom/Grid", 1);
+			Assert.Contains("生命結晶", play.Show(stone + "/CommonListPopup"));
+			ClickRow(play, stone + "/CommonListPopup/Popup/ScrollView/List", 0, "Insert");
+			Assert.Contains("52-2 {\"etid\":401,\"gtid\":602,\"pos\":2}", play.Requests);
+			Assert.Contains("生命 +300", play.Show(stone + "/Bottom/AttributeAdd"));
+			Assert.Equal(0, Sent(play, "52-2 {\"etid\":401,\"gtid\":603"));
+		}
+	}
+
+	[Fact]
+	public void CollectionBonusActivatesAHero()
+	{
+		using (Play play = ToModule("Hero", "Replies/collection-bonus.json"))
+		{
+			string panel = "City/AnchorModule/Hero/HeroBuffPanel";
+			ClickChild(play, "City/AnchorModule/Hero/Menu/Tab", 2);
+			Assert.Contains("Count label=\"1/2\"", play.Show(panel));
+			Assert.Contains("攻擊: [00ff00]+50", play.Show(panel));
+			Assert.False(play.Find("City/AnchorModule/Hero/ListPanel").activeInHierarchy);
+			foreach (HeroBuffItemRenderer row in play.Find(panel).GetComponentsInChildren<HeroBuffItemRenderer>())
+			{
+				if (((DaoHengHeroValue)row.Data).hero_id == 2005)
+				{
+					Assert.True(UICamera.Click(row.transform.Find("Icon").gameObject));
+				}
+			}
+			play.Do("wait 0.3");
+			Assert.Contains("8 / 5000", play.Show(panel + "/HeroBuffAlert/Content/Cost"));
+			Click(play, panel + "/HeroBuffAlert/Content/Activate");
+			Assert.Contains("27-5 {\"hero_id\":2005}", play.Requests);
+			Assert.Contains("啟用成功", play.Show(""));
 		}
 	}
 }

@@ -431,6 +431,40 @@ public class EventTwoTests
 			Notice(play, "使用折扣牌成功");
 			Shows(play, MAIN + "Center/Find/Price", "400");
 			Until(play, () => Text(play, MAIN + "Center/Discount/Timer").StartsWith("許願八折"), "the discount timer");
+
+			// The other tabs list their rows; a claim marks the row and shows the table's rewards.
+			const string ROWS = G + "Center/OthersView/ScrollView/ListContent/";
+			Click(play, G + "Top/Toggles/Pay");
+			Shows(play, ROWS + "#0/Title", "單筆儲值60元寶");
+			Shows(play, ROWS + "#1/Control/Label", "儲值");
+			Click(play, ROWS + "#0/Control");
+			Rewarded(play, "1", "5");
+			Shows(play, ROWS + "#0/Times", "剩餘1次");
+			Assert.False(Enabled(play, ROWS + "#0/Control"));
+
+			Click(play, G + "Top/Toggles/Consume");
+			Shows(play, ROWS + "#1/Times", "進度1000/1000");
+			Assert.Equal("已領", Text(play, ROWS + "#0/Control/Label"));
+			Click(play, ROWS + "#1/Control");
+			Rewarded(play, "2", "1");
+
+			Click(play, G + "Top/Toggles/Score");
+			Shows(play, ROWS + "#0/Title", "許願靈達到10");
+			Assert.False(Enabled(play, ROWS + "#1/Control"));
+			Click(play, ROWS + "#0/Control");
+			Rewarded(play, "1");
+			Shows(play, ROWS + "#0/Control/Label", "已領取");
+
+			Click(play, G + "Top/Toggles/Exchange");
+			Shows(play, ROWS + "#0/Times", "剩餘:3次");
+			Assert.True(Active(play, ROWS + "#1/Type2") && !Active(play, ROWS + "#1/Type1"));
+			Click(play, ROWS + "#0/Control");
+			Rewarded(play, "5");
+			Shows(play, ROWS + "#0/Times", "剩餘:2次");
+			foreach (string sent in new[] { "44-1 {\"type\":4}", "44-6 {\"id\":1}", "44-7 {\"id\":2}", "44-4 {\"id\":1}", "44-5 {\"id\":1}" })
+			{
+				Assert.Equal(1, Count(play, sent));
+			}
 		}
 	}
 }

@@ -197,6 +197,28 @@ public class GrowthTests
 			string reward = play.Show("RewardPopup(Clone)");
 			Assert.Contains("label=\"2000\"", reward);
 			Assert.Contains("label=\"10\"", reward);
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
+			// Task 1 is done: its reward is claimed and the list asked again; task 2 still offers "Go".
+			const string LIST = "City/AnchorModule/BecomeStrong/Canvas/ScrollView/ListContent";
+			Transform tasks = play.Find(LIST).transform;
+			Assert.Contains("1/1", play.Show(LIST));
+			Assert.False(tasks.GetChild(1).Find("Receive").gameObject.activeSelf);
+			Assert.True(UICamera.Click(tasks.GetChild(0).Find("Receive").gameObject));
+			play.Do("wait 1");
+			Assert.Contains("45-2 {\"id\":1}", play.Requests);
+			Assert.Contains("label=\"500\"", play.Show("RewardPopup(Clone)"));
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
+			play.Do("wait 1");
+			Assert.Equal(2, play.Requests.Count(r => r == "45-1 {}"));
+			Assert.True(tasks.GetChild(0).Find("Claimed").gameObject.activeSelf);
+			// The achievement tab: the first stage (10 heroes) is reached and claimed.
+			UICamera.Click(play.Find("City/AnchorModule/BecomeStrong/Canvas/Top/Tab").transform.GetChild(1).gameObject);
+			play.Do("wait 1");
+			Assert.Contains("招兵買馬", play.Show(LIST));
+			Assert.True(UICamera.Click(tasks.GetChild(0).Find("Receive").gameObject));
+			play.Do("wait 1");
+			Assert.Contains("45-5 {\"id\":101}", play.Requests);
+			Assert.Contains("label=\"30\"", play.Show("RewardPopup(Clone)"));
 		}
 	}
 
@@ -350,6 +372,92 @@ public class GrowthTests
 			Assert.Contains("31-7 {\"suit\":1,\"etid\":501}", play.Requests);
 			Assert.Contains("Lv.5", play.Show(INSERT + "Top/Stone/Levels/Level1"));
 			Assert.Contains("攻擊", play.Show(INSERT + "Bottom/ScrollView/Grid"));
+		}
+	}
+
+	[Fact]
+	public void RuneStoneUpgradeAndSell()
+	{
+		using (Play play = Play.ToCity("Replies/rune-stone.json"))
+		{
+			const string STONE = "City/AnchorModule/Stone/";
+			const string UP = STONE + "StoneUpgradeRender(Clone)/";
+			const string SELL = STONE + "Seller/";
+			play.Do("click City/AnchorBottom/Navigations/Stone");
+			play.Do("wait 1");
+			play.Do("click " + STONE + "Insert/Top/Stone/Parts/Part1");
+			play.Do("wait 1");
+			play.Do("click " + STONE + "Insert/StoneSelectRender(Clone)/Upgrade");
+			play.Do("wait 1");
+			// Nothing fed yet: refused. Feeding the White Tiger stone previews level 6.
+			play.Do("click " + UP + "StoneUpgradeDesc/Upgrade");
+			Assert.Contains("請選擇下方符石進行強化", play.Show("LabelAlert(Clone)"));
+			play.Do("click " + UP + "StoneListMutiSelectRender(Clone)/ScrollView/Layout/StoneItemMuriSelectRender(Clone)");
+			Assert.Contains("6", play.Show(UP + "StoneUpgradeDesc/Progress/Level"));
+			play.Do("click " + UP + "StoneUpgradeDesc/Upgrade");
+			play.Do("wait 1");
+			Assert.Contains("31-18 {\"etid\":501,\"istr\":\"502\"}", play.Requests);
+			play.WaitFor(() => play.Show(UP + "StoneUpgradeDesc/Progress/Label").Contains("30/120"), "the upgrade");
+			play.Do("click " + UP + "GoBack");
+			play.Do("wait 1");
+			// Sell: nothing ticked is refused; the Azure Dragon stone sells for 500.
+			play.Do("click " + STONE + "Menu/TabSell");
+			play.Do("wait 1");
+			play.Do("click " + SELL + "Bottom/Sell");
+			Assert.Contains("還沒有選擇需要出售的符石", play.Show("LabelAlert(Clone)"));
+			play.Do("click " + SELL + "ScrollView/Layout/StoneSellRender(Clone)/CheckBox");
+			Assert.Contains("500", play.Show(SELL + "Bottom/Price/Label"));
+			play.Do("click " + SELL + "Bottom/Sell");
+			play.Do("wait 1");
+			Assert.Contains("3-5 {\"bid\":14,\"istr\":\"501:1|\"}", play.Requests);
+			play.WaitFor(() => play.Show().Contains("label=\"出售成功\""), "the sale");
+			Assert.Contains("label=\"0\"", play.Show(SELL + "Bottom/Price/Label"));
+		}
+	}
+
+	[Fact]
+	public void DaoHeng()
+	{
+		using (Play play = Play.ToCity("Replies/daoheng.json"))
+		{
+			const string DAOHENG = "City/AnchorModule/DaoHeng/DaoHengCanvas/";
+			play.Do("click City/AnchorBottom/Navigations/Training");
+			play.Do("wait 1");
+			foreach (UITrainingItemRenderer row in play.Find("City/AnchorModule/Training").GetComponentsInChildren<UITrainingItemRenderer>())
+			{
+				if (((TrainningValue)row.Data).module == "DaoHeng")
+				{
+					Assert.True(UICamera.Click(row.transform.Find("Image").gameObject));
+				}
+			}
+			play.Do("wait 1");
+			// Nobody chose a hero: the first owned one (Zhao Yun, level 1, 50 of 200) is shown.
+			Assert.Contains("27-1 {}", play.Requests);
+			Assert.Contains("LabelExp label=\"50/200\"", play.Show(DAOHENG + "Bottom"));
+			Assert.Contains("趙雲的屬性加成", play.Show(DAOHENG + "NatureCanvas"));
+			// A cake (+20) for him: one cake is left.
+			Transform food = play.Find(DAOHENG + "Bottom/Scrollview/ItemList").transform;
+			Assert.True(UICamera.Click(food.GetChild(0).gameObject));
+			play.Do("wait 1");
+			Assert.Contains("27-3 {\"hero_id\":2001,\"food_id\":1,\"tid\":11}", play.Requests);
+			Assert.Contains("獲得20點好感度", play.Show(""));
+			Assert.Contains("Number label=\"1\"", play.Show(DAOHENG + "Bottom/Scrollview/ItemList/" + food.GetChild(0).name));
+			Assert.Contains("LabelExp label=\"70/200\"", play.Show(DAOHENG + "Bottom"));
+			// The hero picker: Zhang Fei is not owned, Zhao Yun is chosen again.
+			play.Do("click City/AnchorModule/DaoHeng/BtnPnl/BtnShenmo");
+			play.Do("wait 0.5");
+			Transform heroes = play.Find("City/AnchorModule/DaoHeng/DaoHengHeroPanel/HeroPanel/Grid").transform;
+			Assert.Equal(2, heroes.childCount);
+			Assert.True(heroes.GetChild(1).Find("Black").gameObject.activeSelf);
+			Assert.True(UICamera.Click(heroes.GetChild(0).gameObject));
+			play.Do("wait 0.5");
+			Assert.False(play.Find("City/AnchorModule/DaoHeng/DaoHengHeroPanel").activeSelf);
+			// Giving all is refused by the server.
+			play.Do("click " + DAOHENG + "Bottom/BtnEatAll");
+			play.Do("click Alert/YesButton");
+			play.Do("wait 1");
+			Assert.Contains("27-4 {\"hero_id\":2001,\"tid\":11}", play.Requests);
+			Assert.Contains("今日贈送次數已用完", play.Show("Alert"));
 		}
 	}
 }

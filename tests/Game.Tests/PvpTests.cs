@@ -277,6 +277,19 @@ public class PvpTests
 			Assert.Contains("\"fuben_id\":501", Last(play, "38-9"));
 			Assert.Contains("\"battle_key\":\"tm-1\"", Last(play, "20-2"));
 			Assert.Null(play.Find(MODULES + "TreasureMap"));
+
+			// The team fight plays its three rounds (甲 falls), then shows the win and the rounds; a round replays.
+			string team = MODULES + "BattleTeam/";
+			play.WaitFor(() => play.Find(team + "Result") != null && play.Find(team + "Result").activeSelf, "the end of the fight");
+			Assert.Equal("win", play.Find(team + "Result").GetComponent<UISprite>().spriteName);
+			Assert.Contains("連勝：[00ff00]2/4", play.Show(team + "Field"));
+			play.WaitFor(() => !play.Show(team + "Field").Contains("甲"), "甲 to fall");
+			Shows(play, team + "BattleTeamReport(Clone)/ScrollView", "海盜");
+			ClickRow<BattleTeamRoundValue>(play, team + "BattleTeamReport(Clone)/ScrollView/Layout", d => d.winSide == 2, "Check");
+			Assert.Contains("\"battle_key\":\"tm-1-2\"", Last(play, "20-1"));
+			Tap(play, team + "BattleTeamReport(Clone)/Close");
+			Tap(play, team + "Close");
+			Assert.Null(play.Find(MODULES + "BattleTeam"));
 			Tap(play, "City/AnchorBottom/InviteButton");
 			Shows(play, "City/CityInvitePopup(Clone)/Label", "受邀次數：2/5");
 			Assert.Contains("丙", play.Show("City/CityInvitePopup(Clone)/ScrollView"));

@@ -123,6 +123,24 @@ public class ShopTests
 			play.Do("click " + popup + "CloseBtn");
 			play.Do("wait 0.5");
 			Assert.Null(play.Find("RechargePopup(Clone)"));
+
+			// Reopened at VIP 1, a level with no first-charge rewards: the check button opens the privilege table.
+			play.Do("click " + SHOP + "Menu/RechargeBtn");
+			Until(play, popup + "ProgressBar", "60/300");
+			Assert.False(Active(play, popup + "Canvas/FristCanvas"));
+			play.Do("click " + popup + "Canvas/CheckBtn");
+			string vip = "VipPrivilegeCanvas(Clone)/Background/";
+			Until(play, vip + "ScrollView/UIListContent", "V8");
+			Assert.Equal("60/300", Text(play, vip + "ProgressBar/NumLabel"));
+			Assert.Contains("永久掛機", play.Show(vip + "TittlePnl/Grid"));
+			string levels = vip + "ScrollView/UIListContent/";
+			Assert.Equal("V5", Text(play, levels + "#1/VipLv"));
+			Assert.Equal("7", Text(play, levels + "#1/Pnl/Grid/#0/Bg/Label"));
+			Assert.Equal("imgFalse", play.Find(levels + "#1/Pnl/Grid/#1/Bg/Flag").GetComponent<UISprite>().spriteName);
+			Assert.Equal("imgTrue", play.Find(levels + "#4/Pnl/Grid/#1/Bg/Flag").GetComponent<UISprite>().spriteName);
+			play.Do("click " + vip + "Canvas/BtnClose");
+			play.Do("wait 0.5");
+			Assert.Null(play.Find("VipPrivilegeCanvas(Clone)"));
 		}
 	}
 
