@@ -128,6 +128,28 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void DungeonStarsFillTheCollectStarRewardsOfTheHangUp()
+	{
+		using (Play play = Play.ToCity("Replies/dungeon-normal.json", "Replies/dungeon-collect-star.json"))
+		{
+			// The collect-star panel opens from the hang-up (HandUpController, the guide's path); the chapter list
+			// holds 7 stars (6 or more), so it asks the collect-star state again.
+			play.Do("click City/AnchorBottom/Navigations/Dungeon");
+			Until(play, MODULES + "Dungeon/ScrollView", "黃巾之亂");
+			play.WaitFor(() => Sent(play, "4-18") == 2, "the star state after the chapter list");
+			play.Do("wait 0.5");
+			play.Do("click City/AnchorHangUp/Foreground/Top/CollectStarButton");
+			string stars = "City/AnchorHangUp/DungeonCollectStar(Clone)/Background/";
+			Assert.Equal("7/6", Text(play, stars + "Stars"));
+			play.Do("click " + stars + "GetGold");
+			Until(play, "RewardPopup(Clone)", "200");
+			Assert.Contains("4-19 {\"star\":6,\"is_gold\":1}", play.Requests);
+			Assert.Equal("", Text(play, stars + "Stars"));
+			Assert.False(play.Find(stars + "Get").GetComponent<UIButton>().isEnabled);
+		}
+	}
+
+	[Fact]
 	public void DungeonEliteShowsAttemptsAndChallenges()
 	{
 		using (Play play = ToDungeons("Replies/dungeon-elite.json"))
@@ -288,6 +310,72 @@ public class DungeonTests
 			Assert.True(UICamera.Click(play.Find(buff + "Grid").transform.GetChild(0).Find("Btn").gameObject));
 			play.WaitFor(() => Sent(play, "33-7") == 1, "the buff bought");
 			Assert.Contains("33-7 {\"cstar\":3}", play.Requests);
+		}
+	}
+
+	[Fact]
+	public void HellBattlePicksTheOneClickBuffsAndShowsTheOneClickRewards()
+	{
+		using (Play play = Play.ToCity("Replies/hell-battle.json", "Replies/hell-battle-oneclick.json"))
+		{
+			OpenFromHub(play, "Activity", "HellBattle");
+			string hell = MODULES + "HellBattle/";
+			string pick = hell + "HellBattleOneClickWinBuff(Clone)/";
+			Until(play, pick + "ScrollView", "第6-8關");
+			Assert.Equal("[0cedde]第2關", Text(play, pick + "Canvas/LabelCopy"));
+			Assert.Contains("生命加成:5%", play.Show(pick + "Canvas/Grid"));
+			// Both 9-star buffs come picked: 20 - 18 stars left; taking the 3-star one of stages 3-5 gives 6 back.
+			Assert.Equal("[f8e406]2", Text(play, pick + "Canvas/LabelLeft/Sprite/Label"));
+			HellBattleWinBuffOneClickItemRenderer[] buffs = play.Find(pick + "ScrollView").GetComponentsInChildren<HellBattleWinBuffOneClickItemRenderer>();
+			Assert.Equal(6, buffs.Length);
+			HellBattleWinBuffOneClickItemRenderer three = Array.Find(buffs, b => ((QuickViewProVO)b.transform.parent.parent.GetComponent<HellBattleWinBuffOneClickGrid>().Data).id == 1 && ((HellBattleWinBuffVO)b.Data).star == 3);
+			HellBattleWinBuffOneClickItemRenderer nine = Array.Find(buffs, b => b.transform.parent == three.transform.parent && ((HellBattleWinBuffVO)b.Data).star == 9);
+			Assert.True(nine.transform.Find("Tips").gameObject.activeSelf);
+			Assert.True(UICamera.Click(three.gameObject));
+			Assert.Equal("[f8e406]8", Text(play, pick + "Canvas/LabelLeft/Sprite/Label"));
+			Assert.False(nine.transform.Find("Tips").gameObject.activeSelf);
+			GameObject blocked = Array.Find(buffs, b => ((HellBattleWinBuffVO)b.Data).enable == 1).transform.Find("Overlay").gameObject;
+			Assert.True(UICamera.Click(blocked));
+			Assert.Contains("沒有足夠星數啟用加成", play.Show());
+			play.Do("click " + pick + "Confirm");
+			Until(play, hell + "HellBattleCopyPanel/CopyCanvas/ScrollView", "簡單");
+			Assert.Contains("33-18 {\"cstring\":\"1:3|2:9\"}", play.Requests);
+			Assert.Null(play.Find(pick.TrimEnd('/')));
+
+			// The one-click pass from stage 2 up to the best stage 8: its rewards, then the state again.
+			play.Do("click " + hell + "HellBattleCopyPanel/Bottom/BtnOneClick");
+			string reward = hell + "HellBattleOneClickReward(Clone)/Canvas/";
+			Until(play, reward + "LabelDesc", "2至8關得星數：");
+			Assert.Equal("[ffff00]21", Text(play, reward + "LabelDesc/Star/Label"));
+			Assert.Equal(2, play.Find(reward + "ScrollView").GetComponentsInChildren<UIGoodsItemRenderer>().Length);
+			play.Do("click " + reward + "BtnReturn");
+			play.WaitFor(() => Sent(play, "33-1") == 3 && play.Find(reward.TrimEnd('/')) == null, "the state after the rewards");
+			Assert.Equal(1, Sent(play, "33-17"));
+		}
+	}
+
+	[Fact]
+	public void HellBattleBuysAnAttemptWhenNoneIsLeft()
+	{
+		using (Play play = Play.ToCity("Replies/hell-battle.json", "Replies/hell-battle-buy.json"))
+		{
+			OpenFromHub(play, "Activity", "HellBattle");
+			string hell = MODULES + "HellBattle/";
+			string buy = hell + "HellBattleBuy/Canvas/";
+			Until(play, hell + "HellBattleNormal/Bottom", "挑戰次數");
+			// Start is refused: the offer of an attempt for 50 gold, declined.
+			play.Do("click " + hell + "HellBattleNormal/BtnStart");
+			play.WaitFor(() => play.Find(hell + "HellBattleBuy").activeSelf, "the offer");
+			Assert.Equal("[ffff00]50[02fbf2]購買一次挑戰次數?", Text(play, buy + "Label/Sprite/Label"));
+			play.Do("click " + buy + "BtnNo");
+			Assert.False(play.Find(hell + "HellBattleBuy").activeSelf);
+			play.Do("click " + hell + "HellBattleNormal/BtnStart");
+			play.WaitFor(() => play.Find(hell + "HellBattleBuy").activeSelf, "the offer again");
+			play.Do("click " + buy + "BtnYes");
+			Until(play, hell + "HellBattleBuffPanel/Grid", "攻擊加成");
+			Assert.Equal(2, Sent(play, "33-8"));
+			Assert.Equal(1, Sent(play, "33-9"));
+			Assert.Equal(3, Sent(play, "33-4"));
 		}
 	}
 

@@ -150,13 +150,14 @@ public class EquipTests
 			Click(play, GEAR + "/ButtonStrengthen");
 			Click(play, PROMOTE + "/TabPanel/Forge", 1);
 			Assert.Contains("3-33 {\"etid\":101}", play.Requests);
+			play.WaitFor(() => play.Show(PROMOTE + "/ForgeEquipView").Contains("鍛造值 3/10"), "the forge value");
 			string view = play.Show(PROMOTE + "/ForgeEquipView");
-			Assert.Contains("鍛造值 3/10", view);
 			Assert.Contains("較低概率", view);
 			Assert.Contains("[FFFFFF]1000", view);
 			Assert.Contains("攻擊：[-][00ff00]+50", view);
 			Click(play, PROMOTE + "/ForgeEquipView/Bottom/Forge");
 			Assert.Contains("3-34 {\"etid\":101,\"type\":0}", play.Requests);
+			play.WaitFor(() => play.Show(PROMOTE + "/ForgeEquipView").Contains("鍛造值 4/10"), "the new forge value");
 			Assert.Contains("鍛造成功！增加1點鍛造值", play.Show(""));
 			view = play.Show(PROMOTE + "/ForgeEquipView");
 			Assert.Contains("鍛造值 4/10", view);
