@@ -39,6 +39,15 @@ public class ListCollection : ArrayList
         Changed(null);
     }
 
+    /// <summary>
+    /// Inserts the items of a collection (a page of items) at index, in their order.
+    /// </summary>
+    public void Insert(int index, ICollection items)
+    {
+        base.InsertRange(index, items);
+        Changed(null);
+    }
+
     public override void RemoveAt(int index)
     {
         base.RemoveAt(index);

@@ -264,4 +264,33 @@ public class BattleTests
 			Assert.True(play.Find(GUIDE + "/Arrow").activeSelf);
 		}
 	}
+
+	[Fact]
+	public void TutorialPlaysTheOpeningStoryAndTheFirstScriptedBattle()
+	{
+		using (Play play = Play.Start("Replies/tutorial-opening.json"))
+		{
+			string talker = "Guide/Talker/Description";
+			System.Action<string> talk = line =>
+			{
+				play.WaitFor(() => play.Find(talker) != null && play.Find(talker).activeInHierarchy && play.Find(talker).GetComponent<UILabel>().text.Contains(line), line);
+				play.Do("click Guide");
+			};
+			play.Do("click Login/Bottom/EnterButton");
+			play.WaitFor(() => play.Find("Guide/Animation/Label") != null && play.Find("Guide/Animation/Label").GetComponent<UILabel>().text == "東漢末年，天下大亂。", "the opening subtitle");
+			talk("山賊來襲，隨我迎戰！");
+			talk("趙雲在此，願助主公一臂之力！");
+			Assert.NotNull(Card(play, "Tester"));
+			Assert.NotNull(Card(play, "趙雲"));
+			talk("人多又如何，給我上！");
+			talk("怒氣已滿，施放技能吧！");
+			// The battle ends and the story page types out its lines; Skip closes it and the guide goes on to the city.
+			play.WaitFor(() => play.Find("GuideStoryPopup(Clone)/Grid/Line2") != null && play.Find("GuideStoryPopup(Clone)/Grid/Line2").GetComponent<UILabel>().text.EndsWith("逐鹿天下！"), "the story page");
+			Assert.Null(play.Find(BATTLE));
+			play.Do("click GuideStoryPopup(Clone)/Skip");
+			talk("主公，前方有山賊出沒！");
+			Assert.Equal(new[] { "1-4 1002", "1-4 1003", "1-5 1", "1-5 2", "1-4 1004", "1-5 3" }, play.Requests.Where(r => r.StartsWith("1-4") || r.StartsWith("1-5"))
+				.Select(r => r.Substring(0, 3) + " " + System.Text.RegularExpressions.Regex.Match(r, "(step_id|wave)\":(\\d+)").Groups[2].Value));
+		}
+	}
 }

@@ -546,4 +546,31 @@ public class EquipTests
 			Assert.Contains("啟用成功", play.Show(""));
 		}
 	}
+
+	[Fact]
+	public void CollectionBonusActivatesATreasure()
+	{
+		using (Play play = ToModule("Bag", "Replies/collection-bonus.json"))
+		{
+			string panel = "City/AnchorModule/Bag/TreasureCollectfPanel";
+			ClickChild(play, "City/AnchorModule/Bag/Menu/Tab", 2);
+			Assert.False(play.Find("City/AnchorModule/Bag/ListPanel").activeInHierarchy);
+			// The seal at level 2 gives 60 + 20 attack; the art of war is not active yet.
+			Assert.Contains("Buff label=\"攻擊+80\"", play.Show(panel));
+			Assert.Contains("Buff label=\"生命+300\"", play.Show(panel));
+			Assert.Contains("Count label=\"1/2\"", play.Show(panel));
+			Transform grid = play.Find(panel + "/ItemPanel/Grid").transform;
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(UICamera.Click(grid.GetChild(1).Find("Icon").gameObject));
+				play.Do("wait 0.3");
+				Assert.Contains("10 / 3000", play.Show(panel + "/HeroBuffAlert/Content/Cost"));
+				Click(play, panel + "/HeroBuffAlert/Content/Activate");
+				Assert.Contains(i == 0 ? "收集令不足" : "啟用成功", play.Show(""));
+			}
+			Assert.Equal(2, Sent(play, "36-5 {\"item_id\":4002}"));
+			Assert.Contains("Count label=\"2/2\"", play.Show(panel));
+			Assert.Contains("生命: [00ff00]+300", play.Show(panel));
+		}
+	}
 }

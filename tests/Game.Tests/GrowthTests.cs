@@ -311,6 +311,43 @@ public class GrowthTests
 	}
 
 	[Fact]
+	public void GenuineUpgradeByStar()
+	{
+		using (Play play = Play.ToCity("Replies/genuine.json"))
+		{
+			play.Do("click City/AnchorBottom/Navigations/Genuine");
+			play.Do("wait 1");
+			UICamera.Click(play.Find("City/AnchorModule/Genuine/GenuineGet/Panel/Content").transform.GetChild(0).gameObject);
+			play.Do("wait 1");
+			Assert.Contains("白色真氣", play.Show("GenuineAlert(Clone)/Info/Name"));
+			UICamera.Click(play.Find("GenuineAlert(Clone)/Grid").transform.GetChild(1).gameObject);
+			play.Do("wait 1");
+			const string STRENG = "GenuineStreng(Clone)/";
+			Assert.Contains("lv.1", play.Show(STRENG + "GenuineContent/Level"));
+			// Nothing picked: the screen asks for orbs instead of sending.
+			play.Do("click " + STRENG + "Button/BtnOk");
+			Assert.Contains("請選擇要消耗的真氣", play.Show("Alert/Message"));
+			play.Do("click Alert/YesButton");
+			// Pick by star: the only other orb is green (2 stars); picking 2 ticks it and shows the exp it gives.
+			play.Do("click " + STRENG + "Button/BtnAuto");
+			play.Do("wait 1");
+			Transform stars = play.Find("StarToSellWin(Clone)/Popup/Grid").transform;
+			Assert.Equal(1, stars.childCount);
+			Assert.Contains("2", play.Show("StarToSellWin(Clone)/Popup/Grid"));
+			Assert.True(UICamera.Click(stars.GetChild(0).Find("BlueBtn").gameObject));
+			play.Do("click StarToSellWin(Clone)/Popup/Confirm");
+			play.Do("wait 1");
+			Assert.Contains("300/100", play.Show(STRENG + "GenuineContent/ExpPnl/Label"));
+			Assert.Contains("綠色真氣", play.Show(STRENG + "GenuineList"));
+			play.Do("click " + STRENG + "Button/BtnOk");
+			play.Do("wait 1");
+			Assert.Contains("6-7 {\"etid\":801,\"istr\":\"802,\"}", play.Requests);
+			Assert.Contains("lv.3", play.Show(STRENG + "GenuineContent/Level"));
+			Assert.DoesNotContain("綠色真氣", play.Show(STRENG + "GenuineList"));
+		}
+	}
+
+	[Fact]
 	public void Awake()
 	{
 		using (Play play = Play.ToCity("Replies/awake.json"))

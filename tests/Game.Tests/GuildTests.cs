@@ -25,6 +25,11 @@ public class GuildTests
 		return go != null && go.activeInHierarchy;
 	}
 
+	private static int Rows(Play play, string path)
+	{
+		return play.Find(path).transform.childCount;
+	}
+
 	// Clicks, then runs frames in real time until the requests it caused and their answers have settled.
 	private static void Click(Play play, string path)
 	{
@@ -288,6 +293,9 @@ public class GuildTests
 			Assert.StartsWith("距離報名截至還剩餘：", Text(play, WAR + "Bottom/StartTime"));
 			Assert.Equal("已\n結\n束", Text(play, WAR + "Center/Preliminary1/Label"));
 			Assert.False(play.Find(WAR + "Center/Preliminary3").GetComponent<UIButton>().isEnabled);
+			Click(play, WAR + "Center/SignList");
+			Assert.Equal(2, Rows(play, WAR + "GroupWarSignList(Clone)/ScrollView/Layout"));
+			Click(play, WAR + "GroupWarSignList(Clone)/Close");
 			Click(play, WAR + "Bottom/Register");
 			Assert.True(Sent(play, "40-3"));
 			Assert.Equal("已報名", Text(play, WAR + "Bottom/Register/Label"));
@@ -318,6 +326,45 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void GroupWarPreliminaryRanksRecordsAndRewards()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json"))
+		{
+			const string DAY = GUILD + "GroupWar/GroupWarPreliminary(Clone)/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200005/Btn");
+			Click(play, GUILD + "ActivityWin/Form/TopCanvas/ScrollView/ListContent/#0/ActivityIcon");
+			Click(play, GUILD + "GroupWar/Center/Preliminary2");
+			Click(play, DAY + "Top/Rank");
+			Assert.True(Sent(play, "40-6"));
+			Assert.Equal(2, Rows(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent"));
+			Click(play, DAY + "GroupWarRank(Clone)/Center/Family");
+			Assert.True(Sent(play, "40-7"));
+			Assert.Equal(3, Rows(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent"));
+			Click(play, DAY + "GroupWarRank(Clone)/Center/Close");
+			Assert.Null(play.Find(DAY + "GroupWarRank(Clone)"));
+			Click(play, DAY + "Top/Record");
+			Assert.True(Sent(play, "40-8 {\"day\":2,\"type\":2,\"page\":1,\"nickname\":\"\"}"));
+			Assert.True(Active(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout"));
+			Assert.Equal(2, Rows(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout"));
+			Click(play, DAY + "GroupWarRecord(Clone)/Top/Search/Button");
+			Assert.Contains("請輸入玩家暱稱", play.Show());
+			Click(play, DAY + "GroupWarRecord(Clone)/Top/Menu/Back");
+			Click(play, DAY + "Top/More/Review");
+			Click(play, DAY + "Top/More/OtherNavigations/Buttons/Rank");
+			Assert.Equal(3, Rows(play, DAY + "GroupWarRankRewardReview(Clone)/ScrollView/Layout"));
+			Click(play, DAY + "GroupWarRankRewardReview(Clone)/Family");
+			Assert.Contains("前19名", Text(play, DAY + "GroupWarRankRewardReview(Clone)/Tips"));
+			Assert.Equal(2, Rows(play, DAY + "GroupWarRankRewardReview(Clone)/ScrollView/Layout"));
+			Click(play, DAY + "GroupWarRankRewardReview(Clone)/Close");
+			Click(play, DAY + "Top/More/Review");
+			Click(play, DAY + "Top/More/OtherNavigations/Buttons/Competition");
+			Assert.Equal("賽事獎勵", Text(play, DAY + "GroupWarRewardReview(Clone)/Title/Label"));
+			Assert.Equal(4, Rows(play, DAY + "GroupWarRewardReview(Clone)/ScrollView/Layout"));
+		}
+	}
+
+	[Fact]
 	public void GroupWarFinalListsTheCityHolders()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json", "Replies/group-war-final.json"))
@@ -333,6 +380,27 @@ public class GuildTests
 			Assert.False(Active(play, WAR + "GroupWarFinal(Clone)/PalaceInfo"));
 			Click(play, WAR + "GroupWarFinal(Clone)/Top/Back");
 			Assert.Null(play.Find(WAR + "GroupWarFinal(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void GroupWarPalaceFinalShowsTheHolderAndTakesThePartyReward()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json", "Replies/group-war-palace.json"))
+		{
+			const string PALACE = GUILD + "GroupWar/GroupWarFinal(Clone)/PalaceInfo/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200005/Btn");
+			Click(play, GUILD + "ActivityWin/Form/TopCanvas/ScrollView/ListContent/#0/ActivityIcon");
+			Click(play, GUILD + "GroupWar/Center/Final3");
+			Assert.True(Sent(play, "40-12 {\"round\":0,\"page\":1,\"ctype\":0,\"nickname\":\"\"}"));
+			Assert.Equal("100009: 青龍幫\n", Text(play, GUILD + "GroupWar/GroupWarFinal(Clone)/Center/List"));
+			Assert.Equal("青龍幫", Text(play, PALACE + "Master/Name"));
+			Assert.Equal(2, Rows(play, PALACE + "Reward/ScrollView/Grid"));
+			Assert.Equal("慶功宴", Text(play, PALACE + "Party/Label"));
+			Click(play, PALACE + "Party");
+			Assert.True(Sent(play, "40-14"));
+			Assert.Contains("赴宴獎勵", play.Show());
 		}
 	}
 
