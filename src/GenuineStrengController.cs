@@ -804,7 +804,7 @@ public class GenuineSuccintController : UIAutoCommitBehaviour
 			}
 		}
 
-		mLblCondition.text = (mData.level >= 40 ? ColorConfig.GreenString : ColorConfig.RedString) + "需要真氣等級達到" + zhenqiData.quality_lv + "級";
+		mLblCondition.text = (mData.level >= zhenqiData.quality_lv ? ColorConfig.GreenString : ColorConfig.RedString) + "需要真氣等級達到" + zhenqiData.quality_lv + "級";
 
 
 		base.CommitData();

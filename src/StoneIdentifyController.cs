@@ -468,9 +468,9 @@ public class StoneIdentifyController : UIScriptBehaviour
 
     private void OnSmeltSucceed(object data)
     {
-        // Assumes data is an ArrayList; any other type makes items null and Count throws. The
+        // StoneModel sends the fused stones as a List<StoneValue>; the popup takes an ArrayList. The
         // slots are cleared afterwards in either case.
-        ArrayList items = data as ArrayList;
+        ArrayList items = new ArrayList((ICollection)data);
         if (items.Count > 0)
         {
             RewardPopup.Show(items, null);

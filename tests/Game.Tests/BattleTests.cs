@@ -115,6 +115,47 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ReportReplayIsRefusedOnceThenPlaysAndClosesBackToTheReports()
+	{
+		using (Play play = Play.ToCity("Replies/fighting.json", "Replies/battle-report.json"))
+		{
+			string reports = "City/AnchorModule/Fighting/FightingTodayInfoWin/";
+			string replay = reports + "ScrollView/ListContent/FightingInfoItemRenderer(Clone)/Button";
+			play.Do("click City/AnchorBottom/Navigations/Training");
+			play.Do("wait 0.5");
+			UIItemRenderer row = play.Find("City/AnchorModule/Training").GetComponentsInChildren<UIItemRenderer>().First(r => (r.Data as TrainningValue)?.module == "Fighting");
+			Assert.True(UICamera.Click(row.transform.Find("Image").gameObject));
+			play.Do("wait 0.5");
+			play.Do("click City/AnchorModule/Fighting/Info");
+			play.Do("wait 0.2");
+
+			// The report has expired: the message shows and no battle opens.
+			play.Do("click " + replay);
+			play.Do("wait 0.5");
+			Assert.Contains("戰報已過期", play.Show());
+			Assert.Null(play.Find(BATTLE));
+			Assert.Equal(BattleType.None, ModelManager.GetModel<BattleModel>().Type);
+
+			// Asked again, the 12:00 fight is replayed: 無名劍客 falls and the report panel names both sides.
+			play.Do("click " + replay);
+			string finish = BATTLE + "/BattleReportFinish(Clone)/UserInfo/";
+			play.WaitFor(() => play.Find(finish) != null, "the report result");
+			play.Do("wait 0.2");
+			Assert.Equal(2, play.Requests.Count(r => r == "20-1 {\"battle_key\":\"ft-12\"}"));
+			Assert.True(Card(play, "無名劍客").Dead);
+			Assert.Equal(0.7f, Card(play, "Tester").hpProgressBar.value, 2);
+			Assert.Equal("無名劍客", play.Find(finish + "RightName").GetComponent<UILabel>().text);
+			Assert.Equal("5600", play.Find(finish + "RightAbility").GetComponent<UILabel>().text);
+			Assert.Equal("勝", play.Find(finish + "LeftResult").GetComponent<UILabel>().text);
+			play.Do("click " + BATTLE + "/BattleReportFinish(Clone)/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find(BATTLE));
+			Assert.True(play.Find(reports).activeInHierarchy);
+			Assert.Equal(BattleType.None, ModelManager.GetModel<BattleModel>().Type);
+		}
+	}
+
+	[Fact]
 	public void HangUpShowsTheStageAndFastHangUpRewardsOnceThenRefusesAtTheLimit()
 	{
 		using (Play play = Play.ToCity("Replies/hangup.json"))

@@ -150,8 +150,9 @@ public class EquipTests
 			Click(play, GEAR + "/ButtonStrengthen");
 			Click(play, PROMOTE + "/TabPanel/Forge", 1);
 			Assert.Contains("3-33 {\"etid\":101}", play.Requests);
-			play.WaitFor(() => play.Show(PROMOTE + "/ForgeEquipView").Contains("鍛造值 3/10"), "the forge value");
+			play.WaitFor(() => play.Show(PROMOTE + "/ForgeEquipView").Contains("攻擊：[-][00ff00]+50"), "the forge view");
 			string view = play.Show(PROMOTE + "/ForgeEquipView");
+			Assert.Contains("鍛造值 3/10", view);
 			Assert.Contains("較低概率", view);
 			Assert.Contains("[FFFFFF]1000", view);
 			Assert.Contains("攻擊：[-][00ff00]+50", view);

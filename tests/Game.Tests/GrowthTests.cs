@@ -348,6 +348,64 @@ public class GrowthTests
 	}
 
 	[Fact]
+	public void GenuineQualityUp()
+	{
+		using (Play play = Play.ToCity("Replies/genuine.json"))
+		{
+			play.Do("click City/AnchorBottom/Navigations/Genuine");
+			play.Do("wait 1");
+			UICamera.Click(play.Find("City/AnchorModule/Genuine/GenuineGet/Panel/Content").transform.GetChild(1).gameObject);
+			play.Do("wait 1");
+			Assert.Contains("綠色真氣", play.Show("GenuineAlert(Clone)/Info/Name"));
+			UICamera.Click(play.Find("GenuineAlert(Clone)/Grid").transform.GetChild(2).gameObject);
+			play.Do("wait 1");
+			// The green orb (level 2) becomes blue: 2 of 2 essences, 5000 of the 10000 silver.
+			const string VIEW = "GenuineStreng(Clone)/GenuineSuccinctView(Clone)/";
+			Assert.True(play.Find(VIEW).activeInHierarchy);
+			Assert.Contains("藍色真氣", play.Show(VIEW + "Top/NewGenuine"));
+			Assert.Contains("+45", play.Show(VIEW + "Top/NowGenuine/Attribute"));
+			Assert.Contains("2/2", play.Show(VIEW + "Center/Item/Number"));
+			Assert.Contains("5000", play.Show(VIEW + "Center/SliverNeed"));
+			// Refused once by the server, then the blue orb is shown.
+			for (int i = 0; i < 2; i++)
+			{
+				play.Do("click " + VIEW + "Bottom/Confirm");
+				play.Do("wait 1");
+			}
+			Assert.Equal(2, play.Requests.Count(r => r == "6-12 {\"etid\":802}"));
+			Assert.Contains("藍色真氣", play.Show("GenuineAlert(Clone)/Info/Name"));
+		}
+	}
+
+	[Fact]
+	public void HeroFriendshipTab()
+	{
+		// The hero bag opens at level 30 (heroes.json); the cultivation replies give Zhao Yun alone.
+		using (Play play = Play.ToCity("Replies/heroes.json", "Replies/daoheng.json"))
+		{
+			play.Do("click City/AnchorBottom/Navigations/Hero");
+			play.Do("wait 1");
+			Transform row = play.Find("City/AnchorModule/Hero/ListPanel/List").transform.GetChild(0);
+			Assert.True(UICamera.Click(row.Find("ButtonRelive").gameObject));
+			play.Do("wait 1");
+			const string POPUP = "City/AnchorModule/Hero/HeroPromotePopup(Clone)/";
+			Assert.Equal("", play.Do("click " + POPUP + "TabPanel/Friendship"));
+			play.Do("wait 1");
+			const string CANVAS = POPUP + "HeroFriendship/DaoHengCanvas/";
+			Assert.True(play.Find(POPUP + "HeroFriendship").activeSelf);
+			Assert.Contains("趙雲", play.Show(CANVAS + "HeroBody"));
+			Assert.Contains("LabelExp label=\"50/200\"", play.Show(CANVAS + "Bottom"));
+			Assert.Contains("趙雲的屬性加成", play.Show(CANVAS + "NatureCanvas/LabelDesc"));
+			// A cake (+20) for him.
+			Transform food = play.Find(CANVAS + "Bottom/Scrollview/ItemList").transform;
+			Assert.True(UICamera.Click(food.GetChild(0).gameObject));
+			play.Do("wait 1");
+			Assert.Contains("27-3 {\"hero_id\":2001,\"food_id\":1,\"tid\":11}", play.Requests);
+			Assert.Contains("LabelExp label=\"70/200\"", play.Show(CANVAS + "Bottom"));
+		}
+	}
+
+	[Fact]
 	public void Awake()
 	{
 		using (Play play = Play.ToCity("Replies/awake.json"))
@@ -449,6 +507,49 @@ public class GrowthTests
 			Assert.Contains("3-5 {\"bid\":14,\"istr\":\"501:1|\"}", play.Requests);
 			play.WaitFor(() => play.Show().Contains("label=\"出售成功\""), "the sale");
 			Assert.Contains("label=\"0\"", play.Show(SELL + "Bottom/Price/Label"));
+		}
+	}
+
+	[Fact]
+	public void RuneStoneIdentifyAndRefine()
+	{
+		using (Play play = Play.ToCity("Replies/rune-stone.json"))
+		{
+			const string STONE = "City/AnchorModule/Stone/";
+			const string TOP = STONE + "Identify/Top/";
+			play.Do("click City/AnchorBottom/Navigations/Stone");
+			play.Do("wait 1");
+			// Identify: no grade 1 stone to appraise; grade 3 puts the Azure Dragon stone (level 5: attack 5 x 120, 3 books) in.
+			play.Do("click " + STONE + "Menu/TabIdentify");
+			play.Do("wait 1");
+			play.Do("click " + TOP + "AutoPut");
+			Assert.Contains("沒有可鑑定的符石", play.Show("LabelAlert(Clone)"));
+			play.Do("click " + TOP + "Quality");
+			play.Do("wait 1");
+			play.Do("click " + STONE + "Identify/StoneQuality2Popup(Clone)/Grid/Button3");
+			play.Do("click " + TOP + "AutoPut");
+			Assert.Contains("攻擊+600", play.Show(TOP + "Attribute/Label"));
+			Assert.Contains("鑑定花費:  3", play.Show(TOP + "BookNumber"));
+			Assert.Contains("100", play.Show(TOP + "Perfect/Price"));
+			// Refine it from the bag: its only stat cannot be locked; the refine rolls attack to 260 (x5 levels).
+			play.Do("click " + STONE + "Menu/TabPackage");
+			play.Do("wait 1");
+			foreach (UIStonePackageRender row in play.Find(STONE + "Package/ScrollView/Layout").GetComponentsInChildren<UIStonePackageRender>())
+			{
+				if (((StoneValue)row.Data).etid == 501)
+				{
+					Assert.True(UICamera.Click(row.transform.Find("Refine").gameObject));
+				}
+			}
+			play.Do("wait 1");
+			const string REFINE = "StoneRefinePopup(Clone)/";
+			Assert.Contains("2000", play.Show(REFINE + "Cost/Value"));
+			play.Do("click " + REFINE + "Locker/Lock1");
+			Assert.Contains("請至少解鎖一項精鑄屬性", play.Show("LabelAlert(Clone)"));
+			play.Do("click " + REFINE + "Refine");
+			play.Do("wait 1");
+			Assert.Contains("31-13 {\"lock\":\"\",\"etid\":501}", play.Requests);
+			Assert.Contains("攻擊+1300", play.Show(REFINE + "Attribute"));
 		}
 	}
 

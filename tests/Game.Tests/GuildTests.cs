@@ -295,6 +295,8 @@ public class GuildTests
 			Assert.False(play.Find(WAR + "Center/Preliminary3").GetComponent<UIButton>().isEnabled);
 			Click(play, WAR + "Center/SignList");
 			Assert.Equal(2, Rows(play, WAR + "GroupWarSignList(Clone)/ScrollView/Layout"));
+			Assert.Equal("白虎幫", Text(play, WAR + "GroupWarSignList(Clone)/ScrollView/Layout/#1/Name"));
+			Assert.Equal("Lv.2", Text(play, WAR + "GroupWarSignList(Clone)/ScrollView/Layout/#1/Level"));
 			Click(play, WAR + "GroupWarSignList(Clone)/Close");
 			Click(play, WAR + "Bottom/Register");
 			Assert.True(Sent(play, "40-3"));
@@ -338,21 +340,31 @@ public class GuildTests
 			Click(play, DAY + "Top/Rank");
 			Assert.True(Sent(play, "40-6"));
 			Assert.Equal(2, Rows(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent"));
+			Assert.Equal("Kai", Text(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent/#1/Name"));
+			Assert.Equal("2", Text(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent/#1/Rank"));
 			Click(play, DAY + "GroupWarRank(Clone)/Center/Family");
 			Assert.True(Sent(play, "40-7"));
 			Assert.Equal(3, Rows(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent"));
+			Assert.Equal("朱雀幫", Text(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent/#2/Name"));
+			Assert.Equal("20", Text(play, DAY + "GroupWarRank(Clone)/Center/ScrollView/ListContent/#2/Score"));
 			Click(play, DAY + "GroupWarRank(Clone)/Center/Close");
 			Assert.Null(play.Find(DAY + "GroupWarRank(Clone)"));
 			Click(play, DAY + "Top/Record");
 			Assert.True(Sent(play, "40-8 {\"day\":2,\"type\":2,\"page\":1,\"nickname\":\"\"}"));
 			Assert.True(Active(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout"));
 			Assert.Equal(2, Rows(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout"));
+			Assert.Equal("朱雀幫\nLin", Text(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout/#1/Defender/Name"));
+			Assert.True(Active(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout/#0/Attacker/Win"));
+			Click(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout/#0/Check");
+			Assert.True(Sent(play, "20-4 {\"battle_key\":\"b1\"}"));
 			Click(play, DAY + "GroupWarRecord(Clone)/Top/Search/Button");
 			Assert.Contains("請輸入玩家暱稱", play.Show());
 			Click(play, DAY + "GroupWarRecord(Clone)/Top/Menu/Back");
 			Click(play, DAY + "Top/More/Review");
 			Click(play, DAY + "Top/More/OtherNavigations/Buttons/Rank");
 			Assert.Equal(3, Rows(play, DAY + "GroupWarRankRewardReview(Clone)/ScrollView/Layout"));
+			Assert.Equal("第1名", Text(play, DAY + "GroupWarRankRewardReview(Clone)/ScrollView/Layout/#0/Info"));
+			Assert.Equal("初級精煉石", Text(play, DAY + "GroupWarRankRewardReview(Clone)/ScrollView/Layout/#0/Rewards/#1/Name"));
 			Click(play, DAY + "GroupWarRankRewardReview(Clone)/Family");
 			Assert.Contains("前19名", Text(play, DAY + "GroupWarRankRewardReview(Clone)/Tips"));
 			Assert.Equal(2, Rows(play, DAY + "GroupWarRankRewardReview(Clone)/ScrollView/Layout"));
@@ -361,6 +373,8 @@ public class GuildTests
 			Click(play, DAY + "Top/More/OtherNavigations/Buttons/Competition");
 			Assert.Equal("賽事獎勵", Text(play, DAY + "GroupWarRewardReview(Clone)/Title/Label"));
 			Assert.Equal(4, Rows(play, DAY + "GroupWarRewardReview(Clone)/ScrollView/Layout"));
+			Assert.Equal("預選賽勝利", Text(play, DAY + "GroupWarRewardReview(Clone)/ScrollView/Layout/#0/Info"));
+			Assert.Equal("銀幣袋", Text(play, DAY + "GroupWarRewardReview(Clone)/ScrollView/Layout/#0/Rewards/#0/Name"));
 		}
 	}
 
