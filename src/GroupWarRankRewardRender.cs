@@ -4,8 +4,8 @@
 /// </summary>
 public class GroupWarRankRewardRender : UIItemRenderer
 {
-    private UILabel mInfo;
-    private UIListLayout mRewards;
+    protected UILabel mInfo;
+    protected UIListLayout mRewards;
 
     protected override void Start()
     {

@@ -61,7 +61,9 @@ public class BattleTests
 			play.Do("click City/AnchorBottom/Navigations/Dungeon");
 			play.WaitFor(() => play.Find("City/AnchorModule/Dungeon/ScrollView/ListContent/DungeonsItemRenderer(Clone)") != null, "the chapters");
 			play.Do("click City/AnchorModule/Dungeon/ScrollView/ListContent/DungeonsItemRenderer(Clone)");
+			play.WaitFor(() => play.Find(map + "ScrollView/Map/Cpoint(Clone)") != null, "the chapter map");
 			play.Do("click " + map + "ScrollView/Map/Cpoint(Clone)");
+			play.WaitFor(() => play.Find(map + "DungeonFightSelect(Clone)/NodeFightSelect/0/Fight") != null, "the fight window");
 			play.Do("click " + map + "DungeonFightSelect(Clone)/NodeFightSelect/0/Fight");
 			play.WaitFor(() => play.Find(BATTLE + "/BattleProgress(Clone)") != null, "the wave banner");
 			Assert.Equal("黃巾兵", play.Find(BATTLE + "/BattleProgress(Clone)/Title").GetComponent<UILabel>().text);

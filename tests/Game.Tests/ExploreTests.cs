@@ -147,9 +147,18 @@ public class ExploreTests
 			Assert.Equal("積分：20", Text(play, opponent + "LabeScore"));
 			play.Do("click " + opponent + "Confirm");
 			play.Do("wait 0.5");
-			// The replay asks for the report (20,1), which the battle scene then plays.
-			play.WaitFor(() => Sent(play, "20-1") == 1, "the report request");
+			// The replay asks for the report (20,1) and plays it; closed, the screen is back with the fight's reward.
+			string finish = "Battle/BattleReportFinish(Clone)/";
+			play.WaitFor(() => play.Find(finish) != null, "the replay result");
+			play.Do("wait 0.2");
 			Assert.Contains("\"battle_key\":\"ag-4\"", Last(play, "20-1"));
+			Assert.Equal("鏡像劍客", Text(play, finish + "UserInfo/RightName"));
+			play.Do("click " + finish + "Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find("Battle"));
+			Assert.True(play.Find(screen).activeInHierarchy);
+			Assert.Equal("2000", Text(play, "RewardPopup(Clone)/Popup/ScollerView/Reward/GoodsItemRenderer(Clone)/Number"));
+			play.Do("click RewardPopup(Clone)/Popup/Confirm");
 			Assert.Equal("積分：30", Text(play, screen + "Background/Pnl/LabelScore"));
 			Assert.False(play.Find(screen + "AttributeGameUserinfo").activeSelf);
 

@@ -554,6 +554,63 @@ public class GrowthTests
 	}
 
 	[Fact]
+	public void RuneStoneForge()
+	{
+		using (Play play = Play.ToCity("Replies/rune-stone.json"))
+		{
+			const string FORGE = "City/AnchorModule/Stone/Forge/";
+			play.Do("click City/AnchorBottom/Navigations/Stone");
+			play.Do("wait 1");
+			play.Do("click City/AnchorModule/Stone/Menu/TabForge");
+			play.Do("wait 1");
+			// Grade 2: only the White Tiger stone (attack 50) fills a slot, so fusing one is refused.
+			play.Do("click " + FORGE + "AutoPut");
+			Assert.Contains("攻擊+50", play.Show(FORGE + "Attributes/Label1"));
+			play.Do("click " + FORGE + "Forge");
+			Assert.Contains("請填滿3個需要熔鍊的符石", play.Show("LabelAlert(Clone)"));
+			// Fusing all of grade 2 after the confirm gives an Azure Dragon stone and empties the slots.
+			play.Do("click " + FORGE + "MultiForge");
+			play.Do("click Alert/YesButton");
+			play.Do("wait 1");
+			Assert.Contains("31-9 {\"quality\":2}", play.Requests);
+			Assert.Contains("青龍符石", play.Show("StoneRewardPopup(Clone)/Popup/Name"));
+			Assert.False(play.Find(FORGE + "Attributes/Label1").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void RuneStoneShop()
+	{
+		using (Play play = Play.ToCity("Replies/rune-stone.json"))
+		{
+			const string ROWS = "City/AnchorModule/Stone/ExploreShop(Clone)/ScrollView/Layout/";
+			const string COUNT = "City/AnchorModule/Stone/ExploreExchange(Clone)/";
+			play.Do("click City/AnchorBottom/Navigations/Stone");
+			play.Do("wait 1");
+			play.Do("click City/AnchorModule/Stone/Insert/Bottom/BtnShop");
+			play.Do("wait 1");
+			Assert.Contains("40", play.Show("City/AnchorModule/Stone/ExploreShop(Clone)/Fuzhi/Value"));
+			// The rolled stone: refused for lack of gold, then bought.
+			play.Do("click " + ROWS + "#0/Exchange");
+			play.Do("wait 1");
+			Assert.Contains("元寶不足", play.Show("LabelAlert(Clone)"));
+			play.Do("click " + ROWS + "#0/Exchange");
+			play.Do("wait 1");
+			Assert.Contains("攻擊+60", play.Show("ExploreStonePopup(Clone)/Popup/Attribute"));
+			play.Do("click ExploreStonePopup(Clone)/Popup/Confirm");
+			// Two stone bags (40 coupons, 20 each) give two stones.
+			play.Do("click " + ROWS + "#1/Exchange");
+			play.Do("wait 1");
+			play.Do("click " + COUNT + "Form/Increase");
+			play.Do("click " + COUNT + "Confirm");
+			play.Do("wait 1");
+			Assert.Contains("19-2 {\"etid\":2,\"num\":2}", play.Requests);
+			Assert.Equal(2, play.Find("ExploreStoneRewardPopup(Clone)/Popup/Reward").transform.childCount);
+			Assert.Contains("青龍符石", play.Show("ExploreStoneRewardPopup(Clone)/Popup/Reward"));
+		}
+	}
+
+	[Fact]
 	public void DaoHeng()
 	{
 		using (Play play = Play.ToCity("Replies/daoheng.json"))

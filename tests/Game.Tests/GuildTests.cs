@@ -272,6 +272,18 @@ public class GuildTests
 			Assert.Equal("鼓舞+5%", Text(play, FIGHT + "Inspir/Label"));
 			Assert.Equal("20", Text(play, FIGHT + "Inspir/Gold"));
 
+			// The stage fight: Tester's heroes fall to 董卓; the result panel, then the copy list again with the boss at 50.
+			Click(play, FIGHT + "Fight");
+			Assert.True(Sent(play, "9-68 {\"fbid\":1002}"));
+			play.WaitFor(() => play.Find("Battle/BattleNormalFinish(Clone)") != null, "the result panel");
+			play.Do("wait 1");
+			Assert.Equal("500", Text(play, "Battle/BattleNormalFinish(Clone)/Victory/Reward/Silver/Value"));
+			Click(play, "Battle/BattleNormalFinish(Clone)/Victory/Confirm");
+			Assert.Null(play.Find("Battle"));
+			Assert.Equal(2, Array.FindAll(play.Requests, r => r.StartsWith("9-64")).Length);
+			Assert.True(Active(play, COPY));
+			Assert.Equal("50/1200", Text(play, ROWS + "#0/Progress/Label"));
+
 			Click(play, COPY + "HurtRank");
 			Assert.True(Sent(play, "9-69"));
 			Assert.Equal("Tester[ff6600] [青龍幫]", Text(play, COPY + "ArmyCopyDangerPopup(Clone)/ScrollView/ListContent/#0/Name"));
@@ -357,6 +369,13 @@ public class GuildTests
 			Assert.True(Active(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout/#0/Attacker/Win"));
 			Click(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout/#0/Check");
 			Assert.True(Sent(play, "20-4 {\"battle_key\":\"b1\"}"));
+			play.WaitFor(() => play.Find("Battle/BattleReportFinish(Clone)") != null, "the report result");
+			play.Do("wait 0.2");
+			Assert.Equal("Kai", Text(play, "Battle/BattleReportFinish(Clone)/UserInfo/RightName"));
+			Assert.Equal("勝", Text(play, "Battle/BattleReportFinish(Clone)/UserInfo/LeftResult"));
+			Click(play, "Battle/BattleReportFinish(Clone)/Confirm");
+			Assert.Null(play.Find("Battle"));
+			Assert.True(Active(play, DAY + "GroupWarRecord(Clone)/Top/ScrollView/Layout"));
 			Click(play, DAY + "GroupWarRecord(Clone)/Top/Search/Button");
 			Assert.Contains("請輸入玩家暱稱", play.Show());
 			Click(play, DAY + "GroupWarRecord(Clone)/Top/Menu/Back");

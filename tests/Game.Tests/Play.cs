@@ -88,9 +88,13 @@ public sealed class Play : IDisposable
 	private void Settle()
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		for (int quiet = 0; quiet < 3 && watch.Elapsed.TotalSeconds < 5; )
+		// Idle must last 20 ms, the time a reply the server has written may take to reach the game's socket.
+		for (Stopwatch quiet = Stopwatch.StartNew(); quiet.ElapsedMilliseconds < 20 && watch.Elapsed.TotalSeconds < 5; )
 		{
-			quiet = IsNetworkIdle() ? quiet + 1 : 0;
+			if (!IsNetworkIdle())
+			{
+				quiet.Restart();
+			}
 			EngineLoop.Frame(0);
 			System.Threading.Thread.Sleep(1);
 		}

@@ -124,9 +124,17 @@ public class ShopTests
 			play.Do("wait 0.5");
 			Assert.Null(play.Find("RechargePopup(Clone)"));
 
-			// Reopened at VIP 1, a level with no first-charge rewards: the check button opens the privilege table.
+			// Reopened at VIP 1, the server's recharge prompt (100-130) for a payment of 6 comes: its message shows, the
+			// VIP info is asked again and the 6 row has lost its first-charge gift.
 			play.Do("click " + SHOP + "Menu/RechargeBtn");
-			Until(play, popup + "ProgressBar", "60/300");
+			Until(play, "Alert/Message", "儲值成功，獲得60元寶");
+			play.WaitFor(() => Sent(play, "25-23") == 3, "the VIP info asked again");
+			play.Do("wait 0.5");
+			Assert.Equal("60/300", Text(play, popup + "ProgressBar/NumLabel"));
+			Assert.False(Active(play, rows + "#0/LimitedLabel"));
+			Assert.Equal("[FFFAAF]6[-]", Text(play, rows + "#0/Gold/RightGoldNum"));
+			play.Do("click Alert/YesButton");
+			// VIP 1 has no first-charge rewards: the check button opens the privilege table.
 			Assert.False(Active(play, popup + "Canvas/FristCanvas"));
 			play.Do("click " + popup + "Canvas/CheckBtn");
 			string vip = "VipPrivilegeCanvas(Clone)/Background/";
