@@ -340,4 +340,31 @@ public class CityTests
 		Assert.True(UICamera.Click(row.Find("Image").gameObject));
 		play.Do("wait 0.5");
 	}
+
+	[Fact]
+	public void FestivalActivityListsTwoRowsAndClaimsOne()
+	{
+		using (Play play = ToCity("main-city", "festival-activity"))
+		{
+			play.Do("click " + TOP + "SubNavigations/FestivalActivity");
+			play.Do("wait 1");
+			Assert.True(Sent(play, "24-66"));
+			Transform list = play.Find(MODULES + "FestivalActivity/ScrollView/ListContent").transform;
+			Assert.Equal(2, list.childCount);
+			Transform row = list.GetChild(0).GetChild(0);
+			Assert.Equal("Day 1", row.Find("Label").GetComponent<UILabel>().text);
+			Assert.Equal("canvas_ny", row.Find("Background").GetComponent<UISprite>().spriteName);
+			Transform other = list.GetChild(1).GetChild(0);
+			foreach (Transform claim in new[] { row, other })
+			{
+				Assert.True(UICamera.Click(claim.Find("BtnReward").gameObject));
+				play.Do("wait 1");
+			}
+			Assert.True(Sent(play, "24-67 {\"templeId\":\"XY_SEVEN_A2\"}"));
+			Assert.True(Sent(play, "24-67 {\"templeId\":\"XY_SEVEN_A3\"}"));
+			Assert.Equal("已領取", row.Find("BtnReward/Label").GetComponent<UILabel>().text);
+			Assert.False(row.Find("BtnReward").GetComponent<UIButton>().isEnabled);
+			Assert.True(other.Find("BtnReward").GetComponent<UIButton>().isEnabled);
+		}
+	}
 }
