@@ -297,6 +297,33 @@ public class CityTests
 	}
 
 	[Fact]
+	public void CityBossFightIsWonForAStar()
+	{
+		using (Play play = ToCity("main-city", "city-boss", "city-boss-fight"))
+		{
+			const string BOSS = MODULES + "CityBoss/";
+			play.WaitFor(() => play.Find("City/Monster/CityBoss(Clone)") != null, "the boss in the city");
+			play.Do("click City/Monster/CityBoss(Clone)");
+			play.Do("wait 1");
+			Assert.False(Active(play, BOSS + "Center/Stars/Star4"));
+			play.Do("click " + BOSS + "Bottom/FightBoss");
+			string finish = "Battle/BattleNormalFinish(Clone)/";
+			play.WaitFor(() => play.Find(finish) != null, "the result panel");
+			Assert.True(Sent(play, "24-35"));
+			play.Do("wait 1");
+			Assert.True(play.Find(finish + "Victory").activeSelf);
+			play.Do("click " + finish + "Victory/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find("Battle"));
+			// Won: the stage is asked again and shows the fourth star, one fight less and the doubled bounty.
+			Assert.True(Active(play, BOSS + "Center/Stars/Star4"));
+			Assert.True(Sent(play, "24-37"));
+			Assert.Equal("今日可挑戰次數：2/5", Text(play, BOSS + "Bottom/FightTimes"));
+			Assert.Equal("當前已累積賞金：  200", Text(play, BOSS + "Bottom/TotalReward"));
+		}
+	}
+
+	[Fact]
 	public void FestivalMonstersAreHunted()
 	{
 		using (Play play = ToCity("main-city", "festival"))
