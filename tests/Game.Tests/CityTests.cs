@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The city jobs (issue 14), each played from the city of Replies/main-city.json with the job's own replies.
@@ -19,11 +20,6 @@ public class CityTests
 	private static bool Sent(Play play, string request)
 	{
 		return Array.Exists(play.Requests, line => line.StartsWith(request + " ") || line == request);
-	}
-
-	private static string Text(Play play, string path)
-	{
-		return play.Find(path).GetComponent<UILabel>().text;
 	}
 
 	private static bool Active(Play play, string path)

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The dungeon and challenge jobs (issue 19), each played from the city with its own replies.
@@ -18,29 +19,6 @@ public class DungeonTests
 	private static void Until(Play play, string path, string text)
 	{
 		play.WaitFor(() => play.Find(path) != null && play.Show(path).Contains(text), "\"" + text + "\" under " + path);
-	}
-
-	private static string Text(Play play, string path)
-	{
-		return play.Find(path).GetComponent<UILabel>().text;
-	}
-
-	/// <summary>Opens a hub (Activity, Training) from the city and taps the row of the module.</summary>
-	private static void OpenFromHub(Play play, string hub, string module)
-	{
-		play.Do("click City/AnchorBottom/Navigations/" + hub);
-		play.Do("wait 0.5");
-		foreach (UIItemRenderer row in play.Find(MODULES + hub).GetComponentsInChildren<UIItemRenderer>())
-		{
-			object data = row.Data;
-			if (data != null && (string)data.GetType().GetField("module").GetValue(data) == module)
-			{
-				Assert.True(UICamera.Click(row.transform.Find("Image").gameObject), module);
-				play.Do("wait 0.5");
-				return;
-			}
-		}
-		Assert.Fail("no row " + module + " in " + hub);
 	}
 
 	/// <summary>Taps the row of a list whose data matches, as a finger on that row.</summary>

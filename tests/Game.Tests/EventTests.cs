@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The events of issue 24, each played from the city of Replies/main-city.json with the job's own replies.
@@ -24,11 +25,6 @@ public class EventTests
 	private static int Count(Play play, string request)
 	{
 		return Array.FindAll(play.Requests, line => line.StartsWith(request + " ") || line == request).Length;
-	}
-
-	private static string Text(Play play, string path)
-	{
-		return play.Find(path).GetComponent<UILabel>().text;
 	}
 
 	private static bool Active(Play play, string path)

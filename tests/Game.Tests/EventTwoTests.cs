@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The events of issue 25, each played from the city of Replies/main-city.json with the job's own replies.
@@ -54,11 +55,6 @@ public class EventTwoTests
 	private static int Count(Play play, string request)
 	{
 		return Array.FindAll(play.Requests, line => line.StartsWith(request + " ") || line == request).Length;
-	}
-
-	private static string Text(Play play, string path)
-	{
-		return play.Find(path).GetComponent<UILabel>().text;
 	}
 
 	private static bool Active(Play play, string path)

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The guild jobs (issue 22), each played from the city with the job's own replies.
@@ -12,11 +13,6 @@ public class GuildTests
 	private static bool Sent(Play play, string request)
 	{
 		return Array.Exists(play.Requests, line => line.StartsWith(request + " ") || line == request);
-	}
-
-	private static string Text(Play play, string path)
-	{
-		return play.Find(path).GetComponent<UILabel>().text;
 	}
 
 	private static bool Active(Play play, string path)

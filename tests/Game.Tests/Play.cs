@@ -132,6 +132,30 @@ public sealed class Play : IDisposable
 		get { return mServer.Requests; }
 	}
 
+	/// <summary>The text of the label at the path.</summary>
+	public static string Text(Play play, string path)
+	{
+		return play.Find(path).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>Opens a hub (Activity, Training) from the city and taps the row of the module.</summary>
+	public static void OpenFromHub(Play play, string hub, string module)
+	{
+		play.Do("click City/AnchorBottom/Navigations/" + hub);
+		play.Do("wait 0.5");
+		foreach (UIItemRenderer row in play.Find("City/AnchorModule/" + hub).GetComponentsInChildren<UIItemRenderer>())
+		{
+			object data = row.Data;
+			if (data != null && (string)data.GetType().GetField("module").GetValue(data) == module)
+			{
+				Assert.True(UICamera.Click(row.transform.Find("Image").gameObject), module);
+				play.Do("wait 0.5");
+				return;
+			}
+		}
+		Assert.Fail("no row " + module + " in " + hub);
+	}
+
 	/// <summary>Runs frames until the condition holds; fails after 20 s of real time.</summary>
 	public void WaitFor(Func<bool> condition, string what)
 	{

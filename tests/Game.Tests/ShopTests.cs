@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The shop and recharge jobs (issue 23), each played from the city with its own replies.
@@ -24,11 +25,6 @@ public class ShopTests
 	private static void Until(Play play, string path, string text)
 	{
 		play.WaitFor(() => play.Find(path) != null && play.Show(path).Contains(text), "\"" + text + "\" under " + path);
-	}
-
-	private static string Text(Play play, string path)
-	{
-		return play.Find(path).GetComponent<UILabel>().text;
 	}
 
 	private static bool Active(Play play, string path)

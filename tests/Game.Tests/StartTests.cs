@@ -1,15 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 /// <summary>The way from the start to the city: login, pre-announcement, create-role, startup-load.</summary>
 public class StartTests
 {
-	private static string Text(Play play, string path)
-	{
-		return play.Find(path).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void LoginChoosesAServerShowsARefusalThenEnters()
 	{
