@@ -58,7 +58,7 @@ public class BattleTests
 		using (Play play = Play.ToCity("Replies/dungeon-normal.json", "Replies/dungeon-fight.json"))
 		{
 			string map = "City/AnchorModule/Dungeon/DungeonMap(Clone)/";
-			play.Do("click City/AnchorBottom/Navigations/Dungeon");
+			Play.OpenDungeons(play);
 			play.WaitFor(() => play.Find("City/AnchorModule/Dungeon/ScrollView/ListContent/DungeonsItemRenderer(Clone)") != null, "the chapters");
 			play.Do("click City/AnchorModule/Dungeon/ScrollView/ListContent/DungeonsItemRenderer(Clone)");
 			play.WaitFor(() => play.Find(map + "ScrollView/Map/Cpoint(Clone)") != null, "the chapter map");

@@ -46,7 +46,7 @@ public class DungeonTests
 	private static Play ToDungeons(string replies)
 	{
 		Play play = Play.ToCity(replies);
-		play.Do("click City/AnchorBottom/Navigations/Dungeon");
+		OpenDungeons(play);
 		Until(play, MODULES + "Dungeon/ScrollView", "黃巾之亂");
 		return play;
 	}
@@ -112,7 +112,7 @@ public class DungeonTests
 		{
 			// The collect-star panel opens from the hang-up (HandUpController, the guide's path); the chapter list
 			// holds 7 stars (6 or more), so it asks the collect-star state again.
-			play.Do("click City/AnchorBottom/Navigations/Dungeon");
+			OpenDungeons(play);
 			Until(play, MODULES + "Dungeon/ScrollView", "黃巾之亂");
 			play.WaitFor(() => Sent(play, "4-18") == 2, "the star state after the chapter list");
 			play.Do("wait 0.5");

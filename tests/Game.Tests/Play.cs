@@ -156,6 +156,14 @@ public sealed class Play : IDisposable
 		Assert.Fail("no row " + module + " in " + hub);
 	}
 
+	/// <summary>Opens the dungeons once the city's own activity-dungeon list (CityController.DelayCheckRedDot, 5 s after
+	/// entry) is in: a later answer would fill the chapter list with the activity dungeons.</summary>
+	public static void OpenDungeons(Play play)
+	{
+		play.Do("wait 5");
+		play.Do("click City/AnchorBottom/Navigations/Dungeon");
+	}
+
 	/// <summary>Runs frames until the condition holds; fails after 20 s of real time.</summary>
 	public void WaitFor(Func<bool> condition, string what)
 	{

@@ -285,7 +285,7 @@ public class ShopTests
 		using (Play play = Play.ToCity("Replies/dungeon-elite.json", "Replies/limit-shop.json"))
 		{
 			string popup = "LimitShopPopup(Clone)/";
-			play.Do("click City/AnchorBottom/Navigations/Dungeon");
+			OpenDungeons(play);
 			Until(play, MODULES + "Dungeon/ScrollView", "黃巾之亂");
 			play.Do("click " + MODULES + "Dungeon/Tabs/Elite");
 			Until(play, popup + "Goods", "折扣價");
