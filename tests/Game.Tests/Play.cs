@@ -171,7 +171,16 @@ public sealed class Play : IDisposable
 		while (!condition())
 		{
 			Assert.True(watch.Elapsed.TotalSeconds < 20, "timed out waiting for " + what + "\n" + Show() + string.Join("\n", Requests));
-			GameHost.Wait(GameHost.FrameTime);
+			// Game time stands still while a request is unanswered, as in Settle.
+			if (IsNetworkIdle())
+			{
+				GameHost.Wait(GameHost.FrameTime);
+			}
+			else
+			{
+				EngineLoop.Frame(0);
+				System.Threading.Thread.Sleep(1);
+			}
 		}
 	}
 
