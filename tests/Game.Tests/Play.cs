@@ -88,12 +88,15 @@ public sealed class Play : IDisposable
 	private void Settle()
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		// Idle must last 20 ms, the time a reply the server has written may take to reach the game's socket.
-		for (Stopwatch quiet = Stopwatch.StartNew(); quiet.ElapsedMilliseconds < 20 && watch.Elapsed.TotalSeconds < 5; )
+		// Idle must last 20 ms, the time a reply the server has written may take to reach the game's socket, and 10 frames,
+		// so that what a reply fills (rows, then the rows' own lists) is drawn however slow the machine.
+		Stopwatch quiet = Stopwatch.StartNew();
+		for (int frames = 0; (quiet.ElapsedMilliseconds < 20 || frames < 10) && watch.Elapsed.TotalSeconds < 5; frames++)
 		{
 			if (!IsNetworkIdle())
 			{
 				quiet.Restart();
+				frames = 0;
 			}
 			EngineLoop.Frame(0);
 			System.Threading.Thread.Sleep(1);
