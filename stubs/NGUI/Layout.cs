@@ -342,8 +342,8 @@ public class UICenterOnChild : MonoBehaviour
 			if (!mScrollView.canMoveVertically) offset.y = 0f;
 			offset.z = 0f;
 			SpringPanel.Begin(panel.cachedGameObject, pt.localPosition - offset, springStrength).onFinished = onFinished;
+			if (onCenter != null) onCenter(mCenteredObject);
 		}
-		if (onCenter != null) onCenter(mCenteredObject);
 	}
 }
 

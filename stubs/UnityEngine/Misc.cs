@@ -1,7 +1,8 @@
-// Part of the stand-in for the Unity engine (headless): Debug (to standard output), PlayerPrefs (in
-// memory), Application, Screen, Input, the enums and attributes, and the blank art and media types
-// (Texture, Texture2D, Shader, Material, AudioClip, AudioSource, Animation*, AnimationCurve, Keyframe,
-// Collider, BoxCollider) that keep the state callers set without drawing or playing anything.
+// Part of the stand-in for the Unity engine (headless): Debug (to standard output and to
+// Application.logMessageReceived), PlayerPrefs (in memory), Application, Screen, Input, the enums and
+// attributes, and the blank art and media types (Texture, Texture2D, Shader, Material, AudioClip, AudioSource,
+// Animation*, AnimationCurve, Keyframe, Collider, BoxCollider) that keep the state callers set
+// without drawing or playing anything.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,10 +11,26 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
+		public static void Log(object message) { Write(message, "", LogType.Log, Environment.StackTrace); }
+		public static void LogWarning(object message) { Write(message, "Warning: ", LogType.Warning, Environment.StackTrace); }
+		public static void LogError(object message) { Write(message, "Error: ", LogType.Error, Environment.StackTrace); }
+		public static void LogException(Exception e) { Write(e, "Exception: ", LogType.Exception, e.StackTrace); }
+
+		/// <summary>Prints the message, then raises Application.logMessageReceived, as Unity does.</summary>
+		static void Write(object message, string prefix, LogType type, string stackTrace)
+		{
+			Console.WriteLine(prefix + message);
+			Application.RaiseLog(message is Exception e ? e.GetType().Name + ": " + e.Message : Convert.ToString(message), stackTrace ?? "", type);
+		}
+	}
+
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4,
 	}
 
 	public static class PlayerPrefs
@@ -47,6 +64,20 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string streamingAssetsPath { get { return EngineLoop.StreamingAssetsPath; } }
 		public static string loadedLevelName { get; internal set; }
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		/// <summary>Raised for every message Debug prints (from any thread).</summary>
+		public static event LogCallback logMessageReceived;
+
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback received = logMessageReceived;
+			if (received != null)
+			{
+				received(condition, stackTrace, type);
+			}
+		}
 
 		/// <summary>A temporary folder, made once per process.</summary>
 		public static string persistentDataPath

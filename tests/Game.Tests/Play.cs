@@ -21,9 +21,13 @@ public sealed class Play : IDisposable
 
 	private readonly GameServer mServer;
 
+	// The exceptions the game logged during this run (from any thread).
+	private readonly System.Collections.Concurrent.ConcurrentQueue<string> mExceptions = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
 	private Play(string[] replies)
 	{
 		Reset();
+		Application.logMessageReceived += OnLogMessage;
 		JsonNode merged = Read(Path.Combine(Root, "stubs", "GameServer", "replies.json"));
 		foreach (string file in replies)
 		{
@@ -78,7 +82,22 @@ public sealed class Play : IDisposable
 	{
 		string output = GameHost.Execute(command);
 		Settle();
+		AssertNoException();
 		return output;
+	}
+
+	private void OnLogMessage(string condition, string stackTrace, LogType type)
+	{
+		if (type == LogType.Exception)
+		{
+			mExceptions.Enqueue(condition + "\n" + stackTrace);
+		}
+	}
+
+	/// <summary>Fails when the game logged an exception, printing each one.</summary>
+	private void AssertNoException()
+	{
+		Assert.True(mExceptions.IsEmpty, "the game threw:\n" + string.Join("\n\n", mExceptions));
 	}
 
 	private static readonly BindingFlags PRIVATE = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -173,6 +192,7 @@ public sealed class Play : IDisposable
 		Stopwatch watch = Stopwatch.StartNew();
 		while (!condition())
 		{
+			AssertNoException();
 			Assert.True(watch.Elapsed.TotalSeconds < 20, "timed out waiting for " + what + "\n" + Show() + string.Join("\n", Requests));
 			// Game time stands still while a request is unanswered, as in Settle.
 			if (IsNetworkIdle())
@@ -191,6 +211,8 @@ public sealed class Play : IDisposable
 	{
 		mServer.Stop();
 		Reset();
+		Application.logMessageReceived -= OnLogMessage;
+		AssertNoException();
 	}
 
 	// Clears the engine and the statics that a boot expects empty, whatever ran before.

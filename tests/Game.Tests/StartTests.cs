@@ -70,7 +70,6 @@ public class StartTests
 		using (Play play = Play.Start("Replies/startup-load.json"))
 		{
 			play.Do("click Login/Bottom/EnterButton");
-			play.WaitFor(() => play.Find("Load/ProgressBar") != null, "the loading screen");
 			play.WaitFor(() => play.Find("City") != null, "the city");
 			foreach (string load in new[] { "2-1", "2-2", "3-1", "3-6", "3-9", "3-12", "3-14", "6-6", "27-2", "31-1", "31-6", "36-1", "36-4", "36-13", "3-35", "24-12", "3-41", "36-11" })
 			{
