@@ -38,6 +38,7 @@ public class GameServer
 	private readonly List<TcpClient> mClients = new List<TcpClient>();
 	private readonly List<string> mRequests = new List<string>();
 	private volatile int mHandledSn;
+	private long mSentBytes;
 
 	public GameServer(string replies, string dataFolder, int socketPort = 0, int httpPort = 0)
 	{
@@ -62,6 +63,12 @@ public class GameServer
 	public int HandledSn
 	{
 		get { return mHandledSn; }
+	}
+
+	// The bytes of the reply frames written on the current connection.
+	public long SentBytes
+	{
+		get { return Interlocked.Read(ref mSentBytes); }
 	}
 
 	// The requests received so far, one line each, in order.
@@ -127,6 +134,7 @@ public class GameServer
 	private void ServeSocket(NetworkStream stream)
 	{
 		mHandledSn = 0;
+		Interlocked.Exchange(ref mSentBytes, 0);
 		while (true)
 		{
 			ByteBuffer head = Read(stream, 8);
@@ -293,7 +301,7 @@ public class GameServer
 	}
 
 	// The frame SocketClient parses: head, size, sn, dest, cmd, time, format, data (AMF3 or protobuf).
-	private static void WriteFrame(NetworkStream stream, int sn, int dest, int cmd, long time, byte[] data, EEncodeFormat format)
+	private void WriteFrame(NetworkStream stream, int sn, int dest, int cmd, long time, byte[] data, EEncodeFormat format)
 	{
 		ByteBuffer buffer = new ByteBuffer(32 + data.Length);
 		buffer.Write(PACKAGE_HEAD);
@@ -305,6 +313,7 @@ public class GameServer
 		buffer.Write((int)format);
 		buffer.Write(data);
 		stream.Write(buffer.Data, 0, buffer.Length);
+		Interlocked.Add(ref mSentBytes, buffer.Length);
 	}
 
 	// JSON to the values AMFCoder writes: ASObject, object[], int, double, string, bool, null.

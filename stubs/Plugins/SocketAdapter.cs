@@ -30,6 +30,13 @@ namespace WP.Plugins
 		private NetworkStream mStream;
 		// Set by Disconnect: nothing is reported after it.
 		private volatile bool mClosed;
+		private long mReceivedBytes;
+
+		/// <summary>The bytes handed to OnReceived so far (counted once it returns).</summary>
+		public long ReceivedBytes
+		{
+			get { return Interlocked.Read(ref mReceivedBytes); }
+		}
 
 		public void Initialize()
 		{
@@ -111,6 +118,7 @@ namespace WP.Plugins
 					data.length = length;
 					data.isHeader = true;
 					OnReceived(data);
+					Interlocked.Add(ref mReceivedBytes, length);
 				}
 			}
 			catch (Exception ex)

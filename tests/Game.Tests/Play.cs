@@ -107,8 +107,8 @@ public sealed class Play : IDisposable
 	private void Settle()
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		// Idle must last 20 ms, the time a reply the server has written may take to reach the game's socket, and 10 frames,
-		// so that what a reply fills (rows, then the rows' own lists) is drawn however slow the machine.
+		// Idle (every reply byte received and handled) must last 20 ms and 10 frames, so that what a reply fills (rows,
+		// then the rows' own lists) is drawn however slow the machine.
 		Stopwatch quiet = Stopwatch.StartNew();
 		for (int frames = 0; (quiet.ElapsedMilliseconds < 20 || frames < 10) && watch.Elapsed.TotalSeconds < 5; frames++)
 		{
@@ -131,10 +131,17 @@ public sealed class Play : IDisposable
 			return true;
 		}
 		int sent = (int)typeof(SocketManager).GetField("mSN", PRIVATE).GetValue(manager);
+		if (mServer.HandledSn < sent)
+		{
+			return false;
+		}
+		// Every reply byte the server wrote has reached the game's queue, and the queue is handled.
+		long written = mServer.SentBytes;
+		WP.Plugins.SocketAdapter socket = (WP.Plugins.SocketAdapter)client.GetType().GetField("mSocket", PRIVATE).GetValue(client);
 		ICollection received = (ICollection)client.GetType().GetField("mRecvQueue", PRIVATE).GetValue(client);
 		lock (client.GetType().GetField("mLocker", PRIVATE).GetValue(client))
 		{
-			return mServer.HandledSn >= sent && received.Count == 0;
+			return (socket == null || socket.ReceivedBytes >= written) && received.Count == 0;
 		}
 	}
 
