@@ -32,12 +32,12 @@ namespace Phantom
             EventDelegate.Add(mTabFine.onChange, OnChangeTab);
             EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, OnClose);
             base.Start();
-            OnChangeTab();
         }
 
         void OnEnable()
         {
-            // The controller only shows the window; the goods of the current tab are asked for here.
+            // The controller only shows the window; the goods of the current tab are asked for here
+            // (the first time by the checked tab's own start).
             if (mTabCommon != null)
             {
                 OnChangeTab();
@@ -56,7 +56,8 @@ namespace Phantom
 
         private void OnChangeTab()
         {
-            if (eventHandler == null || !gameObject.activeInHierarchy)
+            // A tab that is being unchecked asks for nothing; the checked one asks.
+            if (eventHandler == null || !gameObject.activeInHierarchy || (UIToggle.current != null && !UIToggle.current.value))
             {
                 return;
             }

@@ -116,6 +116,16 @@ public class GuildTests
 
 			Click(play, GUILD + "Navigations/Buttons/Dynamic");
 			Assert.Equal("Gamma 捐獻了10000銀幣", Text(play, GUILD + "DynamicWin/ScrollView/ListContent/#1/Desc"));
+
+			// The emblem: part 1 shows 方盾 chosen; part 2's 虎紋 is chosen and saved.
+			Click(play, GUILD + "Navigations/Buttons/Pattern");
+			Assert.True(Sent(play, "9-59") && Active(play, GUILD + "PatternWin/ScrollView/Grid/#1/Select"));
+			Assert.Equal("方盾", Text(play, GUILD + "PatternWin/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "PatternWin/Tab/Part2");
+			Click(play, GUILD + "PatternWin/ScrollView/Grid/#1");
+			Assert.Equal("虎紋", Text(play, GUILD + "PatternWin/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "PatternWin/Save");
+			Assert.True(Sent(play, "9-60 {\"pos1\":\"102\",\"pos2\":\"202\",\"pos3\":\"0\",\"pos4\":\"402\"}"));
 		}
 	}
 
@@ -161,7 +171,7 @@ public class GuildTests
 			const string SHOP = GUILD + "ShopWin/";
 			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
 			Click(play, GUILD + "MainWin/Panel/200004/Btn");
-			Assert.True(Sent(play, "9-17"));
+			Assert.Single(Array.FindAll(play.Requests, line => line.StartsWith("9-17")));
 			Assert.Equal("320", Text(play, SHOP + "Devote"));
 			Assert.Equal("銀幣袋", Text(play, SHOP + "ScrollView/Grid/#0/Name"));
 			Assert.Equal("自選寶箱", Text(play, SHOP + "ScrollView/Grid/#1/Name"));
@@ -215,7 +225,7 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void GuildWarehouseListsTheStoredItems()
+	public void GuildWarehouseListsTheStoredItemsAndTheAllocationLog()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-warehouse.json"))
 		{
@@ -227,6 +237,11 @@ public class GuildTests
 			Assert.Equal(2, Array.FindAll(play.Requests, line => line.StartsWith("9-49")).Length);
 			Assert.Equal("2", Text(play, GUILD + "Warehouse/Have"));
 			Assert.Equal("幫派幣", Text(play, GUILD + "Warehouse/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "Warehouse/Log");
+			Assert.True(Sent(play, "9-51"));
+			Assert.Equal("5月4日 21:30", Text(play, GUILD + "Warehouse/AllocationLogWin/From/Canvas/ScrollView/ListContent/#0/From/TimeLabel"));
+			Assert.Equal("銀幣袋", Text(play, GUILD + "Warehouse/AllocationLogWin/From/Canvas/ScrollView/ListContent/#0/From/RewardPanel/#0/Name"));
+			Click(play, GUILD + "Warehouse/AllocationLogWin/From/CloseBtn");
 			Click(play, GUILD + "Warehouse/Close");
 			Assert.True(Active(play, GUILD + "MainWin"));
 		}
