@@ -4,6 +4,8 @@ using UnityEngine;
 /// Controller of the "GrabPearl" module (搶龍珠): asks GrabPearlModel for the rival guilds, shows them as a page of
 /// tiles (UIGrabPageItemRenderer), a tile opens the guild's details (SnatchWin), whose Snatch button opens the crew
 /// builder (GrabTeamWin) with the guild's crew list. A silver summon (GrabTeamBuyPopup) frees that member again.
+/// The builder's "Go_play" sends the crew on the raid; its team fight ("Open_fight") plays in the "BattleTeam"
+/// module. LogBtn asks for the raid log, which SnatchLogWin shows ("Open_log").
 /// </summary>
 public class GrabPearlController : Controller
 {
@@ -11,6 +13,7 @@ public class GrabPearlController : Controller
     private UILabel mGrabNum;
     private SnatchWin mSnatchWin;
     private GrabTeamWin mTeamWin;
+    private SnatchLogWin mLogWin;
     private GrabPearlValue mValue;
     private GrabPearlModel mModel;
 
@@ -24,10 +27,14 @@ public class GrabPearlController : Controller
         mSnatchWin.eventHandler = OnEventHandler;
         mTeamWin = UnityHelper.Get<GrabTeamWin>(transform, "GrabTeamWin");
         mTeamWin.eventHandler = OnEventHandler;
+        mLogWin = UnityHelper.Get<SnatchLogWin>(transform, "SnatchLogWin");
+        EventDelegate.Add(UnityHelper.GetButton(transform, "LogBtn").onClick, OnClickLog);
 
         mModel = ModelManager.GetModel<GrabPearlModel>();
         mModel.AddObserver(GrabPearlEventType.GET_GRAB_GRADON_INFO, OnGetGrabGradonInfo);
         mModel.AddObserver(GrabPearlEventType.GRABTEAM_BUY_RESULT, OnGrabTeamBuyResult);
+        mModel.AddObserver(GrabPearlEventType.OPEN_FIGHT, OnOpenFight);
+        mModel.AddObserver(GrabPearlEventType.OPEN_LOG, OnOpenLog);
         mModel.DoGetGrabGradonInfo(1);
         base.Start();
     }
@@ -38,6 +45,8 @@ public class GrabPearlController : Controller
         {
             mModel.RemoveObserver(GrabPearlEventType.GET_GRAB_GRADON_INFO, OnGetGrabGradonInfo);
             mModel.RemoveObserver(GrabPearlEventType.GRABTEAM_BUY_RESULT, OnGrabTeamBuyResult);
+            mModel.RemoveObserver(GrabPearlEventType.OPEN_FIGHT, OnOpenFight);
+            mModel.RemoveObserver(GrabPearlEventType.OPEN_LOG, OnOpenLog);
             mModel = null;
         }
     }
@@ -57,6 +66,23 @@ public class GrabPearlController : Controller
         mTeamWin.OnSetBuyData(data);
     }
 
+    private void OnOpenFight(object data)
+    {
+        ModelManager.GetModel<BattleTeamModel>().StartReportBattle(data as string);
+    }
+
+    private void OnClickLog()
+    {
+        AudioManager.PlayButtonSound();
+        mModel.DoGetGrabLogRequest();
+    }
+
+    private void OnOpenLog(object data)
+    {
+        mLogWin.gameObject.SetActive(true);
+        mLogWin.Data = data;
+    }
+
     private void OnEventHandler(string type, object data)
     {
         switch (type)
@@ -68,6 +94,9 @@ public class GrabPearlController : Controller
             case GrabPearlEventType.OPEN_TEAM_WIN:
                 mTeamWin.gameObject.SetActive(true);
                 mTeamWin.Data = mValue.crew_list;
+                break;
+            case GrabPearlEventType.GO_PLAY:
+                mModel.DoGoPlayRequest(data as ASObject);
                 break;
         }
     }

@@ -449,7 +449,7 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void GrabPearlListsTheRivalGuildsBuildsACrewAndSummonsWithSilver()
+	public void GrabPearlShowsTheLogBuildsACrewSummonsWithSilverAndRaids()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/grab-pearl.json"))
 		{
@@ -462,6 +462,10 @@ public class GuildTests
 			Assert.Equal("剩餘搶奪次數：3", Text(play, GRAB + "GrabNum"));
 			Assert.Equal("[FF00C6]白虎幫[-]", Text(play, TILES + "MountainsItemRenderer(Clone)/NameLabel"));
 			Assert.True(Active(play, TILES + "MountainsItemRenderer(Clone)/Didui"));
+			Click(play, GRAB + "LogBtn");
+			Assert.True(Sent(play, "50-4"));
+			Assert.Contains("朱雀幫[-]幫派的成員[FFAE00]Lin", Text(play, GRAB + "SnatchLogWin/From/Canvas/ScrollView/ListContent/#0/InfoLabel"));
+			Click(play, GRAB + "SnatchLogWin/From/CloseBtn");
 			Click(play, TILES + "MountainsItemRenderer(Clone)");
 			Assert.Equal("3級", Text(play, GRAB + "SnatchWin/From/GangLevel/GangLevelLabel"));
 			Assert.Equal("18/30", Text(play, GRAB + "SnatchWin/From/GangPeople/GangPeopleLabel"));
@@ -469,10 +473,11 @@ public class GuildTests
 			Click(play, GRAB + "SnatchWin/From/SnatchBtn");
 			const string TEAM = GRAB + "GrabTeamWin/";
 			const string SLOTS = TEAM + "Bom/BomCanvas/ScrollView/PlayCanvas/";
-			const string BETA = TEAM + "Top/TopCanvas/ScrollView/ListContent/#2/";
+			const string BETA = TEAM + "Top/TopCanvas/ScrollView/ListContent/#1/";
 			Assert.Equal("Tester", Text(play, SLOTS + "Slot0/Name"));
 			Assert.True(Active(play, SLOTS + "Slot0/Crown"));
-			Assert.Equal("Gamma", Text(play, SLOTS + "Slot2/Name"));
+			Assert.Equal("Gamma", Text(play, SLOTS + "Slot1/Name"));
+			Assert.Equal(2, Rows(play, TEAM + "Top/TopCanvas/ScrollView/ListContent"));
 			Assert.Equal("Beta", Text(play, BETA + "Name"));
 			Assert.False(Active(play, BETA + "CheckToggle"));
 			Click(play, BETA + "Grid/BtnBuy");
@@ -481,7 +486,12 @@ public class GuildTests
 			Assert.True(Sent(play, "50-2 {\"cuser_id\":10002}"));
 			Assert.True(Active(play, BETA + "CheckToggle"));
 			Click(play, BETA + "CheckToggle");
-			Assert.Contains("最多隻能召集兩位隊員", play.Show());
+			Assert.Equal("Beta", Text(play, SLOTS + "Slot2/Name"));
+			Click(play, TEAM + "Bom/PlayBtn");
+			Assert.True(Sent(play, "50-3 {\"fight_ids\":\"10001|10003|10002\"}"));
+			Assert.True(Sent(play, "20-2 {\"battle_key\":\"gp-1\"}"));
+			play.WaitFor(() => Active(play, "City/AnchorModule/BattleTeam/Result"), "the end of the raid");
+			Assert.Equal("win", play.Find("City/AnchorModule/BattleTeam/Result").GetComponent<UISprite>().spriteName);
 		}
 	}
 }
