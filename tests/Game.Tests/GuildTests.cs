@@ -409,7 +409,7 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void GroupWarFinalListsTheCityHolders()
+	public void GroupWarFinalListsTheCityHoldersAndTheStoreSells()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json", "Replies/group-war-final.json"))
 		{
@@ -424,6 +424,19 @@ public class GuildTests
 			Assert.False(Active(play, WAR + "GroupWarFinal(Clone)/PalaceInfo"));
 			Click(play, WAR + "GroupWarFinal(Clone)/Top/Back");
 			Assert.Null(play.Find(WAR + "GroupWarFinal(Clone)"));
+
+			const string STORE = WAR + "GroupWarStore(Clone)/Popup/";
+			Click(play, WAR + "Top/Store");
+			Assert.True(Sent(play, "40-17"));
+			Assert.Equal("剩餘重新整理次數：3/5", Text(play, STORE + "RefreshCount"));
+			Assert.Equal("120", Text(play, STORE + "ScrollView/ListContent/#0/ItemPrice/Price"));
+			Assert.Equal("godjade", play.Find(STORE + "ScrollView/ListContent/#1/ItemPrice/TypeIcon").GetComponent<UISprite>().spriteName);
+			Click(play, STORE + "ScrollView/ListContent/#0/Buy");
+			Assert.True(Sent(play, "40-18 {\"sid\":3,\"id\":11002}"));
+			Assert.Contains("兌換成功!", play.Show());
+			Assert.False(play.Find(STORE + "ScrollView/ListContent/#0/Buy").GetComponent<UIButton>().isEnabled);
+			Click(play, STORE + "Close");
+			Assert.Null(play.Find(WAR + "GroupWarStore(Clone)"));
 		}
 	}
 
