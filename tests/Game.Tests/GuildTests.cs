@@ -116,6 +116,16 @@ public class GuildTests
 
 			Click(play, GUILD + "Navigations/Buttons/Dynamic");
 			Assert.Equal("Gamma 捐獻了10000銀幣", Text(play, GUILD + "DynamicWin/ScrollView/ListContent/#1/Desc"));
+
+			// The emblem: part 1 shows 方盾 chosen; part 2's 虎紋 is chosen and saved.
+			Click(play, GUILD + "Navigations/Buttons/Pattern");
+			Assert.True(Sent(play, "9-59") && Active(play, GUILD + "PatternWin/ScrollView/Grid/#1/Select"));
+			Assert.Equal("方盾", Text(play, GUILD + "PatternWin/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "PatternWin/Tab/Part2");
+			Click(play, GUILD + "PatternWin/ScrollView/Grid/#1");
+			Assert.Equal("虎紋", Text(play, GUILD + "PatternWin/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "PatternWin/Save");
+			Assert.True(Sent(play, "9-60 {\"pos1\":\"102\",\"pos2\":\"202\",\"pos3\":\"0\",\"pos4\":\"402\"}"));
 		}
 	}
 
@@ -161,7 +171,7 @@ public class GuildTests
 			const string SHOP = GUILD + "ShopWin/";
 			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
 			Click(play, GUILD + "MainWin/Panel/200004/Btn");
-			Assert.True(Sent(play, "9-17"));
+			Assert.Single(Array.FindAll(play.Requests, line => line.StartsWith("9-17")));
 			Assert.Equal("320", Text(play, SHOP + "Devote"));
 			Assert.Equal("銀幣袋", Text(play, SHOP + "ScrollView/Grid/#0/Name"));
 			Assert.Equal("自選寶箱", Text(play, SHOP + "ScrollView/Grid/#1/Name"));
@@ -215,7 +225,7 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void GuildWarehouseListsTheStoredItems()
+	public void GuildWarehouseListsTheStoredItemsAndTheAllocationLog()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-warehouse.json"))
 		{
@@ -227,6 +237,11 @@ public class GuildTests
 			Assert.Equal(2, Array.FindAll(play.Requests, line => line.StartsWith("9-49")).Length);
 			Assert.Equal("2", Text(play, GUILD + "Warehouse/Have"));
 			Assert.Equal("幫派幣", Text(play, GUILD + "Warehouse/ScrollView/Grid/#1/Name"));
+			Click(play, GUILD + "Warehouse/Log");
+			Assert.True(Sent(play, "9-51"));
+			Assert.Equal("5月4日 21:30", Text(play, GUILD + "Warehouse/AllocationLogWin/From/Canvas/ScrollView/ListContent/#0/From/TimeLabel"));
+			Assert.Equal("銀幣袋", Text(play, GUILD + "Warehouse/AllocationLogWin/From/Canvas/ScrollView/ListContent/#0/From/RewardPanel/#0/Name"));
+			Click(play, GUILD + "Warehouse/AllocationLogWin/From/CloseBtn");
 			Click(play, GUILD + "Warehouse/Close");
 			Assert.True(Active(play, GUILD + "MainWin"));
 		}
@@ -394,7 +409,7 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void GroupWarFinalListsTheCityHolders()
+	public void GroupWarFinalListsTheCityHoldersAndTheStoreSells()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json", "Replies/group-war-final.json"))
 		{
@@ -409,6 +424,19 @@ public class GuildTests
 			Assert.False(Active(play, WAR + "GroupWarFinal(Clone)/PalaceInfo"));
 			Click(play, WAR + "GroupWarFinal(Clone)/Top/Back");
 			Assert.Null(play.Find(WAR + "GroupWarFinal(Clone)"));
+
+			const string STORE = WAR + "GroupWarStore(Clone)/Popup/";
+			Click(play, WAR + "Top/Store");
+			Assert.True(Sent(play, "40-17"));
+			Assert.Equal("剩餘重新整理次數：3/5", Text(play, STORE + "RefreshCount"));
+			Assert.Equal("120", Text(play, STORE + "ScrollView/ListContent/#0/ItemPrice/Price"));
+			Assert.Equal("godjade", play.Find(STORE + "ScrollView/ListContent/#1/ItemPrice/TypeIcon").GetComponent<UISprite>().spriteName);
+			Click(play, STORE + "ScrollView/ListContent/#0/Buy");
+			Assert.True(Sent(play, "40-18 {\"sid\":3,\"id\":11002}"));
+			Assert.Contains("兌換成功!", play.Show());
+			Assert.False(play.Find(STORE + "ScrollView/ListContent/#0/Buy").GetComponent<UIButton>().isEnabled);
+			Click(play, STORE + "Close");
+			Assert.Null(play.Find(WAR + "GroupWarStore(Clone)"));
 		}
 	}
 
@@ -434,7 +462,7 @@ public class GuildTests
 	}
 
 	[Fact]
-	public void GrabPearlListsTheRivalGuildsBuildsACrewAndSummonsWithSilver()
+	public void GrabPearlShowsTheLogBuildsACrewSummonsWithSilverAndRaids()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/grab-pearl.json"))
 		{
@@ -447,6 +475,10 @@ public class GuildTests
 			Assert.Equal("剩餘搶奪次數：3", Text(play, GRAB + "GrabNum"));
 			Assert.Equal("[FF00C6]白虎幫[-]", Text(play, TILES + "MountainsItemRenderer(Clone)/NameLabel"));
 			Assert.True(Active(play, TILES + "MountainsItemRenderer(Clone)/Didui"));
+			Click(play, GRAB + "LogBtn");
+			Assert.True(Sent(play, "50-4"));
+			Assert.Contains("朱雀幫[-]幫派的成員[FFAE00]Lin", Text(play, GRAB + "SnatchLogWin/From/Canvas/ScrollView/ListContent/#0/InfoLabel"));
+			Click(play, GRAB + "SnatchLogWin/From/CloseBtn");
 			Click(play, TILES + "MountainsItemRenderer(Clone)");
 			Assert.Equal("3級", Text(play, GRAB + "SnatchWin/From/GangLevel/GangLevelLabel"));
 			Assert.Equal("18/30", Text(play, GRAB + "SnatchWin/From/GangPeople/GangPeopleLabel"));
@@ -454,10 +486,11 @@ public class GuildTests
 			Click(play, GRAB + "SnatchWin/From/SnatchBtn");
 			const string TEAM = GRAB + "GrabTeamWin/";
 			const string SLOTS = TEAM + "Bom/BomCanvas/ScrollView/PlayCanvas/";
-			const string BETA = TEAM + "Top/TopCanvas/ScrollView/ListContent/#2/";
+			const string BETA = TEAM + "Top/TopCanvas/ScrollView/ListContent/#1/";
 			Assert.Equal("Tester", Text(play, SLOTS + "Slot0/Name"));
 			Assert.True(Active(play, SLOTS + "Slot0/Crown"));
-			Assert.Equal("Gamma", Text(play, SLOTS + "Slot2/Name"));
+			Assert.Equal("Gamma", Text(play, SLOTS + "Slot1/Name"));
+			Assert.Equal(2, Rows(play, TEAM + "Top/TopCanvas/ScrollView/ListContent"));
 			Assert.Equal("Beta", Text(play, BETA + "Name"));
 			Assert.False(Active(play, BETA + "CheckToggle"));
 			Click(play, BETA + "Grid/BtnBuy");
@@ -466,7 +499,12 @@ public class GuildTests
 			Assert.True(Sent(play, "50-2 {\"cuser_id\":10002}"));
 			Assert.True(Active(play, BETA + "CheckToggle"));
 			Click(play, BETA + "CheckToggle");
-			Assert.Contains("最多隻能召集兩位隊員", play.Show());
+			Assert.Equal("Beta", Text(play, SLOTS + "Slot2/Name"));
+			Click(play, TEAM + "Bom/PlayBtn");
+			Assert.True(Sent(play, "50-3 {\"fight_ids\":\"10001|10003|10002\"}"));
+			Assert.True(Sent(play, "20-2 {\"battle_key\":\"gp-1\"}"));
+			play.WaitFor(() => Active(play, "City/AnchorModule/BattleTeam/Result"), "the end of the raid");
+			Assert.Equal("win", play.Find("City/AnchorModule/BattleTeam/Result").GetComponent<UISprite>().spriteName);
 		}
 	}
 }
