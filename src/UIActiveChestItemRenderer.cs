@@ -12,7 +12,7 @@ public class UIActiveChestItemRenderer : UIItemRenderer
     protected override void Start()
     {
         mChest = UnityHelper.GetSprite(transform, "Chest");
-        UIEventListener.Get(gameObject).onClick = OnClick;
+        UIEventListener.Get(gameObject).onClick = OnClickChest;
         base.Start();
     }
 
@@ -25,7 +25,8 @@ public class UIActiveChestItemRenderer : UIItemRenderer
         }
     }
 
-    private void OnClick(GameObject go)
+    // Not named OnClick: the tap's own OnClick message would reach it as well as UIEventListener.
+    private void OnClickChest(GameObject go)
     {
         List_scoreValue value = mData as List_scoreValue;
         if (value != null && value.finish == 1 && eventHandler != null)
