@@ -58,6 +58,36 @@ public class GrowthTests
 	}
 
 	[Fact]
+	public void DragonRecast()
+	{
+		using (Play play = Play.ToCity("Replies/dragon-smelt.json"))
+		{
+			const string RECAST = "City/AnchorModule/Dragon/DragonRecast/";
+			play.Do("click " + MORE + "Other");
+			play.Do("click " + MORE + "OtherNavigations/Buttons/Dragon");
+			play.Do("wait 1");
+			play.Do("click City/AnchorModule/Dragon/Border/Tab/Grid/#3");
+			play.Do("wait 1");
+			// Picked by hand: Guan Yu is the one hero that may be recast; the preview asks 50 gold.
+			play.Do("click " + RECAST + "Materials/Item");
+			play.Do("wait 1");
+			Transform list = play.Find("DragonSelect(Clone)/ListPanel/ListContent").transform;
+			Assert.Equal(1, list.childCount);
+			Assert.True(UICamera.Click(list.GetChild(0).Find("HeroSellItemRenderer(Clone)/CheckBox").gameObject));
+			play.Do("click DragonSelect(Clone)/Bottom/Bottom/BtnOK");
+			play.Do("wait 1");
+			Assert.Contains("26-4 {\"type\":1,\"recastid\":21,\"is_start\":0}", play.Requests);
+			Assert.Contains("50", play.Show(RECAST + "Bottom/Money/LabelMoney"));
+			play.Do("click " + RECAST + "Materials/btnPnl/BtnRecast");
+			play.Do("wait 1");
+			Assert.Contains("26-4 {\"type\":1,\"recastid\":21,\"is_start\":1}", play.Requests);
+			string reward = play.Show("RewardPopup(Clone)");
+			Assert.Contains("重鑄完成", reward);
+			Assert.Contains("label=\"8000\"", reward);
+		}
+	}
+
+	[Fact]
 	public void HeroExchange()
 	{
 		using (Play play = Play.ToCity("Replies/hero-exchange.json"))
@@ -158,6 +188,31 @@ public class GrowthTests
 		}
 	}
 
+	[Fact]
+	public void TacticsStrengthen()
+	{
+		using (Play play = Play.ToCity("Replies/tactics.json"))
+		{
+			const string STRENGTHEN = "City/AnchorModule/Tactics/Strengthen/";
+			play.Do("click City/AnchorBottom/Navigations/Tactics");
+			play.Do("wait 1");
+			play.Do("click City/AnchorModule/Tactics/Menu/Tab/TabStrengthen");
+			play.Do("wait 1");
+			// Fish Scale, the tactic that is on, at 0 of 100 exp; two of its seven fragments are absorbed.
+			Assert.Contains("魚鱗陣", play.Show(STRENGTHEN + "Top/Attribute/Name"));
+			Assert.Contains("0/100", play.Show(STRENGTHEN + "Bottom/Experience/ProgressBar/Label"));
+			play.Do("click " + STRENGTHEN + "Bottom/Fragment/Confirm");
+			play.Do("wait 1");
+			const string USE = STRENGTHEN + "Center/TacticsUseFragmentPopup(Clone)/";
+			Assert.Contains("共擁有 [ffff00]7[-] 個", play.Show(USE + "Form/Number"));
+			play.Do("click " + USE + "Form/Increase");
+			play.Do("click " + USE + "Confirm");
+			play.Do("wait 1");
+			Assert.Contains("31-10 {\"tid\":1,\"fargment_tid\":9002,\"num\":2}", play.Requests);
+			Assert.Contains("20/100", play.Show(STRENGTHEN + "Bottom/Experience/ProgressBar/Label"));
+		}
+	}
+
 	// Opens the tactics catalog and taps the tactic with that icon.
 	private static void PickTactic(Play play, string icon)
 	{
@@ -193,7 +248,7 @@ public class GrowthTests
 			Assert.DoesNotContain(play.Requests, r => r.StartsWith("45-3"));
 			UICamera.Click(chests.GetChild(1).gameObject);
 			play.Do("wait 1");
-			Assert.Contains("45-3 {\"id\":2}", play.Requests);
+			Assert.Single(play.Requests, r => r == "45-3 {\"id\":2}");
 			string reward = play.Show("RewardPopup(Clone)");
 			Assert.Contains("label=\"2000\"", reward);
 			Assert.Contains("label=\"10\"", reward);
@@ -236,6 +291,7 @@ public class GrowthTests
 			Assert.Contains("攻擊+50", play.Show(GRID));
 			Transform guanYu = play.Find(GRID).transform.GetChild(0);
 			Assert.Contains("關羽", play.Show(GRID + "/" + guanYu.name + "/Name"));
+			Assert.True(guanYu.Find("RedDot").gameObject.activeSelf);
 			// Activating Guan Yu (8 items, 5000 silver): refused once by the server, then done.
 			for (int i = 0; i < 2; i++)
 			{
@@ -247,6 +303,8 @@ public class GrowthTests
 				Assert.Contains(i == 0 ? "煉獄幣不足" : "啟用成功", play.Show(""));
 			}
 			Assert.Equal(2, play.Requests.Count(r => r == "27-5 {\"hero_id\":2004}"));
+			// Guan Yu now shows as activated: nothing left to activate on him.
+			Assert.False(guanYu.Find("RedDot").gameObject.activeSelf);
 		}
 	}
 
@@ -307,6 +365,30 @@ public class GrowthTests
 			play.Do("wait 1");
 			Assert.Single(play.Requests, r => r.StartsWith("6-2 "));
 			Assert.Contains("銀幣不足", play.Show("DropForwardPopup(Clone)/Background/LabelDesc"));
+		}
+	}
+
+	[Fact]
+	public void GenuineExchangeAndStorage()
+	{
+		using (Play play = Play.ToCity("Replies/genuine.json"))
+		{
+			const string GENUINE = "City/AnchorModule/Genuine/";
+			play.Do("click City/AnchorBottom/Navigations/Genuine");
+			play.Do("wait 1");
+			// Exchange: the blue orb costs 20 of the 25 fragments held.
+			play.Do("click " + GENUINE + "Border/Tab/#1");
+			play.Do("wait 1");
+			Assert.Contains("需要碎片：20", play.Show(GENUINE + "GenuineShop/Panel/ListContent"));
+			play.Do("click " + GENUINE + "GenuineShop/Panel/ListContent/#0/BagTreasureRenderer(Clone)/ButtonRefine");
+			play.Do("wait 1");
+			Assert.Contains("6-5 {\"item_id\":71003}", play.Requests);
+			Assert.Contains("label=\"5\"", play.Show(GENUINE + "GenuineShop/Top/TitleBg/LabelPiece"));
+			// Storage holds the two orbs owned and the one got.
+			play.Do("click " + GENUINE + "Border/Tab/#2");
+			play.Do("wait 1");
+			Assert.Contains("攜帶數: [00ff00]3/", play.Show(GENUINE + "GenuineBag/Bottom/LabelCapacity"));
+			Assert.Contains("藍色真氣", play.Show(GENUINE + "GenuineBag/Panel/ListContent"));
 		}
 	}
 
@@ -402,6 +484,13 @@ public class GrowthTests
 			play.Do("wait 1");
 			Assert.Contains("27-3 {\"hero_id\":2001,\"food_id\":1,\"tid\":11}", play.Requests);
 			Assert.Contains("LabelExp label=\"70/200\"", play.Show(CANVAS + "Bottom"));
+			// The wine raises him to favour level 2: the bonus he gains floats up.
+			Assert.True(UICamera.Click(food.GetChild(1).gameObject));
+			play.Do("wait 0.5");
+			Assert.Contains("27-3 {\"hero_id\":2001,\"food_id\":2,\"tid\":11}", play.Requests);
+			Assert.Contains("生命+300", play.Show("FloatText(Clone)"));
+			play.Do("wait 1");
+			Assert.Contains("LabelExp label=\"50/300\"", play.Show(CANVAS + "Bottom"));
 		}
 	}
 
@@ -435,6 +524,16 @@ public class GrowthTests
 			Assert.Contains("破軍", play.Show("City/AnchorModule/Awake/AwakeSkillPopup"));
 			Assert.Contains("突破 [00ff00]+1", play.Show(CANVAS + "Bottom/AwakeTittle/Label"));
 			Assert.Contains("80000", play.Show(CANVAS + "Bottom/ItemCanvas/ItemSilver/Label"));
+			// Rerolling the new skill: the wheel runs over the pool and stops on the rolled skill.
+			play.Do("click " + CANVAS + "Border/AwakeSkillCanvas/#0/BtnAwakeWash");
+			play.Do("wait 1");
+			const string WASH = "City/AnchorModule/Awake/AwakeSkillRandomCanvas/Background/Canvas/";
+			Assert.Contains("2-30 {\"place\":1,\"etid\":31,\"op\":0}", play.Requests);
+			Assert.Contains("3/10", play.Show(WASH + "Progress/Label"));
+			play.Do("click " + WASH + "BtnWash");
+			play.WaitFor(() => play.Show().Contains("洗練完成"), "the reroll");
+			Assert.Contains("2-30 {\"place\":1,\"etid\":31,\"op\":1}", play.Requests);
+			Assert.Contains("4/10", play.Show(WASH + "Progress/Label"));
 		}
 	}
 
@@ -467,6 +566,14 @@ public class GrowthTests
 			Assert.Contains("31-7 {\"suit\":1,\"etid\":501}", play.Requests);
 			Assert.Contains("Lv.5", play.Show(INSERT + "Top/Stone/Levels/Level1"));
 			Assert.Contains("攻擊", play.Show(INSERT + "Bottom/ScrollView/Grid"));
+			// The type 3 stone's popup shows the set the two stones now make; taking it off empties its slot.
+			play.Do("click " + INSERT + "Top/Stone/Parts/Part3");
+			play.Do("wait 1");
+			Assert.Contains("2件套:攻擊+100", play.Show("StonePopup(Clone)/SuitAttribute"));
+			play.Do("click StonePopup(Clone)/Drop");
+			play.Do("wait 1");
+			Assert.Contains("31-17 {\"etid\":503}", play.Requests);
+			Assert.False(play.Find(INSERT + "Top/Stone/Levels/Level3").activeSelf);
 		}
 	}
 
