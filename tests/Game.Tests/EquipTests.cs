@@ -139,6 +139,15 @@ public class EquipTests
 			view = play.Show(PROMOTE + "/EquipSuccinctView");
 			Assert.Contains("Exp/Label label=\"0/200\"", view);
 			Assert.Contains("Exp/Level label=\"1階\"", view);
+			// The quick refine to level 2 needs 200 exp: the 13 basic stones left, then 3 of the 25-exp ones.
+			Click(play, PROMOTE + "/EquipSuccinctView/Bottom/Once");
+			string quick = "EquipSuccinctQuickPopup(Clone)";
+			Assert.Contains("Level label=\"精煉等級: 1->[00ff00]2\"", play.Show(quick));
+			Assert.Contains("Material2/Label label=\"3/5\"", play.Show(quick));
+			Click(play, quick + "/Bottom/Confirm", 1.5f);
+			Assert.Contains("3-48 {\"etid\":101,\"item_str\":\"12061:13|12062:3\"}", play.Requests);
+			Assert.Null(play.Find(quick));
+			Assert.Contains("Exp/Level label=\"2階\"", play.Show(PROMOTE + "/EquipSuccinctView"));
 		}
 	}
 
