@@ -175,6 +175,19 @@ public class EquipTests
 			// The red-diamond store is closed (ctime > 0).
 			Click(play, PROMOTE + "/ForgeEquipView/RedDiamond");
 			Assert.Contains("鑽石商城暫未開放", play.Show(""));
+			// Choosing the gear again from the list of forgeable gear (both swords), then the grade-up.
+			Click(play, PROMOTE + "/ForgeEquipView/Top/OldEquip/Equip");
+			string list = PROMOTE + "/ForgeEquipView/ForgeEquipListPopup/ScrollPanel/ListContent";
+			Assert.Equal(2, play.Find(list).transform.childCount);
+			ClickRow(play, list, 0, "Setup");
+			Assert.Equal(2, Sent(play, "3-33 {\"etid\":101}"));
+			Assert.Null(play.Find(PROMOTE + "/ForgeEquipView/ForgeEquipListPopup"));
+			Click(play, PROMOTE + "/ForgeEquipView/Bottom/Forge", 3);
+			string effect = "City/AnchorModule/ForgeEquipLevelUpEffectPopup";
+			Assert.Contains("Quality sprite=evolve_1", play.Show(effect));
+			Click(play, effect + "/Overlay");
+			Assert.Null(play.Find(effect));
+			Assert.Contains("OldEquip/Quality sprite=evolve_1", play.Show(PROMOTE + "/ForgeEquipView/Top"));
 		}
 	}
 
