@@ -420,6 +420,18 @@ public class EquipTests
 			Assert.Contains("3-46 {}", play.Requests);
 			Assert.Contains("PeiTai sprite=peitai_1", play.Show(evo));
 			Assert.Contains("25%[00FF00]+5%", play.Show(evo));
+			// The parts store: the refine stones for 20 of the 60 parts.
+			Click(play, evo + "/Top/Shop", 1);
+			string store = evo + "/TreasureEvoluationStore(Clone)";
+			Assert.Contains("JingyuanValue label=\"[FFFF00]60[-]\"", play.Show(store + "/TopInfo"));
+			Assert.Contains("Price label=\"20\"", play.Show(store + "/GoodsBackground/GoodsGrid"));
+			ClickRow(play, store + "/GoodsBackground/GoodsGrid", 0, "Buy");
+			Assert.Contains("3-38 {\"sid\":1,\"id\":12063}", play.Requests);
+			Assert.Contains("兌換成功", play.Show(""));
+			Assert.Contains("JingyuanValue label=\"[FFFF00]40[-]\"", play.Show(store + "/TopInfo"));
+			Assert.False(play.Find(store + "/GoodsBackground/GoodsGrid").transform.GetChild(0).GetComponentInChildren<UIButton>().isEnabled);
+			Click(play, store + "/Back");
+			Assert.Null(play.Find(store));
 			// Both treasure slots empty.
 			Click(play, evo + "/Bottom/SupperEvolution");
 			Assert.Contains("請先填充滿材料寶物", play.Show(""));
