@@ -520,6 +520,16 @@ public class EquipTests
 			Assert.Contains("初級精煉石", play.Show("RewardPopup(Clone)"));
 			Assert.Contains("結晶碎片：100", play.Show(gamble + "/Top"));
 			Click(play, "RewardPopup(Clone)/Popup/Confirm");
+			// The second spin wins two crystal gift packs, which are opened at once.
+			Click(play, gamble + "/Center/LuckPlate/RollPlate");
+			ClickRow(play, gamble + "/CommonListPopup/Popup/ScrollView/List", 0, "Insert");
+			Click(play, gamble + "/Center/Start", 2);
+			Assert.Contains("Name label=\"結晶禮包\"", play.Show("TreasureStoneRewardPopup(Clone)/Popup/Grid"));
+			Click(play, "TreasureStoneRewardPopup(Clone)/Popup/Open");
+			Assert.Contains("3-13 {\"etid\":320,\"num\":2,\"inkey\":0}", play.Requests);
+			Assert.Null(play.Find("TreasureStoneRewardPopup(Clone)"));
+			Assert.Contains("中級精煉石", play.Show("RewardPopup(Clone)"));
+			Click(play, "RewardPopup(Clone)/Popup/Confirm");
 			// The store: the attack crystal for 50 shards.
 			Click(play, gamble + "/Top/Stone");
 			string store = "City/AnchorModule/TreasureStone/TreasureStoneStore(Clone)";
@@ -554,6 +564,13 @@ public class EquipTests
 			Assert.Contains("52-2 {\"etid\":401,\"gtid\":602,\"pos\":2}", play.Requests);
 			Assert.Contains("生命 +300", play.Show(stone + "/Bottom/AttributeAdd"));
 			Assert.Equal(0, Sent(play, "52-2 {\"etid\":401,\"gtid\":603"));
+			// The attack crystal in slot 1: its detail, then Replace lists the crystals to put in instead.
+			ClickChild(play, stone + "/Bottom/Grid", 0);
+			Assert.Contains("Name label=\"攻擊結晶\"", play.Show("TreasureStonePopup(Clone)"));
+			Click(play, "TreasureStonePopup(Clone)/Popup/Replace");
+			Assert.Null(play.Find("TreasureStonePopup(Clone)"));
+			ClickRow(play, stone + "/CommonListPopup/Popup/ScrollView/List", 0, "Insert");
+			Assert.Contains("52-2 {\"etid\":401,\"gtid\":603,\"pos\":1}", play.Requests);
 		}
 	}
 
