@@ -1,6 +1,6 @@
 /// <summary>
 /// The player's dress (fashion): the worn dress comes from GlobalModel's dress list (hpos > 0),
-/// strengthen 49,1, take off 49,2, dress collection level-up 36,14.
+/// strengthen 49,1, take off 49,2, put on 49,3, dress collection level-up 36,14.
 /// </summary>
 public class DressModel : Model
 {
@@ -13,6 +13,7 @@ public class DressModel : Model
         mGlobalModel = ModelManager.GetModel<GlobalModel>();
         mSocketManager.RegisterCallback(49, 1, OnStrengthen, true);
         mSocketManager.RegisterCallback(49, 2, OnSetdown, true);
+        mSocketManager.RegisterCallback(49, 3, OnSetup, true);
         mSocketManager.RegisterCallback(36, 14, OnGetUpItem, true);
     }
 
@@ -48,6 +49,29 @@ public class DressModel : Model
         }
     }
 
+    /// <summary>
+    /// Reply "itemvo" is the dress put on; the one worn before goes back to the wardrobe (hpos 0).
+    /// </summary>
+    private void OnSetup(ASObject response, ASObject request)
+    {
+        if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
+        {
+            EquipDressValue worn = mGlobalModel.GetSetupDress();
+            if (worn != null && worn.etid != (int)request["etid"])
+            {
+                EquipDressValue off = new EquipDressValue();
+                off.etid = worn.etid;
+                off.item_id = worn.item_id;
+                off.major_type = worn.major_type;
+                off.level = worn.level;
+                mGlobalModel.UpdateEquipDress(off);
+            }
+            EquipDressValue value = ObjectHelper.Get<EquipDressValue>(response["itemvo"]);
+            EquipDressValue local = mGlobalModel.UpdateEquipDress(value);
+            NotifyAnObserver(DressEventType.SETUP_SUCCEED, local != null ? local : value);
+        }
+    }
+
     private void OnGetUpItem(ASObject response, ASObject request)
     {
         if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
@@ -80,6 +104,13 @@ public class DressModel : Model
         ASObject request = new ASObject();
         request["etid"] = etid;
         mSocketManager.PushMessage(49, 2, request);
+    }
+
+    public void DoSetup(int etid)
+    {
+        ASObject request = new ASObject();
+        request["etid"] = etid;
+        mSocketManager.PushMessage(49, 3, request);
     }
 
     /// <summary>

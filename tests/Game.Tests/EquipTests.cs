@@ -406,6 +406,15 @@ public class EquipTests
 			Assert.Contains("49-2 {\"etid\":501}", play.Requests);
 			Assert.Contains("攻擊 [00ff00]+0[-]", play.Show(dress + "/DressForm"));
 			Assert.False(play.Find(dress + "/DressForm/Center/DressItem/Icon").activeSelf);
+			// With none worn the slot opens the wardrobe's list: both dresses; the red one goes on.
+			Click(play, dress + "/DressForm/Center/DressItem");
+			Assert.Equal(2, play.Find(dress + "/DressList/ScrollView/ListContent").transform.childCount);
+			Assert.Contains("赤焰甲", play.Show(dress + "/DressList"));
+			ClickRow(play, dress + "/DressList/ScrollView/ListContent", 1, "Setup");
+			Assert.Contains("49-3 {\"etid\":502}", play.Requests);
+			Assert.False(play.Find(dress + "/DressList").activeSelf);
+			Assert.Contains("攻擊 [00ff00]+88[-]", play.Show(dress + "/DressForm"));
+			Assert.Contains("Icon sprite=5002", play.Show(dress + "/DressForm"));
 		}
 	}
 
