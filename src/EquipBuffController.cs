@@ -6,11 +6,42 @@ namespace Protocols
     /// <summary>
     /// Equipment collection panel of the equipment screen: the hero collection panel over the
     /// player's EquipCollect. list_attribute3 is "attrId,value" per level, list_attribute4 the cost
-    /// ("?,12093,n|?,99901,silver"); an activated entry (2) adds value × level to the sums, and
-    /// BUFF_UP opens the level-up popup.
+    /// ("?,12093,n|?,99901,silver"); an activated entry (2) adds value × level to the sums,
+    /// BUFF_UP opens the level-up popup, and an activation (HeroBuffAlert) marks the entry activated.
     /// </summary>
     public class EquipBuffController : HeroBuffController
     {
+        private EquipBuffModel mEquipBuffModel;
+
+        protected override void Start()
+        {
+            mEquipBuffModel = ModelManager.GetModel<EquipBuffModel>();
+            mEquipBuffModel.AddObserver("GetActivationEquipResule", OnActivateEquipResult);
+            base.Start();
+        }
+
+        void OnDestroy()
+        {
+            if (mEquipBuffModel != null)
+            {
+                mEquipBuffModel.RemoveObserver("GetActivationEquipResule", OnActivateEquipResult);
+                mEquipBuffModel = null;
+            }
+        }
+
+        /// <summary>
+        /// As the treasure collection does: the local entry is marked activated (2) at level 1 and the
+        /// lineup's cached stats are cleared.
+        /// </summary>
+        private void OnActivateEquipResult(object data)
+        {
+            CollectInfoVO collect = ModelManager.GetModel<GlobalModel>().GetEquipCollectByID((int)data);
+            collect.activate = 2;
+            collect.level = 1;
+            HeroHelper.InvalidateLineupHeroAttrbuteCache();
+            InvalidNow();
+        }
+
         protected override void OnClickActive(string type, object data)
         {
             if (type == HeroBuffItemRenderer.BUFF_UP)

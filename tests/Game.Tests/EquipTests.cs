@@ -494,6 +494,16 @@ public class EquipTests
 			play.Do("wait 2");
 			Assert.Contains("收集等級: [00ff00]3級", play.Show(popup));
 			Assert.Equal(2, ModelManager.GetModel<GlobalModel>().GetEquipCollectByID(2001).level);
+			Click(play, popup + "/BtnNo");
+			// The armour's collection is ready: its alert, then the activation.
+			Assert.True(UICamera.Click(play.Find(EQUIP + "/EquipCollectfPanel/ItemPanel/Grid").transform.GetChild(1).Find("Icon").gameObject));
+			play.Do("wait 0.3");
+			Assert.Contains("2 / 800", play.Show(EQUIP + "/EquipCollectfPanel/HeroBuffAlert/Content/Cost"));
+			Click(play, EQUIP + "/EquipCollectfPanel/HeroBuffAlert/Content/Activate");
+			Assert.Contains("36-7 {\"item_id\":2002}", play.Requests);
+			Assert.Contains("啟用成功", play.Show(""));
+			Assert.Contains("Count label=\"2/2\"", play.Show(EQUIP + "/EquipCollectfPanel"));
+			Assert.Contains("生命: [00ff00]+200", play.Show(EQUIP + "/EquipCollectfPanel"));
 		}
 	}
 
