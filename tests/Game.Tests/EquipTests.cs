@@ -374,6 +374,12 @@ public class EquipTests
 			Click(play, view + "/Border/Bottom/Refine");
 			Assert.Contains("3-16 {\"etid\":401}", play.Requests);
 			Assert.Contains("精煉材料不足", play.Show(""));
+			// The second try succeeds: the effect, then the success popup at refine 1; the view moves on to +2.
+			Click(play, view + "/Border/Bottom/Refine", 4);
+			Assert.Contains("Refine label=\"精煉等級: 1\"", play.Show("TreasureRefineSuccPopup(Clone)"));
+			Assert.Contains("Target/Level label=\"+2\"", play.Show(view));
+			Click(play, "TreasureRefineSuccPopup(Clone)");
+			Assert.Null(play.Find("TreasureRefineSuccPopup(Clone)"));
 		}
 	}
 
