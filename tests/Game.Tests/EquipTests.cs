@@ -139,6 +139,15 @@ public class EquipTests
 			view = play.Show(PROMOTE + "/EquipSuccinctView");
 			Assert.Contains("Exp/Label label=\"0/200\"", view);
 			Assert.Contains("Exp/Level label=\"1階\"", view);
+			// The quick refine to level 2 needs 200 exp: the 13 basic stones left, then 3 of the 25-exp ones.
+			Click(play, PROMOTE + "/EquipSuccinctView/Bottom/Once");
+			string quick = "EquipSuccinctQuickPopup(Clone)";
+			Assert.Contains("Level label=\"精煉等級: 1->[00ff00]2\"", play.Show(quick));
+			Assert.Contains("Material2/Label label=\"3/5\"", play.Show(quick));
+			Click(play, quick + "/Bottom/Confirm", 1.5f);
+			Assert.Contains("3-48 {\"etid\":101,\"item_str\":\"12061:13|12062:3\"}", play.Requests);
+			Assert.Null(play.Find(quick));
+			Assert.Contains("Exp/Level label=\"2階\"", play.Show(PROMOTE + "/EquipSuccinctView"));
 		}
 	}
 
@@ -166,6 +175,19 @@ public class EquipTests
 			// The red-diamond store is closed (ctime > 0).
 			Click(play, PROMOTE + "/ForgeEquipView/RedDiamond");
 			Assert.Contains("鑽石商城暫未開放", play.Show(""));
+			// Choosing the gear again from the list of forgeable gear (both swords), then the grade-up.
+			Click(play, PROMOTE + "/ForgeEquipView/Top/OldEquip/Equip");
+			string list = PROMOTE + "/ForgeEquipView/ForgeEquipListPopup/ScrollPanel/ListContent";
+			Assert.Equal(2, play.Find(list).transform.childCount);
+			ClickRow(play, list, 0, "Setup");
+			Assert.Equal(2, Sent(play, "3-33 {\"etid\":101}"));
+			Assert.Null(play.Find(PROMOTE + "/ForgeEquipView/ForgeEquipListPopup"));
+			Click(play, PROMOTE + "/ForgeEquipView/Bottom/Forge", 3);
+			string effect = "City/AnchorModule/ForgeEquipLevelUpEffectPopup";
+			Assert.Contains("Quality sprite=evolve_1", play.Show(effect));
+			Click(play, effect + "/Overlay");
+			Assert.Null(play.Find(effect));
+			Assert.Contains("OldEquip/Quality sprite=evolve_1", play.Show(PROMOTE + "/ForgeEquipView/Top"));
 		}
 	}
 
@@ -352,6 +374,12 @@ public class EquipTests
 			Click(play, view + "/Border/Bottom/Refine");
 			Assert.Contains("3-16 {\"etid\":401}", play.Requests);
 			Assert.Contains("精煉材料不足", play.Show(""));
+			// The second try succeeds: the effect, then the success popup at refine 1; the view moves on to +2.
+			Click(play, view + "/Border/Bottom/Refine", 4);
+			Assert.Contains("Refine label=\"精煉等級: 1\"", play.Show("TreasureRefineSuccPopup(Clone)"));
+			Assert.Contains("Target/Level label=\"+2\"", play.Show(view));
+			Click(play, "TreasureRefineSuccPopup(Clone)");
+			Assert.Null(play.Find("TreasureRefineSuccPopup(Clone)"));
 		}
 	}
 
@@ -384,6 +412,15 @@ public class EquipTests
 			Assert.Contains("49-2 {\"etid\":501}", play.Requests);
 			Assert.Contains("攻擊 [00ff00]+0[-]", play.Show(dress + "/DressForm"));
 			Assert.False(play.Find(dress + "/DressForm/Center/DressItem/Icon").activeSelf);
+			// With none worn the slot opens the wardrobe's list: both dresses; the red one goes on.
+			Click(play, dress + "/DressForm/Center/DressItem");
+			Assert.Equal(2, play.Find(dress + "/DressList/ScrollView/ListContent").transform.childCount);
+			Assert.Contains("赤焰甲", play.Show(dress + "/DressList"));
+			ClickRow(play, dress + "/DressList/ScrollView/ListContent", 1, "Setup");
+			Assert.Contains("49-3 {\"etid\":502}", play.Requests);
+			Assert.False(play.Find(dress + "/DressList").activeSelf);
+			Assert.Contains("攻擊 [00ff00]+88[-]", play.Show(dress + "/DressForm"));
+			Assert.Contains("Icon sprite=5002", play.Show(dress + "/DressForm"));
 		}
 	}
 
@@ -398,6 +435,18 @@ public class EquipTests
 			Assert.Contains("3-46 {}", play.Requests);
 			Assert.Contains("PeiTai sprite=peitai_1", play.Show(evo));
 			Assert.Contains("25%[00FF00]+5%", play.Show(evo));
+			// The parts store: the refine stones for 20 of the 60 parts.
+			Click(play, evo + "/Top/Shop", 1);
+			string store = evo + "/TreasureEvoluationStore(Clone)";
+			Assert.Contains("JingyuanValue label=\"[FFFF00]60[-]\"", play.Show(store + "/TopInfo"));
+			Assert.Contains("Price label=\"20\"", play.Show(store + "/GoodsBackground/GoodsGrid"));
+			ClickRow(play, store + "/GoodsBackground/GoodsGrid", 0, "Buy");
+			Assert.Contains("3-38 {\"sid\":1,\"id\":12063}", play.Requests);
+			Assert.Contains("兌換成功", play.Show(""));
+			Assert.Contains("JingyuanValue label=\"[FFFF00]40[-]\"", play.Show(store + "/TopInfo"));
+			Assert.False(play.Find(store + "/GoodsBackground/GoodsGrid").transform.GetChild(0).GetComponentInChildren<UIButton>().isEnabled);
+			Click(play, store + "/Back");
+			Assert.Null(play.Find(store));
 			// Both treasure slots empty.
 			Click(play, evo + "/Bottom/SupperEvolution");
 			Assert.Contains("請先填充滿材料寶物", play.Show(""));
@@ -451,6 +500,16 @@ public class EquipTests
 			play.Do("wait 2");
 			Assert.Contains("收集等級: [00ff00]3級", play.Show(popup));
 			Assert.Equal(2, ModelManager.GetModel<GlobalModel>().GetEquipCollectByID(2001).level);
+			Click(play, popup + "/BtnNo");
+			// The armour's collection is ready: its alert, then the activation.
+			Assert.True(UICamera.Click(play.Find(EQUIP + "/EquipCollectfPanel/ItemPanel/Grid").transform.GetChild(1).Find("Icon").gameObject));
+			play.Do("wait 0.3");
+			Assert.Contains("2 / 800", play.Show(EQUIP + "/EquipCollectfPanel/HeroBuffAlert/Content/Cost"));
+			Click(play, EQUIP + "/EquipCollectfPanel/HeroBuffAlert/Content/Activate");
+			Assert.Contains("36-7 {\"item_id\":2002}", play.Requests);
+			Assert.Contains("啟用成功", play.Show(""));
+			Assert.Contains("Count label=\"2/2\"", play.Show(EQUIP + "/EquipCollectfPanel"));
+			Assert.Contains("生命: [00ff00]+200", play.Show(EQUIP + "/EquipCollectfPanel"));
 		}
 	}
 
@@ -486,6 +545,16 @@ public class EquipTests
 			Assert.Contains("初級精煉石", play.Show("RewardPopup(Clone)"));
 			Assert.Contains("結晶碎片：100", play.Show(gamble + "/Top"));
 			Click(play, "RewardPopup(Clone)/Popup/Confirm");
+			// The second spin wins two crystal gift packs, which are opened at once.
+			Click(play, gamble + "/Center/LuckPlate/RollPlate");
+			ClickRow(play, gamble + "/CommonListPopup/Popup/ScrollView/List", 0, "Insert");
+			Click(play, gamble + "/Center/Start", 2);
+			Assert.Contains("Name label=\"結晶禮包\"", play.Show("TreasureStoneRewardPopup(Clone)/Popup/Grid"));
+			Click(play, "TreasureStoneRewardPopup(Clone)/Popup/Open");
+			Assert.Contains("3-13 {\"etid\":320,\"num\":2,\"inkey\":0}", play.Requests);
+			Assert.Null(play.Find("TreasureStoneRewardPopup(Clone)"));
+			Assert.Contains("中級精煉石", play.Show("RewardPopup(Clone)"));
+			Click(play, "RewardPopup(Clone)/Popup/Confirm");
 			// The store: the attack crystal for 50 shards.
 			Click(play, gamble + "/Top/Stone");
 			string store = "City/AnchorModule/TreasureStone/TreasureStoneStore(Clone)";
@@ -520,6 +589,13 @@ public class EquipTests
 			Assert.Contains("52-2 {\"etid\":401,\"gtid\":602,\"pos\":2}", play.Requests);
 			Assert.Contains("生命 +300", play.Show(stone + "/Bottom/AttributeAdd"));
 			Assert.Equal(0, Sent(play, "52-2 {\"etid\":401,\"gtid\":603"));
+			// The attack crystal in slot 1: its detail, then Replace lists the crystals to put in instead.
+			ClickChild(play, stone + "/Bottom/Grid", 0);
+			Assert.Contains("Name label=\"攻擊結晶\"", play.Show("TreasureStonePopup(Clone)"));
+			Click(play, "TreasureStonePopup(Clone)/Popup/Replace");
+			Assert.Null(play.Find("TreasureStonePopup(Clone)"));
+			ClickRow(play, stone + "/CommonListPopup/Popup/ScrollView/List", 0, "Insert");
+			Assert.Contains("52-2 {\"etid\":401,\"gtid\":603,\"pos\":1}", play.Requests);
 		}
 	}
 
