@@ -401,7 +401,7 @@ public class EventTwoTests
 		{
 			const string G = HUB + "GodWishing/";
 			const string MAIN = G + "Center/MainView/";
-			Until(play, () => Array.IndexOf(play.Requests, "44-1 {\"type\":0}") >= 0, "44-1 {\"type\":0}");
+			Until(play, () => Array.IndexOf(play.Requests, "44-1 {\"type\":1}") >= 0, "44-1 {\"type\":1}");
 			Shows(play, G + "Top/Item2", "15");
 			Shows(play, G + "Top/Time", "活動時間: 1月1日 - 1月7日");
 			Shows(play, MAIN + "Center/Find/Price", "500");
@@ -457,7 +457,7 @@ public class EventTwoTests
 			Click(play, ROWS + "#0/Control");
 			Rewarded(play, "5");
 			Shows(play, ROWS + "#0/Times", "剩餘:2次");
-			foreach (string sent in new[] { "44-1 {\"type\":4}", "44-6 {\"id\":1}", "44-7 {\"id\":2}", "44-4 {\"id\":1}", "44-5 {\"id\":1}" })
+			foreach (string sent in new[] { "44-1 {\"type\":2}", "44-1 {\"type\":3}", "44-1 {\"type\":5}", "44-1 {\"type\":4}", "44-6 {\"id\":1}", "44-7 {\"id\":2}", "44-4 {\"id\":1}", "44-5 {\"id\":1}" })
 			{
 				Assert.Equal(1, Count(play, sent));
 			}
