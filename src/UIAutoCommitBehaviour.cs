@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Base of views that redraw from their data in CommitData. Changing the data calls InvalidNow,
-/// which commits at once when the view has started; before that, Start does the first commit.
+/// which commits at once when the view has started; before that, Start does the first commit
+/// (UIScriptBehaviour.Data starts a view given its data while another view draws).
 /// A view can also set mInvalidate itself and call Validate.
 /// </summary>
 public class UIAutoCommitBehaviour : MonoBehaviour
@@ -16,6 +17,11 @@ public class UIAutoCommitBehaviour : MonoBehaviour
     /// Set once Start has run (or the view started itself by hand).
     /// </summary>
     protected bool mIsStart;
+
+    /// <summary>
+    /// Number of views drawing (in CommitData) right now.
+    /// </summary>
+    protected static int sCommitting;
 
     /// <summary>
     /// Runs after each commit.
@@ -50,7 +56,15 @@ public class UIAutoCommitBehaviour : MonoBehaviour
             return;
         }
         mInvalidate = false;
-        CommitData();
+        sCommitting++;
+        try
+        {
+            CommitData();
+        }
+        finally
+        {
+            sCommitting--;
+        }
         if (onValidate != null)
         {
             onValidate();

@@ -103,10 +103,9 @@ public class UIHellStoreItemRenderer : UIItemRenderer
             // has is 0 while the item is not yet bought; any other value disables the button.
             buttonBuy.isEnabled = item.has == 0;
 
-            // Name and colour are read again from the goods cell's Name label (looked up in InitView; the cell's
-            // GoodName is null until the cell has started, which a quick reply can beat).
-            labelItemName.color = mName.color;
-            labelItemName.text = mName.text;
+            // Name and colour are read again from the goods cell after Data is set.
+            labelItemName.color = itemRenderer.GoodName.color;
+            labelItemName.text = itemRenderer.GoodName.text;
         }
     }
 

@@ -68,7 +68,8 @@ public class UIListContent : UIAutoCommitBehaviour
             {
                 RemoveLastChild();
             }
-            InvalidNow();
+            // The new rows are drawn at the next commit: callers set the data that goes with them on the next line.
+            mInvalidate = true;
         }
     }
 

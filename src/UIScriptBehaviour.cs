@@ -21,6 +21,13 @@ public class UIScriptBehaviour : UIAutoCommitBehaviour
         set
         {
             mData = value;
+            // A view given its data while another view draws starts now, so that view reads it drawn on its next
+            // line; turned off, it gets no second Start from Unity.
+            if (!mIsStart && isActiveAndEnabled && sCommitting > 0)
+            {
+                enabled = false;
+                Start();
+            }
             InvalidNow();
         }
     }

@@ -166,6 +166,7 @@ public class ShopTests
 			play.Do("wait 1.5");
 			Assert.Matches("(01:00:00|00:59:5\\d)", Text(play, store + "BottomInfo/RefreshCountDown"));
 			Assert.Equal("50", Text(play, grid + "#0/ItemPrice/Price"));
+			Assert.Equal("初級精煉石", Text(play, grid + "#0/ItemName"));
 			Assert.False(play.Find(grid + "#2/Buy").GetComponent<UIButton>().isEnabled);
 
 			play.Do("click " + grid + "#0/Buy");
@@ -201,6 +202,7 @@ public class ShopTests
 			Assert.Equal("監獄商人", Text(play, store + "TopInfo/Title"));
 			Assert.Equal("[FFFF00]您當前煉獄幣數:", Text(play, store + "TopInfo/Jingyuan"));
 			Assert.Equal("30", Text(play, grid + "#0/ItemPrice/Price"));
+			Assert.Equal("初級精煉石", Text(play, grid + "#0/ItemName"));
 			Assert.Equal("daoju_05", play.Find(grid + "#1/ItemPrice/TypeIcon").GetComponent<UISprite>().spriteName);
 			Assert.False(play.Find(grid + "#1/Buy").GetComponent<UIButton>().isEnabled);
 
@@ -233,6 +235,8 @@ public class ShopTests
 			Assert.Equal("紅鑽商城", Text(play, store + "TopInfo/Title"));
 			Assert.Equal("[FFFF00]您當前紅鑽數:", Text(play, store + "TopInfo/Jingyuan"));
 			Assert.Equal("20", Text(play, grid + "#0/ItemPrice/Price"));
+			Assert.Equal("初級精煉石", Text(play, grid + "#0/ItemName"));
+			Assert.Equal("12113", play.Find(grid + "#0/ItemPrice/TypeIcon").GetComponent<UISprite>().spriteName);
 			Assert.False(play.Find(grid + "#6/Buy").GetComponent<UIButton>().isEnabled);
 
 			play.Do("click " + grid + "#0/Buy");
