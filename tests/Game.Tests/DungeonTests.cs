@@ -36,6 +36,12 @@ public class DungeonTests
 		Assert.Fail("no such row in " + list + "\n" + play.Show(list));
 	}
 
+	/// <summary>What a NumberSprite shows: its shown sprites' names in a row.</summary>
+	private static string Digits(Play play, string path)
+	{
+		return string.Concat(Array.ConvertAll(play.Find(path).GetComponentsInChildren<UISprite>(), sprite => sprite.spriteName));
+	}
+
 	/// <summary>Taps the index-th tab of a grid of tabs.</summary>
 	private static void ClickTab(Play play, string grid, int index)
 	{
@@ -141,6 +147,8 @@ public class DungeonTests
 			ClickRow(play, MODULES + "Dungeon/ScrollView/ListContent", data => data is FubenEliteListVO vo && vo.elite_id == 1);
 			string fight = MODULES + "Dungeon/DungeonEliteFight(Clone)/";
 			Assert.Equal("精英·張角", Text(play, fight + "Name"));
+			Assert.Equal("150", Digits(play, fight + "Recommend"));
+			Assert.True(play.Find(fight + "RecommendWan").activeSelf);
 			play.Do("click " + fight + "Fight");
 			Until(play, "", "請先佈陣");
 			Assert.Contains("\"elite_id\":1", Array.Find(play.Requests, line => line.StartsWith("4-8 ")));
@@ -196,6 +204,7 @@ public class DungeonTests
 			play.Do("click " + tower + "LastFloor");
 			play.Do("wait 3");
 			Assert.Equal("第2層", Text(play, tower + "CurFloor"));
+			Assert.Equal("8000", Digits(play, tower + "Recommend"));
 			play.Do("click " + tower + "Interaction/MopUp");
 			play.Do("click Alert/YesButton");
 			Until(play, tower + "TowerRewardPopup/Background/Victory/Reward/Silver/Value", "2400");
