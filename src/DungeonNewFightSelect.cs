@@ -3,24 +3,23 @@ using UnityEngine;
 
 /// <summary>
 /// Difficulty choice of an activity dungeon. Data is its FubenActivityListVO: every
-/// XmlActivityDungeon of that kind (new_type equal to dungeon_id) gets a row cloned from the hidden
-/// "List/Item" template with its name, level and energy cost; the row's Fight button hands the
-/// XmlActivityDungeon to eventHandler. The attempts left are shown on top.
+/// XmlActivityDungeon of that kind (new_type equal to dungeon_id) gets a
+/// UIDungeonNewFightSelectItemRenderer row; the row's "Common_Fight" hands the XmlActivityDungeon
+/// to eventHandler. The attempts left are shown on top.
 /// </summary>
 public class DungeonNewFightSelect : UIScriptBehaviour
 {
     public EventHandler eventHandler;
 
     private UIGrid mGrid;
-    private GameObject mTemplate;
+    private GameObject mItemRenderer;
     private UILabel mCount;
     private List<GameObject> mRows = new List<GameObject>();
 
     protected override void Start()
     {
         mGrid = UnityHelper.Get<UIGrid>(transform, "List");
-        mTemplate = UnityHelper.GetObject(mGrid, "Item");
-        mTemplate.SetActive(false);
+        mItemRenderer = AssetManager.LoadAtModule("DungeonNewFightSelectItemRenderer", "Dungeon");
         mCount = UnityHelper.GetLabel(transform, "Count");
         EventDelegate.Add(UnityHelper.GetButton(transform, "Close").onClick, OnClose);
         base.Start();
@@ -45,27 +44,22 @@ public class DungeonNewFightSelect : UIScriptBehaviour
             {
                 continue;
             }
-            GameObject row = NGUITools.AddChild(mGrid.gameObject, mTemplate);
-            row.SetActive(true);
+            GameObject row = NGUITools.AddChild(mGrid.gameObject, mItemRenderer);
             row.name = mRows.Count.ToString();
-            UnityHelper.GetLabel(row, "Name").text = xml.name;
-            UnityHelper.GetLabel(row, "Level").text = "Lv." + xml.open_lv;
-            UnityHelper.GetLabel(row, "Energy").text = xml.cost_energy.ToString();
-            UIButton fight = UnityHelper.GetButton(row, "Fight");
-            fight.isEnabled = GlobalModel.GetUser().level >= xml.open_lv;
-            XmlActivityDungeon dungeon = xml;
-            EventDelegate.Add(fight.onClick, delegate() { OnFight(dungeon); });
+            UIDungeonNewFightSelectItemRenderer render = row.GetComponent<UIDungeonNewFightSelectItemRenderer>();
+            render.eventHandler = OnRowEvent;
+            render.Data = xml;
             mRows.Add(row);
         }
         mGrid.repositionNow = true;
     }
 
-    private void OnFight(XmlActivityDungeon dungeon)
+    private void OnRowEvent(string type, object data)
     {
         AudioManager.PlayButtonSound();
-        if (eventHandler != null)
+        if (type == "Common_Fight" && eventHandler != null)
         {
-            eventHandler(dungeon);
+            eventHandler(data);
         }
     }
 

@@ -181,7 +181,9 @@ public class DungeonTests
 			ClickRow(play, list, data => data is FubenActivityListVO vo && vo.dungeon_id == 2);
 			string select = MODULES + "Dungeon/DungeonNewFightSelect(Clone)/";
 			Assert.Equal("剩餘次數: 1", Text(play, select + "Count"));
-			Assert.False(play.Find(select + "List/1/Fight").GetComponent<UIButton>().isEnabled);
+			Assert.Equal("8000", Text(play, select + "List/0/RecommendNumber"));
+			Assert.Equal("主角等級達到\n60級開啟", Text(play, select + "List/1/LevelLimit"));
+			Assert.False(play.Find(select + "List/1/Fight").activeSelf);
 			play.Do("click " + select + "List/0/Fight");
 			Until(play, "", "請先佈陣");
 			Assert.Contains("\"dungeon_id\":250002", Array.Find(play.Requests, line => line.StartsWith("4-12 ")));
