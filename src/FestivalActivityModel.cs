@@ -34,7 +34,7 @@ public class FestivalActivityModel : Model
 
     private void OnGetFestivalActivityReward(ASObject response, ASObject request)
     {
-        if (ActionResult.Check(response["actionResult"]))
+        if (ActionResult.Check(response["actionResult"], true))
         {
             // Observers mark the row of the claimed templeId, read back from the request.
             NotifyAnObserver("GetFestivalActivityRewardResult", request["templeId"]);

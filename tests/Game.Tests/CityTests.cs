@@ -388,6 +388,7 @@ public class CityTests
 			Assert.Equal("已領取", row.Find("BtnReward/Label").GetComponent<UILabel>().text);
 			Assert.False(row.Find("BtnReward").GetComponent<UIButton>().isEnabled);
 			Assert.True(other.Find("BtnReward").GetComponent<UIButton>().isEnabled);
+			Assert.Contains("獎勵已領過", play.Show("Alert"));
 		}
 	}
 }
