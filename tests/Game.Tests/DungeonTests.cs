@@ -36,6 +36,12 @@ public class DungeonTests
 		Assert.Fail("no such row in " + list + "\n" + play.Show(list));
 	}
 
+	/// <summary>What a NumberSprite shows: its shown sprites' names in a row.</summary>
+	private static string Digits(Play play, string path)
+	{
+		return string.Concat(Array.ConvertAll(play.Find(path).GetComponentsInChildren<UISprite>(), sprite => sprite.spriteName));
+	}
+
 	/// <summary>Taps the index-th tab of a grid of tabs.</summary>
 	private static void ClickTab(Play play, string grid, int index)
 	{
@@ -141,6 +147,8 @@ public class DungeonTests
 			ClickRow(play, MODULES + "Dungeon/ScrollView/ListContent", data => data is FubenEliteListVO vo && vo.elite_id == 1);
 			string fight = MODULES + "Dungeon/DungeonEliteFight(Clone)/";
 			Assert.Equal("精英·張角", Text(play, fight + "Name"));
+			Assert.Equal("150", Digits(play, fight + "Recommend"));
+			Assert.True(play.Find(fight + "RecommendWan").activeSelf);
 			play.Do("click " + fight + "Fight");
 			Until(play, "", "請先佈陣");
 			Assert.Contains("\"elite_id\":1", Array.Find(play.Requests, line => line.StartsWith("4-8 ")));
@@ -173,7 +181,9 @@ public class DungeonTests
 			ClickRow(play, list, data => data is FubenActivityListVO vo && vo.dungeon_id == 2);
 			string select = MODULES + "Dungeon/DungeonNewFightSelect(Clone)/";
 			Assert.Equal("剩餘次數: 1", Text(play, select + "Count"));
-			Assert.False(play.Find(select + "List/1/Fight").GetComponent<UIButton>().isEnabled);
+			Assert.Equal("8000", Text(play, select + "List/0/RecommendNumber"));
+			Assert.Equal("主角等級達到\n60級開啟", Text(play, select + "List/1/LevelLimit"));
+			Assert.False(play.Find(select + "List/1/Fight").activeSelf);
 			play.Do("click " + select + "List/0/Fight");
 			Until(play, "", "請先佈陣");
 			Assert.Contains("\"dungeon_id\":250002", Array.Find(play.Requests, line => line.StartsWith("4-12 ")));
@@ -196,6 +206,7 @@ public class DungeonTests
 			play.Do("click " + tower + "LastFloor");
 			play.Do("wait 3");
 			Assert.Equal("第2層", Text(play, tower + "CurFloor"));
+			Assert.Equal("8000", Digits(play, tower + "Recommend"));
 			play.Do("click " + tower + "Interaction/MopUp");
 			play.Do("click Alert/YesButton");
 			Until(play, tower + "TowerRewardPopup/Background/Victory/Reward/Silver/Value", "2400");
