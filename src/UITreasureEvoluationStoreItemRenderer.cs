@@ -62,8 +62,7 @@ public class UITreasureEvoluationStoreItemRenderer : UIItemRenderer
     }
 
     /// <summary>
-    /// The name label copies text from the inner goods renderer's name label (mName, found at Start;
-    /// the tile's own GoodName is null until the tile has started), which is filled when Data is set.
+    /// The name label copies text from the inner goods renderer, which is filled when Data is set.
     /// For that reason it is reassigned after Data is set.
     /// </summary>
     protected override void  CommitData()
@@ -103,8 +102,8 @@ public class UITreasureEvoluationStoreItemRenderer : UIItemRenderer
 
             // Only unbought items, where has is 0, can be bought.
             buttonBuy.isEnabled = rValue.has == 0;
-            labelItemName.color = mName.color;
-            labelItemName.text = mName.text;
+            labelItemName.color = itemRenderer.GoodName.color;
+            labelItemName.text = itemRenderer.GoodName.text;
         }
     }
 }

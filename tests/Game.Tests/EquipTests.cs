@@ -440,6 +440,7 @@ public class EquipTests
 			string store = evo + "/TreasureEvoluationStore(Clone)";
 			Assert.Contains("JingyuanValue label=\"[FFFF00]60[-]\"", play.Show(store + "/TopInfo"));
 			Assert.Contains("Price label=\"20\"", play.Show(store + "/GoodsBackground/GoodsGrid"));
+			Assert.Contains("高級精煉石", play.Show(store + "/GoodsBackground/GoodsGrid"));
 			ClickRow(play, store + "/GoodsBackground/GoodsGrid", 0, "Buy");
 			Assert.Contains("3-38 {\"sid\":1,\"id\":12063}", play.Requests);
 			Assert.Contains("兌換成功", play.Show(""));
