@@ -91,10 +91,14 @@ public class BattleTests
 	{
 		using (Play play = Play.ToCity("Replies/arena.json"))
 		{
-			ModelManager.GetModel<ArenaModel>().DoRankingFight(new ArenaDefianterInfoValue { order_num = 3, userid = 20001 });
+			// Fought as a player does: 甲 (rank 11) is challenged from the Arena screen's list.
+			Play.OpenFromHub(play, "Activity", "Arena");
+			UIItemRenderer rival = play.Find("City/AnchorModule/Arena/ScrollView/ListContent").GetComponentsInChildren<UIItemRenderer>()
+				.First(row => (row.Data as ArenaDefianterInfoValue)?.userid == 20001);
+			Assert.True(UICamera.Click(rival.transform.Find("DareBtn").gameObject));
 			play.WaitFor(() => play.Find(BATTLE + "/BattleUserInfo(Clone)") != null, "the players' bar");
 			play.Do("wait 0.1");
-			Assert.Contains("14-6 {\"order_num\":3,\"opponentid\":20001}", play.Requests);
+			Assert.Contains("14-6 {\"order_num\":11,\"opponentid\":20001}", play.Requests);
 			Assert.Equal("甲", play.Find(BATTLE + "/BattleUserInfo(Clone)/Right/Nickname").GetComponent<UILabel>().text);
 			Assert.True(play.Find(BATTLE + "/BattleUserInfo(Clone)/Left/Sprite").activeSelf);
 			Assert.False(play.Find(BATTLE + "/BattleUserInfo(Clone)/Right/Sprite").activeSelf);
@@ -113,6 +117,15 @@ public class BattleTests
 			play.Do("wait 1");
 			Assert.Null(play.Find(BATTLE));
 			Assert.Equal(BattleType.None, ModelManager.GetModel<BattleModel>().Type);
+
+			// The better rank taken: the swap effect shows 甲's rank 11, then the challengers are asked again.
+			string effect = "City/AnchorModule/Arena/ArenaEffect(Clone)/Animation/";
+			Assert.Equal("[ffff00]排名:[-][00ff00]11[-]", Play.Text(play, effect + "Level"));
+			Assert.Equal("甲", Play.Text(play, effect + "EnemyBody/Label"));
+			int asked = play.Requests.Count(r => r.StartsWith("14-1 "));
+			play.Do("wait 3");
+			Assert.Null(play.Find("City/AnchorModule/Arena/ArenaEffect(Clone)"));
+			Assert.Equal(asked + 1, play.Requests.Count(r => r.StartsWith("14-1 ")));
 		}
 	}
 
