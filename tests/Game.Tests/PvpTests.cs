@@ -149,11 +149,20 @@ public class PvpTests
 			Assert.Contains("今日剩餘次數: 5", race);
 			Assert.True(play.Find(rank + "PointRaceView/Toggle/Tab1/RedDot").activeSelf);
 
-			// Fight 甲: the result is replayed.
+			// The win-count rewards: one win of one reached.
+			Tap(play, rank + "PointRaceView/Toggle/Tab1");
+			Assert.Contains("Progress label=\"[00ff00]( 1 / 1 )\"", play.Show(rank + "PointRaceView/ScrollView"));
+			Tap(play, rank + "PointRaceView/Toggle/Tab0");
+
+			// Fight 甲: the result is replayed and ends on the hero-ranking result.
 			ClickRow<HeroRankBattleItemValue>(play, rank + "PointRaceView/ScrollView/ListContent", d => d.enemy.nickname == "甲", "Battle");
 			Assert.Contains("\"accountid\":\"a1\"", Last(play, "14-17"));
 			Assert.Contains("\"battle_key\":\"hr-1\"", Last(play, "20-1"));
-			play.WaitFor(() => play.Find("Battle") != null, "the replay");
+			Shows(play, "Battle/BattleHeroRankFinish(Clone)/UserInfo", "RightName label=\"甲\"");
+			Assert.Equal("勝", play.Find("Battle/BattleHeroRankFinish(Clone)/UserInfo/LeftResult").GetComponent<UILabel>().text);
+			Tap(play, "Battle/BattleHeroRankFinish(Clone)/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find("Battle"));
 		}
 	}
 
