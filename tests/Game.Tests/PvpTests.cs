@@ -352,7 +352,14 @@ public class PvpTests
 			Assert.Equal(1, Sent(play, "39-2"));
 			Assert.Equal(1, Sent(play, "39-32"));
 			Assert.Contains("\"battle_key\":\"db-1\"", Last(play, "20-1"));
-			play.WaitFor(() => play.Find("Battle") != null, "the fight");
+			Shows(play, "Battle/BattleDiamondUserInfo(Clone)/Right/Nickname", "S1-甲");
+
+			// The fight ends on the mining result, whose confirm closes it.
+			Shows(play, "Battle/BattleDiamondFinish(Clone)/UserInfo/RightName", "甲");
+			Assert.Equal("成功搶奪對方獎勵：", play.Find("Battle/BattleDiamondFinish(Clone)/OtherReward/Title").GetComponent<UILabel>().text);
+			Tap(play, "Battle/BattleDiamondFinish(Clone)/Button/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find("Battle"));
 		}
 	}
 	[Fact]
