@@ -192,6 +192,17 @@ public class PvpTests
 			Assert.Contains("甲[-][ff6600][聯盟]", select);
 			Assert.Contains("剩餘挑戰次數：12", select);
 			Assert.Contains("聯盟", play.Show(war + "WarFamilyBattleSelectView(Clone)/Bottom/Rank"));
+
+			// 甲's card: the detail with 甲's dojo score, whose Battle sends the fight and replays it.
+			ClickRow<HeroInfoValue>(play, war + "WarFamilyBattleSelectView(Clone)/Center/Grid", d => d.id == 501);
+			string detail = "WarFamilyBattleSelectDetailPopup(Clone)/Bottom/";
+			Assert.Equal("擁有積分: 35", play.Find(detail + "Reward").GetComponent<UILabel>().text);
+			Assert.Equal("5.2萬", play.Find(detail + "Power").GetComponent<UILabel>().text);
+			Tap(play, detail + "Battle");
+			Assert.Contains("{\"dojo\":2,\"id\":501}", Last(play, "43-6"));
+			Assert.Contains("\"battle_key\":\"wf-1\"", Last(play, "20-1"));
+			play.WaitFor(() => play.Find("Battle") != null, "the fight");
+			Assert.Null(play.Find("WarFamilyBattleSelectDetailPopup(Clone)"));
 		}
 	}
 	[Fact]
