@@ -114,6 +114,12 @@ public class HeroTests
 			Assert.Contains("5級才能繼續進階", play.Show("LabelAlert(Clone)"));
 			Assert.Equal(0, Sent(play, "2-9 "));
 
+			// The costs of each relive level: +2 takes one copy of the hero.
+			Click(play, BAG + "/HeroPromotePopup(Clone)/HeroInfo/Preview");
+			Assert.Contains("Level/Label label=\"+2\"", play.Show("HeroReliveMaterialPopup(Clone)"));
+			Assert.Equal("1", play.Find("HeroReliveMaterialPopup(Clone)/ScrollView/Layout").transform.GetChild(1).Find("Materials/Material4/Number").GetComponent<UILabel>().text);
+			Click(play, "HeroReliveMaterialPopup(Clone)/Title/Close");
+
 			// Zhao Yun at level 10 pays the 5000 silver and rises to +1.
 			play.Do("click " + BAG + "/HeroPromotePopup(Clone)/TabPanel/Close");
 			play.Do("wait 0.5");
