@@ -149,11 +149,20 @@ public class PvpTests
 			Assert.Contains("今日剩餘次數: 5", race);
 			Assert.True(play.Find(rank + "PointRaceView/Toggle/Tab1/RedDot").activeSelf);
 
-			// Fight 甲: the result is replayed.
+			// The win-count rewards: one win of one reached.
+			Tap(play, rank + "PointRaceView/Toggle/Tab1");
+			Assert.Contains("Progress label=\"[00ff00]( 1 / 1 )\"", play.Show(rank + "PointRaceView/ScrollView"));
+			Tap(play, rank + "PointRaceView/Toggle/Tab0");
+
+			// Fight 甲: the result is replayed and ends on the hero-ranking result.
 			ClickRow<HeroRankBattleItemValue>(play, rank + "PointRaceView/ScrollView/ListContent", d => d.enemy.nickname == "甲", "Battle");
 			Assert.Contains("\"accountid\":\"a1\"", Last(play, "14-17"));
 			Assert.Contains("\"battle_key\":\"hr-1\"", Last(play, "20-1"));
-			play.WaitFor(() => play.Find("Battle") != null, "the replay");
+			Shows(play, "Battle/BattleHeroRankFinish(Clone)/UserInfo", "RightName label=\"甲\"");
+			Assert.Equal("勝", play.Find("Battle/BattleHeroRankFinish(Clone)/UserInfo/LeftResult").GetComponent<UILabel>().text);
+			Tap(play, "Battle/BattleHeroRankFinish(Clone)/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find("Battle"));
 		}
 	}
 
@@ -183,6 +192,17 @@ public class PvpTests
 			Assert.Contains("甲[-][ff6600][聯盟]", select);
 			Assert.Contains("剩餘挑戰次數：12", select);
 			Assert.Contains("聯盟", play.Show(war + "WarFamilyBattleSelectView(Clone)/Bottom/Rank"));
+
+			// 甲's card: the detail with 甲's dojo score, whose Battle sends the fight and replays it.
+			ClickRow<HeroInfoValue>(play, war + "WarFamilyBattleSelectView(Clone)/Center/Grid", d => d.id == 501);
+			string detail = "WarFamilyBattleSelectDetailPopup(Clone)/Bottom/";
+			Assert.Equal("擁有積分: 35", play.Find(detail + "Reward").GetComponent<UILabel>().text);
+			Assert.Equal("5.2萬", play.Find(detail + "Power").GetComponent<UILabel>().text);
+			Tap(play, detail + "Battle");
+			Assert.Contains("{\"dojo\":2,\"id\":501}", Last(play, "43-6"));
+			Assert.Contains("\"battle_key\":\"wf-1\"", Last(play, "20-1"));
+			play.WaitFor(() => play.Find("Battle") != null, "the fight");
+			Assert.Null(play.Find("WarFamilyBattleSelectDetailPopup(Clone)"));
 		}
 	}
 	[Fact]
@@ -343,7 +363,14 @@ public class PvpTests
 			Assert.Equal(1, Sent(play, "39-2"));
 			Assert.Equal(1, Sent(play, "39-32"));
 			Assert.Contains("\"battle_key\":\"db-1\"", Last(play, "20-1"));
-			play.WaitFor(() => play.Find("Battle") != null, "the fight");
+			Shows(play, "Battle/BattleDiamondUserInfo(Clone)/Right/Nickname", "S1-甲");
+
+			// The fight ends on the mining result, whose confirm closes it.
+			Shows(play, "Battle/BattleDiamondFinish(Clone)/UserInfo/RightName", "甲");
+			Assert.Equal("成功搶奪對方獎勵：", play.Find("Battle/BattleDiamondFinish(Clone)/OtherReward/Title").GetComponent<UILabel>().text);
+			Tap(play, "Battle/BattleDiamondFinish(Clone)/Button/Confirm");
+			play.Do("wait 1");
+			Assert.Null(play.Find("Battle"));
 		}
 	}
 	[Fact]
