@@ -4,7 +4,8 @@ using UnityEngine;
 /// Activation popup of a collection entry. Data is a DaoHengHeroValue or a CollectInfoVO: it shows
 /// the bonus, what activation costs (need_num of item 12093 and sliver silver) and an Activate
 /// button that sends the request to the model of the entry's kind (heroes to DaoHengModel,
-/// treasures to TreasureBuffModel, equipment to EquipBuffModel). Used as a child of a collection panel or opened by Show.
+/// treasures to TreasureBuffModel, equipment to EquipBuffModel). Used as a child of a collection
+/// panel or opened by Show.
 /// </summary>
 public class HeroBuffAlert : UIScriptBehaviour
 {
