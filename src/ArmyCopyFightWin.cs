@@ -306,10 +306,17 @@ public class ArmyCopyFightWin : MonoBehaviour
         XmlVip xmlVip = XmlModel.Get<XmlVip>(GlobalModel.GetUser().vip_lv);
 
         string[] inspirCosts = xmlVip.bpgw_cost.Split('|');
-        // Reads the next boost's price using the updated inspir_proc, with no bound check like the
-        // one in CommitData.
-        string[] inspirCost = inspirCosts[mModel.FamilyBpBossList.inspir_proc].Split(',');
-        inspirGold.text = inspirCost[1];
+        // Reads the next boost's price using the updated inspir_proc; with no entry left, the
+        // price label is hidden.
+        if (mModel.FamilyBpBossList.inspir_proc < inspirCosts.Length)
+        {
+            string[] inspirCost = inspirCosts[mModel.FamilyBpBossList.inspir_proc].Split(',');
+            inspirGold.text = inspirCost[1];
+        }
+        else
+        {
+            inspirGold.gameObject.SetActive(false);
+        }
     }
     /// <summary>
     /// Finds this window's boss in the refreshed list and rebinds to it. If the boss has died, the
@@ -341,7 +348,14 @@ public class ArmyCopyFightWin : MonoBehaviour
 		XmlVip xmlVip = XmlModel.Get<XmlVip>(GlobalModel.GetUser().vip_lv);
 		
         string[] costs = xmlVip.bpfb_cost.Split('|');
-        string[] cost = costs[mModel.FamilyBpBossList.buy_proc].Split(',');
-		fightNumGold.text = cost[1];
+        if (mModel.FamilyBpBossList.buy_proc < costs.Length)
+        {
+            string[] cost = costs[mModel.FamilyBpBossList.buy_proc].Split(',');
+            fightNumGold.text = cost[1];
+        }
+        else
+        {
+            fightNumGold.gameObject.SetActive(false);
+        }
     }
 }
