@@ -282,7 +282,7 @@ public class ArmyCopyWin : MonoBehaviour{
     /// Rebuilds one reused collection in display order: the first dungeon with opend 1, then the
     /// dungeon whose id equals that one's next_eliteid if it has opend 0, then every dungeon with
     /// opend 2. Any other dungeon with opend 0 is dropped. The second pass reads entry 0, so it
-    /// needs the first pass to have added a dungeon.
+    /// is skipped when the first pass added no dungeon.
     /// </summary>
     private ListCollection FormatBpBossListFromCollection(FamilyBpBossListVO[] list)
     {
@@ -310,7 +310,7 @@ public class ArmyCopyWin : MonoBehaviour{
         }
         //增加通关副本的下一次该挑战副本，mListCollection第二位
         int nextBpId = 0;
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < count && mListCollection.Count > 0; i++)
         {
             if (list[i].opend == 0)
             {
