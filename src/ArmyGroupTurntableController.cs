@@ -186,9 +186,9 @@ public class ArmyGroupTurntableController : Controller
 		mCoinNum.text			= "擁有幫派幣：" + (coin != null ? coin.num.ToString() : "0");
 		mDesc.text				= FormatLuckyBp();
 
-		// An all-zero quaternion, not the identity; it puts the pointer back to its start before
+		// The identity rotation; it puts the pointer back to its start before
 		// the next spin.
-		mPointer.transform.localRotation	= new Quaternion(0, 0, 0, 0);
+		mPointer.transform.localRotation	= Quaternion.identity;
 	}
 
 	private void OnProcBpDrawSuccess(object data)
