@@ -166,7 +166,7 @@ public class AudioManager
     /// <param name="volume"></param>
     public void SetMusicVolume(float volume)
     {
-        if (!mIsEffect)
+        if (!mIsMusic)
         {
             mMusicSource.volume = 1f;
             return;
