@@ -249,9 +249,10 @@ public class AwakeCanvas : UIScriptBehaviour
             ani.framerate = 12;
             ani.Play();
             AudioManager.GetInstance().PlaySound("qianghua");
+            var isLast = i == mMaterialRenders.Count - 1;
 
-            // After 0.5 s each effect flies to the hero over 0.4 s and is destroyed. All four
-            // callbacks unlock the screen and open the success popup, so both run once per slot.
+            // After 0.5 s each effect flies to the hero over 0.4 s and is destroyed. Only the last
+            // slot's callback unlocks the screen and opens the success popup, so both run once.
             UpdateManager.GetInstance().DelayCall((arg) =>
             {
                 var ani1 = arg as UIAnimation;
@@ -263,6 +264,7 @@ public class AwakeCanvas : UIScriptBehaviour
                 EventDelegate.Add(tween.onFinished, () =>
                 {
                     GameObject.Destroy(ani1.gameObject);
+                    if (!isLast) return;
                     mLocker.SetActive(false);
                     HeroReliveSuccPopup.ShowEffect(() =>
                     {
@@ -295,6 +297,7 @@ public class AwakeCanvas : UIScriptBehaviour
         {
             mAdd.gameObject.SetActive(false);
             mSilverItem.gameObject.SetActive(false);
+            mNeedSilver = 0;
             mOtherItem.gameObject.SetActive(false);
             mAwakeSkillEffect.gameObject.SetActive(false);
             mLblSpendDesc.gameObject.SetActive(true);
@@ -388,9 +391,9 @@ public class AwakeCanvas : UIScriptBehaviour
                                 mSilverItem.gameObject.SetActive(true);
                                 mSilverItem.spriteName = "coin_silver";
                                 // The amount turns red when the player holds less than it;
-                                // mNeedSilver is only set in this branch, and OnClickAwake
-                                // compares it against the player's silver before sending the
-                                // request.
+                                // mNeedSilver is reset at the top of CommitData and set in this
+                                // branch, and OnClickAwake compares it against the player's
+                                // silver before sending the request.
                                 var color = GlobalModel.GetUser().silver < int.Parse(s[2]) ? "[ff0000]" : "[00ff00]";
                                 mLblSilverNum.text = color + s[2];
                                 mNeedSilver = int.Parse(s[2]);
