@@ -138,6 +138,7 @@ public class AwakeController : Controller
         if (mAwakeSkillChooseCanvas.gameObject.activeSelf)
         {
             mAwakeSkillChooseCanvas.gameObject.SetActive(false);
+            mAwakeSkillRandomCanvas.gameObject.SetActive(true);
         }
     }
 
