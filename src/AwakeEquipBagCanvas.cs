@@ -88,7 +88,7 @@ public class AwakeEquipBagCanvas : UIScriptBehaviour
                 AwakeBagValue bagValue = (AwakeBagValue)mList_AwakeEquip[i];
                 if (bagValue.etid == value.etid)
                 {
-                    if (bagValue.num == 0)
+                    if (value.num == 0)
                     {
                         mList.DataProvider.Remove(bagValue);
                     }
