@@ -19,9 +19,8 @@ public class AwakeHelper
         for (int i = 0; i < skill.Length; i++)
         {
             string[] value = skill[i].Split('_');
-            // A pre_grow holding one entry, with no '|', is never applied, so the markers stay as
-            // written.
-            if (skill.Length > 1)
+            // An entry without '_' is never applied, so the markers stay as written.
+            if (value.Length > 1)
             {
                 int _lv = int.Parse(value[0]);
                 if (lv == _lv)
