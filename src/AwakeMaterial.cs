@@ -55,6 +55,12 @@ public class AwakeMaterial : DragonMaterial
             mIcon.gameObject.SetActive(false);
             mLblName.text = string.Empty;
         }
+        else
+        {
+            mData = null;
+            mIcon.gameObject.SetActive(false);
+            mLblName.text = string.Empty;
+        }
     }
 
 
