@@ -185,9 +185,9 @@ public class BagController : MonoBehaviour
 
 	private void CheckTreasureInsertFlag()
 	{
-		// If the badge is already on from new treasures, it is turned off here; otherwise it is
+		// If the badge is already on from new treasures, it stays on; otherwise it is
 		// shown when a treasure can be inserted.
-		this.mTreasureFlag.SetActive((this.mTreasureFlag.activeSelf ? false : this.mGlobalModel.isHasTreasureCanInsert));
+		this.mTreasureFlag.SetActive((this.mTreasureFlag.activeSelf ? true : this.mGlobalModel.isHasTreasureCanInsert));
 	}
 
 	private void OnStrengthenSucceed(object data)
