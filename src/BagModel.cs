@@ -278,6 +278,10 @@ public class BagModel : Model
 		DirectCheckValue directSellByTID = this.GetDirectSellByTID(direct.etid);
 		if (directSellByTID == null)
 		{
+			if (XmlModel.Get<XmlItemDirect>(direct.item_id).sell_able != 1)
+			{
+				return;
+			}
 			directSellByTID = new DirectCheckValue()
 			{
 				direct = direct
@@ -324,6 +328,10 @@ public class BagModel : Model
 		TreasureCheckValue treasureSellByTID = this.GetTreasureSellByTID(treasure.etid);
 		if (treasureSellByTID == null)
 		{
+			if (treasure.hpos > 0 || XmlModel.Get<XmlItemTreasure>(treasure.item_id).sell_able != 1)
+			{
+				return;
+			}
 			treasureSellByTID = new TreasureCheckValue()
 			{
 				treasure = treasure
