@@ -1714,6 +1714,10 @@ public class BattleController : MonoBehaviour
                 };
                 anim.Play();
             }
+            else
+            {
+                ImmediateCourse(course);
+            }
 
             XmlHero hero = XmlModel.Get<XmlHero>(course.hero_id_att);
             if (hero.skill_voice != string.Empty)
