@@ -44,8 +44,8 @@ public class BattleDiamondFinishController : UIItemRenderer
 	protected override void CommitData()
     {
 		BattleRewardValue tVal = mData as BattleRewardValue;
-		// Without reward data no widgets are looked up, so InitEvent runs against unset button
-		// fields.
+		// Without reward data only the widget lookup and events run; title and data are
+		// skipped.
 		if (tVal != null) {
 			// View lookup must run first: the event, title and data steps all use the fields it
 			// fills.
@@ -54,6 +54,7 @@ public class BattleDiamondFinishController : UIItemRenderer
 			InitTitle(tVal.result);
 			InitData(tVal);
 		} else {
+			InitView(BattleResult.Victory);
 			InitEvent(BattleResult.Victory);
 		}
     }
