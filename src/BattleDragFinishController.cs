@@ -52,6 +52,7 @@ public class BattleDragFinishController : UIItemRenderer {
 			InitTitle(tVal.result);
 			InitData(tVal);
 		} else {
+			InitView(BattleResult.Victory);
 			InitEvent(BattleResult.Victory);
 		}
 	}
