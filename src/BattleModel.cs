@@ -1327,7 +1327,7 @@ public class BattleModel: Model
 			return;
 		}
 		for (int i = 0; i < mCourses.Length; i++) {
-			if (mCourses[i].round == round) {
+			if (mCourses[i] != null && mCourses[i].round == round) {
 				mCourses[i] = null;
 				break;
 			}
