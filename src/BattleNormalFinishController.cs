@@ -57,6 +57,7 @@ public class BattleNormalFinishController : UIItemRenderer
         {
             // Without data only the buttons and the auto close are wired, and mModel has not been
             // fetched here.
+            mVictory = UnityHelper.GetObject(transform, "Victory");
             InitEvent(BattleResult.Victory);
         }
     }
