@@ -94,9 +94,10 @@ public class BattleSceneController : UIAutoCommitBehaviour
             transform.localPosition = mMoveTarget;
             if (onMoveFinished != null)
             {
-                onMoveFinished();
-                // Cleared after the call so the callback runs once per move.
+                EventDelegate.Callback callback = onMoveFinished;
+                // Cleared before the call so the callback runs once per move.
                 onMoveFinished = null;
+                callback();
             }
         }
     }
