@@ -382,17 +382,17 @@ public class BecomeStrongController : Controller {
 				mList.InvalidAnimateNow();
 			}
 			if( mModel.GetAchievemenList() != null) {
-				// The badge turns on at the first item with finish 1. Every earlier item sets it
-				// off, so the last call made decides the result.
+				// The badge turns on if any item has finish 1, and off otherwise. It is set once,
+				// after the whole list is checked.
+				bool hasCompleted = false;
 				for(int i = 0; i < mModel.GetAchievemenList().Count; i++) {
 					List_taskValue item = mModel.GetAchievemenList()[i] as List_taskValue;
 					if(item.finish == 1) {
-						SetAchievementFlag(true);
+						hasCompleted = true;
 						break;
-					} else {
-						SetAchievementFlag(false);
 					}
 				}
+				SetAchievementFlag(hasCompleted);
 			}	
 		} else {
 			isUpdate = 0;
