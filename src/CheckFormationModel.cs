@@ -497,7 +497,7 @@ public class CheckFormationModel : Model {
 				}
 			}
 		}
-		for (int i = 0; i < mPartnerHeroCollection.Count; i++) {
+		for (int i = mPartnerHeroCollection.Count - 1; i >= 0; i--) {
 			FormationItemValue itemVal = (FormationItemValue)mPartnerHeroCollection[i];
 			if (itemVal.hero == null || itemVal.isEmpty == true) {
 				mPartnerHeroCollection.Remove(itemVal);
@@ -524,7 +524,7 @@ public class CheckFormationModel : Model {
 				}
 			}
 		}
-		for (int i = 0; i < mExtraPartnerHeroCollection.Count; i++) {
+		for (int i = mExtraPartnerHeroCollection.Count - 1; i >= 0; i--) {
 			FormationItemValue itemVal = (FormationItemValue)mExtraPartnerHeroCollection[i];
 			if (itemVal.hero == null || itemVal.isEmpty == true) {
 				mExtraPartnerHeroCollection.Remove(itemVal);
