@@ -194,6 +194,7 @@ public class CityController : Controller
 			mModel.RemoveObserver("HeroShowActivityLevel", new NotificationObserver(OnHeroShowActivityLevel));
 			mModel.RemoveObserver("ShowGuideArrow", new NotificationObserver(OnShowGuideArrow));
 			mModel.RemoveObserver("HideGuideArrow", new NotificationObserver(OnHideGuideArrow));
+			mModel.RemoveObserver("ShowLevelUp", new NotificationObserver(OnShowLevelUp));
 			mModel.RemoveObserver("ShowHandUp", new NotificationObserver(OnShowHandUp));
 
 			mModel.RemoveObserver("ShowModuleAndHideHandUp", new NotificationObserver(OnHideHandUp));
