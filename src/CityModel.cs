@@ -573,9 +573,9 @@ public class CityModel : Model
             GlobalModel.GetUser().service_gift = 1;   // 设置七日奖励开启
             UpdateVisible("ServiceGift", true);
 
-            // The list is rebuilt on each reply, but mServiceFlagNum is never reset. It keeps
-            // growing across replies.
+            // The list and mServiceFlagNum are both rebuilt on each reply.
             mLstService = new List<ServiceGiftVO>();    // 初始化列表数组
+            mServiceFlagNum = 0;
 
             // 把七日奖励存储起来
             for (int i = 0; i < serviceGift.Count; i++)
@@ -1237,8 +1237,23 @@ public class CityModel : Model
 
     public override void Destroy()
     {
-        // Socket callbacks registered in the constructor are not removed here; only the three
-        // observers are.
+        // Socket callbacks registered in the constructor are removed here, along with the three
+        // observers.
+        mSocketManager.RemoveCallback((int)SocketType.SHOP, (int)ShopSignal.InitShopRequest, ShopCallback);
+        mSocketManager.RemoveCallback((int)SocketType.SHOP, (int)ShopSignal.MysteryShopInfoRequest, SecretStoreCallback);
+        mSocketManager.RemoveCallback(23, (int)OnlineSignal.UestionInitRequest, OnlineRewardCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.SignInRequest, SignCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.SevenDayExRequest, ServiceGiftCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.LevelAwardsRequest, LevelGiftCallback);
+        mSocketManager.RemoveCallback(25, 2, VipGiftCallback);
+        mSocketManager.RemoveCallback((int)SocketType.WORK, (int)WorkSignal.SevenDayInfoRequest, GetSevenDayInfoCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.VipShoppingInfoRequest, LuxuryInfoCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.GetEvocationMonster, MonsterCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.KillEvocationMonster, MonsterHuntCallback);
+        mSocketManager.RemoveCallback(23, (int)OnlineSignal.GetHeroShowActivityCount, HeroShowAcitvityCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.GetCityBossInfo, MonsterBossCallback);
+        mSocketManager.RemoveCallback((int)SocketType.US, (int)UserSignal.InviteNum, GetInviteTimesCallback);
+        mSocketManager.RemoveCallback((int)SocketType.ACTIVITY, (int)ActivitySignal.GetEvocationMonster, GetFestivalInfoCallback);
         mGlobalModel.RemoveObserver("UserLevelup", OnLevelup);
         mGlobalModel.RemoveObserver("VipLevelup", OnVipLevelup);
         mGlobalModel.RemoveObserver("InviteTeam", OnInviteTeam);
