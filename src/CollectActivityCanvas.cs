@@ -42,8 +42,8 @@ public class CollectActivityCanvas : UIScriptBehaviour
     {
         Transform tabs = UnityHelper.Get<Transform>(transform, "TopCanvas/Tab");
         UIGrid tabsGrid = UnityHelper.Get<UIGrid>(tabs, "Grid");
-        // The hero tab is set on before the other tabs exist, so OnChangeTab fires right away and
-        // reads only mTabHeroBuff.value.
+        // The hero tab is set on before the other tabs exist. The toggle has not started yet, so
+        // this only marks it to start on; OnChangeTab first runs when the toggles start.
         mTabHeroBuff = ToggleTabController.Show(tabsGrid.transform, "英雄狂人", 1, 156, 66);
         EventDelegate.Add(mTabHeroBuff.onChange, OnChangeTab);
         mTabHeroBuff.value = true;
@@ -237,7 +237,7 @@ public class CollectActivityCanvas : UIScriptBehaviour
 
         obj = mTabTreasureBuff.GetComponent<UIToggledObjects>();
         obj.Set(mShowType == 3);
-        mTabEquipBuff.value = (mShowType == 3);
+        mTabTreasureBuff.value = (mShowType == 3);
     }
 
    private void OnClickActive(string type, object data)
@@ -286,7 +286,7 @@ public class CollectActivityCanvas : UIScriptBehaviour
     public void OnGetActivationItemResule()
     {
         GlobalModel global = ModelManager.GetModel<GlobalModel>();
-        if (mDaoHengData != null)
+        if (mDaoHengData != null && mShowType == 1)
         {
             DaoHengHeroValue heroTemp = global.GetDaohengHeroByID(mDaoHengData.hero_id);
             if (heroTemp != null)
@@ -490,9 +490,9 @@ public class CollectActivityCanvas : UIScriptBehaviour
                 }
                 string[] attr = XmlModel.Get<XmlItemTreasure>(data.id).add_attribute.Split(',');
                 // Level 1 adds nothing. With a base of 10, an add_attribute of 2 and level 3, the
-                // text reads +14. This parses num, so a percentage value such as "5%" would throw.
+                // text reads +14. A percentage keeps its % sign; other types leave the number empty.
                 int level = Mathf.Max(data.level - 1, 0);
-                data.buff = displayType.display + "+" + (int.Parse(num) + level * int.Parse(attr[1]));
+                data.buff = displayType.display + "+" + (num.Length == 0 ? num : (int.Parse(arr[1]) + level * int.Parse(attr[1])) + (num.EndsWith("%") ? "%" : string.Empty));
                 data.type = "treasure";
             }
             mData = temp;
