@@ -139,6 +139,7 @@ public class ColorConfig
             r = l;
             g = l;
             b = l;
+            q = l;
         }
         else
         {
@@ -168,7 +169,7 @@ public class ColorConfig
         else if ( 2 * hkr < 1 )
             r = q;
         else if ( 3 * hkr < 2 )
-            r = p + ( q - p ) * ( 0 - hkr ) * 6;
+            r = p + ( q - p ) * ( 2.0 / 3 - hkr ) * 6;
         else
             r = p;
         if ( 6 * hkg < 1 )
@@ -176,7 +177,7 @@ public class ColorConfig
         else if ( 2 * hkg < 1 )
             g = q;
         else if ( 3 * hkg < 2 )
-            g = p + ( q - p ) * ( 0 - hkg ) * 6;
+            g = p + ( q - p ) * ( 2.0 / 3 - hkg ) * 6;
         else
             g = p;
         if ( 6 * hkb < 1 )
@@ -184,7 +185,7 @@ public class ColorConfig
         else if ( 2 * hkb < 1 )
             b = q;
         else if ( 3 * hkb < 2 )
-            b = p + ( q - p ) * ( 0 - hkb ) * 6;
+            b = p + ( q - p ) * ( 2.0 / 3 - hkb ) * 6;
         else
             b = p;
 
