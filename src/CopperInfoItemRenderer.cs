@@ -30,6 +30,7 @@ public class CopperInfoItemRenderer : UIItemRenderer
 
         ASObject data = (ASObject)mData;
         int index = (int)data["index"];
+        UpdateManager.GetInstance().RemoveTimerHandler(this.TimeHandler);
         // For index 2, "desc" holds a seconds count, not text, so it is cast to int and ticked
         // down once per second.
         if (index == 2)
