@@ -102,17 +102,17 @@ public class CornucopiaController : Controller
 
         // Progress is clamped at 20, so a count of 25 still shows as full.
         mProgress.value = (mModel.mCount >20?20:mModel.mCount) / 20f;
-        // The upper bound of 20 on these checks means that at 20 and above only Box20 is switched
-        // here. Sprites are never reset to normal0, so a box already lit stays lit.
-        if (mModel.mCount >= 5 && mModel.mCount < 20)
+        // Each box is switched once the count reaches its milestone. Sprites are never reset to
+        // normal0, so a box already lit stays lit.
+        if (mModel.mCount >= 5)
         {
             mBox5.GetComponent<UISprite>().spriteName = "gold_normal1";
         }
-        if (mModel.mCount >= 10 && mModel.mCount < 20)
+        if (mModel.mCount >= 10)
         {
             mBox10.GetComponent<UISprite>().spriteName = "gold_normal1";
         }
-        if (mModel.mCount >= 15 && mModel.mCount < 20)
+        if (mModel.mCount >= 15)
         {
             mBox15.GetComponent<UISprite>().spriteName = "gold_normal1";
         }
