@@ -232,6 +232,7 @@ public class CupPlayCanvas : UIScriptBehaviour
 	{
 		if (mData != null) {
 			mGet = 0;
+			mFlag = 0;
 			CupPlayInfoVO info = (CupPlayInfoVO) mData;
 
 			// Sorts descending on get, so won rewards take the lowest slots, matching the cups
