@@ -184,9 +184,9 @@ public class DaoHengController : Controller
                 O[i].now_exp = hero.now_exp;
                 XmlImprovement cell = XmlModel.Get<XmlImprovement>(XmlModel.Get<XmlHero>(hero.hero_id).improvement);
                 mNeedExp = cell.spend_exp.Split('|');
-                // spend_exp is "level,exp|level,exp|..." indexed by current level; a hero at the
-                // last listed level makes this index go out of range.
-                O[i].need_exp = int.Parse(mNeedExp[hero.daoheng_lv].Split(',')[1]);
+                // spend_exp is "level,exp|level,exp|..." indexed by current level; a hero past the
+                // last listed level (the top level) uses the last entry.
+                O[i].need_exp = int.Parse(mNeedExp[Math.Min(hero.daoheng_lv, mNeedExp.Length - 1)].Split(',')[1]);
                 r.Data = O[i];
                 break;
             }
