@@ -13,6 +13,7 @@ public class DaoHengHeroPanelController : Controller
     private UIPanel mHeroPanel;
     private List<DaoHengHeroValue> mData;
     private List<DaoHengHeroValue> mHeroData;
+    private int mRace = 1;
 
     protected override void Start()
     {
@@ -95,6 +96,7 @@ public class DaoHengHeroPanelController : Controller
         {
             ASObject temp = (ASObject)data;
             int minor = (int)temp["minor"];
+            mRace = minor;
             mHeroData.Clear();
             if (mData != null)
             {
@@ -130,6 +132,12 @@ public class DaoHengHeroPanelController : Controller
         {
             // Setting Data before Start only stores it; the list is drawn once mHeroData exists.
             mData = value;
+            if (mHeroData != null)
+            {
+                ASObject sel = new ASObject();
+                sel["minor"] = mRace;
+                OnClickMinor("clickMinor", sel);
+            }
             CommitData();
         }
     }
