@@ -55,7 +55,7 @@ public class DiamondBattleGetCanvas : UIScriptBehaviour
 		// Removed before it is re-added so that a repeat CommitData never leaves two ticking
 		// handlers.
 		UpdateManager.GetInstance().RemoveTimerHandler(new VoidEventHandler(this.TimeHandler));
-		if (diamondBattleMineVal.time > 0)
+		if (diamondBattleMineVal.time >= 0)
 		{
 			UpdateManager.GetInstance().AddTimerHandler(new VoidEventHandler(this.TimeHandler), 1f, -1);
 		}
