@@ -40,9 +40,9 @@ public class DiamondBattleModel : Model, IModel, IDiamondBattleModel
 		if (num != 3)
 		{
 			BattleModel model = ModelManager.GetModel<BattleModel>();
-			// RewardValue is created only when sget is non-empty. An empty list with a null
-			// RewardValue still reaches the otherRewards assignment.
-			if (list.Count > 0 && model.RewardValue == null)
+			// RewardValue is created whenever it is still null, so the otherRewards assignment
+			// always has a target.
+			if (model.RewardValue == null)
 			{
 				model.RewardValue = new BattleRewardValue();
 				model.RewardValue.rewards = new List<ResourceValue>();
