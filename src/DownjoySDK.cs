@@ -22,40 +22,40 @@ public class DJUserInfomation{
 			if (reader.Token.ToString () == "PropertyName") {
 				if (reader.Value.ToString () == "userName") {
 					reader.Read ();
-					userName = reader.Value.ToString ();
+					userName = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "nickName") {
 					reader.Read ();
-					nickName = reader.Value.ToString ();
+					nickName = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "token") {
 					reader.Read ();
-					token = reader.Value.ToString ();
+					token = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "mid") {
 					reader.Read ();
-					mid = reader.Value.ToString ();
+					mid = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "errorMsg") {
 					reader.Read ();
-					errorMsg = reader.Value.ToString ();
+					errorMsg = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "avatarUrl") {
 					reader.Read ();
-					avatarUrl = reader.Value.ToString ();
+					avatarUrl = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "level") {
 					reader.Read ();
-					level = reader.Value.ToString ();
+					level = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "gender") {
 					reader.Read ();
-					gender = reader.Value.ToString ();
+					gender = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "phoneNum") {
 					reader.Read ();
-					phoneNum = reader.Value.ToString ();
+					phoneNum = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "isBandNum") {
 					reader.Read ();
-					isBandNum = reader.Value.ToString ();
+					isBandNum = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "forumURLString") {
 					reader.Read ();
-					forumURLString = reader.Value.ToString ();
+					forumURLString = reader.Value == null ? null : reader.Value.ToString ();
 				} else if (reader.Value.ToString () == "channelURLString") {
 					reader.Read ();
-					channelURLString = reader.Value.ToString ();
+					channelURLString = reader.Value == null ? null : reader.Value.ToString ();
 				}
 			}
 		}
