@@ -702,7 +702,10 @@ public class DragonSmeltController : Controller
             }
         }
 
-        mSelectItems.Clear();
+        if (mSelectItems != null)
+        {
+            mSelectItems.Clear();
+        }
         mStrNeedTips = string.Empty;
         mStrDesc = string.Empty;
         mStrEnd = string.Empty;
