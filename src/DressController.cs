@@ -73,7 +73,7 @@ public class DressController : Controller
         base.Start();
     }
     /// <summary>
-    /// Only DressModel observers are removed here; the GlobalModel image observer stays registered.
+    /// Removes the DressModel observers and the GlobalModel image observer.
     /// </summary>
     protected override void OnDestroy()
     {
@@ -83,6 +83,11 @@ public class DressController : Controller
             mDressModel.RemoveObserver("SetdownSucceed", OnSetdownSucceed);
             mDressModel.RemoveObserver("StrengthenSucceed", OnStrengthenSucceed);
             mDressModel = null;
+        }
+        if (mGlobalModel != null)
+        {
+            mGlobalModel.RemoveObserver("UpdateUserImage", OnUpdateImage);
+            mGlobalModel = null;
         }
     }
     #region 私有方法
