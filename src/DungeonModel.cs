@@ -372,11 +372,12 @@ public class DungeonModel : Model
 			battleDungeonValue.npcID = (int)request["npc_id"];
 			battleDungeonValue.armyType = (int)request["type_army"];
 			battleDungeonValue.heroes = ObjectHelper.Get<List<BattleArmyValue>>(response["herolist"]);
-			// The observer is attached even when the city module is inactive and no battle is
-			// started here, so OnBattleFinish runs on the next BattleFinish of any source.
-			model.AddObserver("BattleFinish", new NotificationObserver(this.OnBattleFinish));
+			// The observer is attached only when a battle is started here, so OnBattleFinish
+			// runs for that battle alone.
 			if (ModuleManager.City.activeSelf)
 			{
+				this.mExtraReward = null;
+				model.AddObserver("BattleFinish", new NotificationObserver(this.OnBattleFinish));
 				model.StartBattle(battleDungeonValue);
 			}
 		}
