@@ -190,6 +190,10 @@ public class EquipBuffUpController : UIScriptBehaviour
         if (GlobalModel.GetUser().silver < data.sliver)
         {
             mBtnYes.isEnabled = true;
+            if (this.mBox != null)
+            {
+                this.mBox.gameObject.SetActive(false);
+            }
             ItemAlert.Show(ItemAlert.SILVER, 0);
             return;
         }
@@ -200,6 +204,10 @@ public class EquipBuffUpController : UIScriptBehaviour
         {
             ItemAlert.Show(ItemAlert.SILVER, 0);
             mBtnYes.isEnabled = true;
+            if (this.mBox != null)
+            {
+                this.mBox.gameObject.SetActive(false);
+            }
             return;
         }
 
@@ -258,6 +266,12 @@ public class EquipBuffUpController : UIScriptBehaviour
             }
         }
 
+        mNeedSilver = 0;
+        mLblSilver.text = "";
+        foreach (PartHeroPopup.HeroReliveMaterial m in mMaterials)
+        {
+            m.gameObject.SetActive(false);
+        }
         for (int i = 0; i < tips.Length; i++)
         {
             string[] info = tips[i].Split(',');
