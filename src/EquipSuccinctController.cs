@@ -161,13 +161,10 @@ public class EquipSuccinctController : UIAutoCommitBehaviour
 
             ListCollection tempAddCollection = new ListCollection();
 
-            if (tempOldValue.level > 0)
-            {
-                mLblNowAttributeTitle.text = string.Empty;
-                mLblNewAttributeTitle.text = string.Empty;
-                mLblNowAttribute.text = string.Empty;
-                mLblNewAttribute.text = string.Empty;
-            }
+            mLblNowAttributeTitle.text = string.Empty;
+            mLblNewAttributeTitle.text = string.Empty;
+            mLblNowAttribute.text = string.Empty;
+            mLblNewAttribute.text = string.Empty;
 
             // refine_effect is "attrId,perLevel|attrId,perLevel". Each bonus scales linearly with
             // refine, e.g. 5 per level at refine 3 shows 15 now and 20 next.
