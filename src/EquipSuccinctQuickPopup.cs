@@ -142,7 +142,7 @@ public class EquipSuccinctQuickPopup : UIAutoCommitBehaviour
         XmlItemArm arm = XmlModel.Get<XmlItemArm>(mData.item_id);
         mLblName.text = ColorConfig.QulityStr[arm.quality] + arm.name;
         // Starts from the saved level count, so the last choice is kept for the new data.
-        InitMaterialByLevel(mData.refine + int.Parse(mLblNum.text));
+        InitMaterialByLevel(Mathf.Min(mData.refine + int.Parse(mLblNum.text), 50));
         base.CommitData();
     }
 
