@@ -65,7 +65,7 @@ public class ExpeditionModel : Model, IExpeditionMoel
 
     private void BuyTimesCallback(ASObject response, ASObject request)
     {
-        if (ActionResult.Check(response, ActionResult.Type.LABEL))
+        if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
         {
             NotifyAnObserver("BuyTimesSucceed");
         }
@@ -73,7 +73,7 @@ public class ExpeditionModel : Model, IExpeditionMoel
 
     private void ResetCallback(ASObject response, ASObject request)
     {
-        if (ActionResult.Check(response, ActionResult.Type.LABEL))
+        if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
         {
             // A reset refreshes the state; the screen then only scrolls back to the top.
             DoInitialize();
