@@ -43,8 +43,14 @@ public class ExploreStoneRewardPopup : UIAutoCommitBehaviour
         if (Data != null)
         {
             GameObject asset = AssetManager.LoadAtModule("ExploreStoneRewardRender", "Explore");
-            // Render items are added on every commit, and existing children of the grid are not
+            // Render items are added on every commit, after existing children of the grid are
             // removed.
+            for (int i = mItemGrid.transform.childCount - 1; i >= 0; i--)
+            {
+                Transform child = mItemGrid.transform.GetChild(i);
+                child.parent = null;
+                UnityEngine.Object.Destroy(child.gameObject);
+            }
             for (int i = 0; i < Data.Count; i++)
             {
                 GameObject item = UnityEngine.Object.Instantiate(asset) as GameObject;
