@@ -546,7 +546,8 @@ public class FateController : Controller {
 			}
 
 			// The overlay blocks clicks until the server replies; the success path removes it in
-			// OnFinishMoveBall, the failure path in OnUpFateLevelDefail.
+			// OnFinishMoveBall (in MoveFateBall past the final level), the failure path in
+			// OnUpFateLevelDefail.
 			mOverlay.gameObject.SetActive(true);
 
 			mFateModel.DoFateLevelUp();
@@ -583,8 +584,10 @@ public class FateController : Controller {
 		List<XmlFate> xmlFate = XmlModel.GetAll<XmlFate>();
 
 		// At the final level the method returns while mIsCanClick is still false, so the ring
-		// stays still and stops taking clicks.
+		// stays still and stops taking clicks; the overlay is removed so the screen takes them.
 		if(mFateLevel > xmlFate[xmlFate.Count - 1].fate_level){
+
+			mOverlay.gameObject.SetActive(false);
 
 			return;
 
