@@ -93,6 +93,10 @@ public class FormationCombinePopup : UIAutoCommitBehaviour {
         // order is a '|' separated list of hero ids; any entry that is not a number makes
         // int.Parse throw.
         string[] order = t.order.Split(new char[] { '|' });
+        for (int j = 0; j < mCells.Length; j++)
+        {
+            mCells[j].gameObject.SetActive(j <= order.Length);
+        }
         for (int i = 0; i < order.Length; i++)
         {
             HeroValue xmlHero = new HeroValue();
