@@ -112,9 +112,9 @@ public class FormationGenuineMasterPopup : UIAutoCommitBehaviour
         {
             // One toggle per suit, so the hero can wear at most as many suits as there are
             // toggles.
-            for (int i = 0; i < mDictGenuineSuits.Count; i++)
+            for (int i = 0; i < mToggles.Length; i++)
             {
-                mToggles[i].gameObject.SetActive(true);
+                mToggles[i].gameObject.SetActive(i < mDictGenuineSuits.Count);
             }
 
             int index = 0;
@@ -234,7 +234,7 @@ public class FormationGenuineMasterPopup : UIAutoCommitBehaviour
             suitID = int.Parse(mToggles[3].name);
         }
 
-        if (suitID > 0)
+        if (suitID > 0 && mDictGenuineSuits.ContainsKey(suitID))
         {
             // The collection was already filled by CommitData, so it is cleared to avoid listing
             // items twice.
