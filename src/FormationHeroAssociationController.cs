@@ -215,6 +215,10 @@ public class FormationHeroAssociationController : UIAutoCommitBehaviour
 
         LabelAlert.Show("重置協會成功", null);
 
+        // The model has already written the hero into GlobalModel; its cached attributes are
+        // cleared here.
+        HeroHelper.InvalidateAttributeCache(hero.htid);
+
         UpdateItemNum();
     }
 
@@ -245,14 +249,18 @@ public class FormationHeroAssociationController : UIAutoCommitBehaviour
     }
 
     /// <summary>
-    /// mData must be set. The value tweens only when the hero at the same hpos changes to a nonzero
-    /// power; a different hpos or a power of 0 is set directly, so the count never animates from
-    /// another hero's value.
+    /// The label stays hidden while mData is not set. The value tweens only when the hero at the
+    /// same hpos changes to a nonzero power; a different hpos or a power of 0 is set directly, so
+    /// the count never animates from another hero's value.
     /// </summary>
     private void OnUpdateHeroPower(object Data = null)
     {
         FormationItemValue item = mData;
         mLblPower.gameObject.SetActive(false);
+        if (item == null)
+        {
+            return;
+        }
         List<UserHeroPowerValue> list = GlobalModel.GetUser().heroPower;
         if (list != null && list.Count > 0)
         {
