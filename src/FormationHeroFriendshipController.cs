@@ -724,6 +724,8 @@ public class FormationHeroFriendshipController : UIAutoCommitBehaviour
                     if (i == natData.Count - 1)
                     {
                         SetListPos(natData.Count, i - 2);
+                        mData.hero.daoheng_lv = (data as DaoHengHeroValue).daoheng_lv;
+                        mDaohengNatureCanvas.UpdateAttribute(mData.hero);
                     }
                 }
             }
