@@ -1629,6 +1629,7 @@ public class FormationLineupController : Controller
         {
             Destroy(mPartnerUnions[i].gameObject);
         }
+        mPartnerUnions.Clear();
     }
 
     /// <summary>
@@ -1716,6 +1717,7 @@ public class FormationLineupController : Controller
     public void UpdatePartnerAttribute()
     {
         mFormationPartnerController.OpenType = 1;
+        CleanPartner();
         OnGetHeroFormListSuccessd(null);
     }
     /// <summary>
