@@ -379,7 +379,7 @@ public class FormationModel:Model
                             UpdateLineupHero(heroValue);
                         // A returned hpos of 0 means the hero left the formation. That keeps the
                         // new-partner flag set even when only one hero came back.
-                        if(heroValue.hpos == 0)
+                        if(heroValue != null && heroValue.hpos == 0)
                         {
                             isDeleted = true;
                         }
@@ -644,7 +644,8 @@ public class FormationModel:Model
         public ListCollection GetNowLineUpHeroGenuineData()
         {
             // The slot is found by position - 1, so each genuine's position must be between 1 and
-            // 8. Slots that get no genuine keep whatever content they had before this call.
+            // 8. Slots that get no genuine keep whatever content they had before this call, so the
+            // caller runs InitGenuineItemData first, which builds all eight slots empty.
             List<GenuineValue> values = mGlobalModel.GetGenuinesByHPos(selectHero.hpos);
             for (int i = 0; i < values.Count; i++)
             {
