@@ -892,7 +892,7 @@ public class GlobalModel : Model
     {
         // CheckStatus compares the response count against this value. Complete is raised only on
         // the response that makes the two equal.
-        mRequestCount = 15;
+        mRequestCount = 18;
         // Each (module, command) pair sent here is answered by the callback registered for the
         // same pair in the constructor.
         mSocketManager.PushMessage(2, 1);
@@ -1878,8 +1878,8 @@ public class GlobalModel : Model
         EquipDressValue direct = GetEquipDressByTID(value.etid);
         if (direct != null)
         {
-            // Only the current wearer's cache is cleared here, and it is looked up before hpos is
-            // overwritten.
+            // The current wearer's cache is cleared here, and it is looked up before hpos is
+            // overwritten. A new wearer's cache is cleared as well.
             if (direct.level != value.level || direct.hpos != value.hpos)
             {
                 // 等級改變
@@ -1887,6 +1887,15 @@ public class GlobalModel : Model
                 if (hero != null)
                 {
                     HeroHelper.InvalidateAttributeCache(hero.htid);
+                }
+
+                if (direct.hpos != value.hpos)
+                {
+                    hero = GetHeroByHPos(value.hpos);
+                    if (hero != null)
+                    {
+                        HeroHelper.InvalidateAttributeCache(hero.htid);
+                    }
                 }
             }
             direct.item_id = value.item_id;
@@ -3433,7 +3442,7 @@ public class GlobalModel : Model
                 {
                     value1.listStone.Add(bagValue);
                 }
-                else if (bagValue.position == 0)
+                else if (bagValue.position == 0 && oldHas)
                 {
                     value1.listStone.RemoveAt(oldIndex);
                 }
@@ -3490,7 +3499,7 @@ public class GlobalModel : Model
                     {
                         value2.listStone.Add(bagValue);
                     }
-                    else if (bagValue.position == 0)
+                    else if (bagValue.position == 0 && oldHas)
                     {
                         value2.listStone.RemoveAt(oldIndex);
                     }
