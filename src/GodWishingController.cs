@@ -121,6 +121,7 @@ public class GodWishingController : UIAutoCommitBehaviour
     /// <param name="data"></param>
     private void OnUpdateDirect(object data)
     {
+        if (mModel.OpenGodWisherListValue == null) return;
         CommitData();
     }
 
