@@ -15,8 +15,8 @@ public class GodWishingDiscountPopup : UIAutoCommitBehaviour
         mItems = UnityHelper.GetObject(transform, "Center").GetComponentsInChildren<UIGodWishingDiscountItemRenderer>();
         for (int i = 0, max = mItems.Length; i < max; ++i)
         {
-            // Items get the handler as it is at Start time. Show sets mHandler before Start runs,
-            // so on the first open the items receive the caller's handler.
+            // Items get the handler here and again on every commit, so a reused popup sends
+            // clicks to the caller of the latest Show.
             mItems[i].eventHandler = mHandler;
         }
 
@@ -30,6 +30,10 @@ public class GodWishingDiscountPopup : UIAutoCommitBehaviour
         // its index.
         mItems[0].Data = mData;
         mItems[1].Data = mData;
+        for (int i = 0, max = mItems.Length; i < max; ++i)
+        {
+            mItems[i].eventHandler = mHandler;
+        }
         base.CommitData();
     }
 
