@@ -209,6 +209,7 @@ public partial class GuideController : Controller {
 		GameObject close = GetModuleObject("Shop/ShopHeroShowWin(Clone)/Infomation/Close");
 		if(!close.activeSelf) {
 			BackAction();
+			return;
 		}
 
 		UIButton btn = close.GetComponent<UIButton>();
@@ -459,8 +460,13 @@ public partial class GuideController : Controller {
 	
 	public void Action13017() {
 		GameObject go = GetRootObject("City/AnchorHangUp/DungeonFightSelect(Clone)/Start");
-		ShowGuideObject(go, HELPER, 0, 0, 0, 0, 0);
-		UIEventListener.Get(go).onClick += ClickRender;
+		if(go == null) {
+			// The fight-select popup is not open yet: step back and look for it again.
+			BackAction();
+		} else {
+			ShowGuideObject(go, HELPER, 0, 0, 0, 0, 0);
+			UIEventListener.Get(go).onClick += ClickRender;
+		}
 	}			
 
 	public void Action13018() {
@@ -756,6 +762,7 @@ public partial class GuideController : Controller {
 		GameObject close = GetModuleObject("Shop/ShopHeroShowWin(Clone)/Infomation/Close");
 		if(!close.activeSelf) {
 			BackAction();
+			return;
 		}
 		
 		UIButton btn = close.GetComponent<UIButton>();
