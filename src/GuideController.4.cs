@@ -38,6 +38,7 @@ public partial class GuideController : Controller
 						}
 						// An empty frag list gives 0 == 0, which also jumps to compose.
 						if(num == model.snatchTreasureValue.fragment[0].frag.Count){
+				        GetModuleObject("SnatchTreasure/Treasure/TreasureBody/Grid/Body0").GetComponent<UIItemRenderer>().onValidate = null;
 				        JumpAction(50013);
 				        return;
 						}
