@@ -874,9 +874,9 @@ public partial class GuideController : Controller
         GameObject target = GetModuleObject("Dragon/Border/BtnForge");
         ShowGuideObject(target, HELPER, 0);
         UIButton button = target.GetComponent<UIButton>();
-        // This handler is added without the one-shot flag, so it stays on the forge button after
-        // the guide moves on.
-        EventDelegate.Add(button.onClick, NextAction);
+        // The last argument true registers the handler as one-shot, so it does not stay on the
+        // forge button after the guide moves on.
+        EventDelegate.Add(button.onClick, NextAction, true);
     }
 
     public void Action74004()
@@ -889,9 +889,9 @@ public partial class GuideController : Controller
     public void Action74005()
     {
         HideTalker();
-        // The conditions are looked up here, but the popup is given mModel.Open.
+        // This popup shows the open conditions for "DiamondBattle" rather than mModel.Open.
         XmlOpenConditions conditions = XmlModel.Get<XmlOpenConditions>("DiamondBattle");
-        mPopup.Data = mModel.Open;
+        mPopup.Data = conditions;
         mPopup.onClose = NextAction;
     }
 
