@@ -142,6 +142,7 @@ public partial class GuideController : Controller
 		// when strengthening is refused.
 		ModelManager.GetModel<HeroModel>().AddOnceObserver("StrengthenSucceed", OnNextAction);
 		ModelManager.GetModel<HeroModel>().AddOnceObserver("StrengthenFailed", delegate {
+			ModelManager.GetModel<HeroModel>().RemoveOnceObserver("StrengthenSucceed", OnNextAction);
 			JumpAction(120032);
 		});
 	}
