@@ -161,7 +161,7 @@ public class GuideStoryPopup : UIScriptBehaviour
 		if (mInstance != null) {
 			TweenAlpha alpha = TweenAlpha.Begin(mInstance.gameObject, 0.3f, 0f);
 			// Fade out over 0.3s, then call the close callback and destroy the popup.
-			EventDelegate.Add(alpha.onFinished, () => {
+			EventDelegate.Set(alpha.onFinished, () => {
 				if (mInstance.mOnClose != null) {
 					mInstance.mOnClose();
 				}
