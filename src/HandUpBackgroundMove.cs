@@ -55,12 +55,15 @@ public class HandUpBackgroundMove : MonoBehaviour
         mPart2.atlas = atlas;
         mPart2.spriteName = mOldMap + "_2";
 
-        // isStart is still false here, so the coroutine only idles until StartMove.
+        // StartMove may have run first and started the loop already; it is stopped so one loop
+        // runs, idling until isStart is set.
+        StopCoroutine("MoveToPosition");
         StartCoroutine("MoveToPosition");
     }
 
     public void StartMove()
     {
+        StopCoroutine("MoveToPosition");
         StartCoroutine("MoveToPosition");
         isStart = true;
     }
