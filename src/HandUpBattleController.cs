@@ -532,7 +532,7 @@ public class HandUpBattleController : MonoBehaviour {
         }
         mOverlay.alpha = 0;
         mOverlay.depth = depth;
-        mOverlay.gameObject.SetActive(false);
+        mOverlay.gameObject.SetActive(true);
         // Clears any pending close callback. Otherwise an earlier CloseOverlay would deactivate
         // the newly opened overlay when it finished.
         TweenAlpha lastTween = mOverlay.GetComponent<TweenAlpha>();
@@ -1102,6 +1102,10 @@ public class HandUpBattleController : MonoBehaviour {
         }
         string tid = course.operServerid + "-" + course.operId + "-" + course.hero_id_att;
         UIBattleHalfBodyRender render = GetCard(tid);
+        if(render == null) {
+            ImmediateCourse(course);
+            return;
+        }
         GameObject prefab = AssetManager.LoadAtModule("BattleSplashInk", "Battle");
         GameObject go = Instantiate(prefab) as GameObject; 
         go.transform.parent = effectTransform; 
@@ -1484,6 +1488,13 @@ public class HandUpBattleController : MonoBehaviour {
     private void PlayHittingAnimation(BattleActionValue action, XmlSkillCell xml, EventHandler onFinish) {
         string tid = action.serverid + "-" + action.userid + "-" + action.hero_id;
         UIBattleHalfBodyRender render = GetCard(tid);
+        if(render == null) {
+            HideOverlay(xml.scene_change, 4);
+            if(onFinish != null) {
+                onFinish.Invoke(action);
+            }
+            return;
+        }
         // hit_effect_id fields are: placement, x offset, y offset, effect id, invert flag, delay
         // flag and delay frames.
         string[] args = xml.hit_effect_id.Split(',');
@@ -2100,7 +2111,11 @@ public class HandUpBattleController : MonoBehaviour {
         } else if(actionID[0] == "2") { // 空翻 => 移動到目標 => 站立不同功能(soul=1空翻 => 移動到目標 => 隱身)
             string targetTid = value.targetServerid + "-" + value.targetId + "-" + value.flyHeroid;
             UIBattleHalfBodyRender flyer = GetCard(targetTid);
-            if(flyer == null) return;
+            if(flyer == null) {
+                CloseOverlay(0.2f / mModel.TimeScale);
+                onFinish.Invoke();
+                return;
+            }
             Vector3 originalPosition = attacker.transform.localPosition;
             Vector3 worldTarget = flyer.root.transform.position;
             Vector3 localTarget = attacker.transform.parent.InverseTransformPoint(worldTarget);
