@@ -90,7 +90,7 @@ public class HandUpBattleSceneController : UIAutoCommitBehaviour
 		}
 		else if (this.mData.action == BattleSceneValue.Action.MOVE_THREE)
 		{
-			localPosition.y = (Config.RealHeight - 2400f) / 3f * 2f;
+			localPosition.y = 0f;
 		}
 		else if (this.mData.action == BattleSceneValue.Action.MOVE_GUIDE)
 		{
@@ -116,9 +116,10 @@ public class HandUpBattleSceneController : UIAutoCommitBehaviour
 			base.transform.localPosition = this.mMoveTarget;
 			if (this.onMoveFinished != null)
 			{
-				this.onMoveFinished();
-				// Cleared after the call so a callback runs only once per move.
+				EventDelegate.Callback callback = this.onMoveFinished;
+				// Cleared before the call so a callback runs only once per move.
 				this.onMoveFinished = null;
+				callback();
 			}
 		}
 	}
