@@ -186,7 +186,7 @@ public class HandUpController : Controller
         string[] reward = GlobalModel.GetUser().gj.reward.Split('|');
         mSpoils = reward.Length;
         mLblSpoils.text = mSpoils.ToString();
-        mLblExp.text = mSpoils.ToString();
+        mLblExp.text = mExp.ToString();
         mLblSilver.text = mSilver.ToString();
 
         // This must be set before the mIsShowBattle check, because ShowBattle does nothing until
@@ -383,6 +383,10 @@ public class HandUpController : Controller
             mDungeonModel.RemoveObserver("GetCollectStarSuccess", OnCheckCollectStar);
             mDungeonModel.RemoveObserver("ActivityDungeonResult", OnCheckActivityRedDot);
         }
+
+        UpdateManager.GetInstance().RemoveTimerHandler(UpdateTimer);
+        UpdateManager.GetInstance().RemoveTimerHandler(UpdateAutoTimer);
+        UpdateManager.GetInstance().RemoveTimerHandler(UpdateOrderTimer);
     }
 
     private void OnClickStartBoss()
@@ -648,7 +652,7 @@ public class HandUpController : Controller
     {
         if (GlobalModel.GetUser().order_full_time <= 0)
         {
-            UpdateManager.GetInstance().RemoveDelayCall(UpdateOrderTimer);
+            UpdateManager.GetInstance().RemoveTimerHandler(UpdateOrderTimer);
             mSprStartBoss.gameObject.SetActive(true);
             mLblOrderTimer.gameObject.SetActive(false);
             mIsFirstSetOrder = true;
@@ -704,7 +708,7 @@ public class HandUpController : Controller
 
         // The old handler is cleared first so it is not registered twice. UpdateOrderTimer is then
         // called once so the bar is correct before the first tick.
-        UpdateManager.GetInstance().RemoveDelayCall(UpdateOrderTimer);
+        UpdateManager.GetInstance().RemoveTimerHandler(UpdateOrderTimer);
         if (GlobalModel.GetUser().order_full_time > 0)
         {
             UpdateManager.GetInstance().AddTimerHandler(UpdateOrderTimer, 1.0f, -1);
@@ -878,6 +882,7 @@ public class HandUpController : Controller
         }
         else
         {
+            mHandUpModel.IsAutoChallenge = false;
             mSprCheck.gameObject.SetActive(false);
             mLblCountDown.text = string.Empty;
         }
