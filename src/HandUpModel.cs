@@ -755,7 +755,7 @@ public class HandUpModel : Model
 
         for (int i = 0; i < mCourses.Length; i++)
         {
-            if (mCourses[i].round == round)
+            if (mCourses[i] != null && mCourses[i].round == round)
             {
                 mCourses[i] = null;
                 break;
