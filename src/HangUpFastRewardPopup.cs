@@ -69,6 +69,13 @@ public class HangUpFastRewardPopup : UIAutoCommitBehaviour
         // Zero plays the open animation; any other value disables it.
         mAnimation.enabled = AnimaFlag == 0;
 
+        for (int i = mItemGrid.transform.childCount - 1; i >= 0; --i)
+        {
+            Transform child = mItemGrid.transform.GetChild(i);
+            child.parent = null;
+            Destroy(child.gameObject);
+        }
+
         GameObject itemRenderer = AssetManager.LoadAtControls("GoodsItemRenderer");
 
         for (int i = 0; i < Data.Count; ++i)
