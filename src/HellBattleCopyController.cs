@@ -208,7 +208,7 @@ public class HellBattleCopyController : UIScriptBehaviour
         int passAttriId = 0;
         for (int i = 0; i < all.Count; i++)
         {
-            if (all[all.Count - 1].id > d.id)
+            if (all[all.Count - 1].id > d.id && d.id + i <= all[all.Count - 1].id)
             {
                 string str = (XmlModel.Get<XmlHellArmy>(d.id + i)).hell_level;
                 string[] a = str.Split(',');
@@ -223,7 +223,7 @@ public class HellBattleCopyController : UIScriptBehaviour
         }
         for (int i = 0; i < all.Count; i++)
         {
-            if (all[all.Count - 1].id > d.id)
+            if (all[all.Count - 1].id > d.id && d.id + i <= all[all.Count - 1].id)
             {
                 string str = (XmlModel.Get<XmlHellArmy>(d.id + i)).hell_level;
                 string[] a = str.Split(',');
@@ -315,7 +315,7 @@ public class HellBattleCopyController : UIScriptBehaviour
             {
                 hellBattleVo1.type = 17;
             }
-            for (int j = 0; j < hellBattleVo.property.Count; j++)
+            for (int j = 0; hellBattleVo.property != null && j < hellBattleVo.property.Count; j++)
             {
                 if(hellBattleVo.property[j].type == hellBattleVo1.type)
                 {
