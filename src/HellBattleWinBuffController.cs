@@ -95,7 +95,7 @@ public class HellBattleWinBuffController : UIScriptBehaviour {
                 if(i == 3) {
                     prop.type = 17;
                 }
-                for(int j=0;j<info.property.Count;++j) {
+                for(int j=0;info.property != null && j<info.property.Count;++j) {
                     if(info.property[j].type == prop.type) {
                         prop.value = info.property[j].value;
                     }
@@ -115,7 +115,7 @@ public class HellBattleWinBuffController : UIScriptBehaviour {
             mGameObj.Clear();
 
 
-            for(int i=0;i<info.tmp_property.Count;++i) {
+            for(int i=0;info.tmp_property != null && i<info.tmp_property.Count;++i) {
                 var box = AssetManager.LoadAtModule("HellBattleWinBuffItemRenderer","HellBattle");
                 var boxItem = GameObject.Instantiate(box) as GameObject;
                 boxItem.transform.parent = mGrid.transform;
