@@ -113,8 +113,8 @@ public class HeroExchangeCenterController : Controller {
 
 	public void ShowEffect(int selectedId) {
 		for (int i = 0; i < mTargets.Length; i++) {
-			// The unboxing cast throws if a slot's Data is null, as it is after CleanHero.
-			if ((int) mTargets[i].Data == selectedId) {
+			// A slot's Data is null after CleanHero, so it is checked before the unboxing cast.
+			if (mTargets[i].Data is int && (int) mTargets[i].Data == selectedId) {
 				mTargets[i].ShowEffect();
 			}
 			else {
