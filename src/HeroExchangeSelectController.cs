@@ -243,7 +243,7 @@ public class HeroExchangeSelectController : Controller {
     
 
     /// <summary>
-    /// items is kept by reference, so selection changes also change the caller's list.
+    /// items is copied, so selection changes leave the caller's list as it was.
     /// </summary>
     public static void Show(int value = 7, EventHandler handler = null, ArrayList items = null) {
         if (mInstance == null) {
@@ -257,7 +257,7 @@ public class HeroExchangeSelectController : Controller {
         if (items == null) {
             mInstance.mSelectItems = new ArrayList();
         } else {
-            mInstance.mSelectItems = items;
+            mInstance.mSelectItems = new ArrayList(items);
         }
     }
 
