@@ -242,7 +242,7 @@ public class HeroPopup : UIAutoCommitBehaviour
             // that is on the lineup (is_on == 1); && binds tighter than ||, so is_on alone is
             // enough.
             bool awake = mFlags.IndexOf(Replace) != -1 && heroCfg.quality >= 5 || mData.is_on == 1;
-            mBtnAwake.gameObject.SetActive(Config.Awaken && awake);
+            mBtnAwake.gameObject.SetActive(Config.Awaken && awake && mType != Type.Other);
 
             // Another player's hero never gets the awake button, and its bonds are marked active
             // only if their ids appear in the supplied union list; without that list the bonds
@@ -276,12 +276,16 @@ public class HeroPopup : UIAutoCommitBehaviour
             mAwakeSkill.DataProvider = awakeSkills;
             mDescription.SetDesc(heroCfg.info);
 
-            // The awaken skill panel is only switched on here and never switched off, so a reused
-            // instance keeps it visible after showing a hero that has awaken skills.
+            // The awaken skill panel is shown only for a hero that has awaken skills and hidden
+            // otherwise, so a reused instance matches the current hero.
             if (mData.awaken_skill != null && mData.awaken_skill.Count > 0)
             {
                 mAwakeHeroSkill.gameObject.SetActive(true);
                 mAwakeHeroSkill.Data = mData.awaken_skill;
+            }
+            else
+            {
+                mAwakeHeroSkill.gameObject.SetActive(false);
             }
 
             mQuestionButton.gameObject.SetActive(mData.hpos != 1);
