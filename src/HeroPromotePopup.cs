@@ -67,6 +67,8 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
 
     protected override void Start()
     {
+        mFormationItemValue = new FormationItemValue();
+
         mGoTabPanel = UnityHelper.GetObject(transform, "TabPanel");
         mToggles = mGoTabPanel.GetComponentsInChildren<UIToggle>();
         for (int i = 0; i < mToggles.Length; i++)
@@ -128,8 +130,6 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
         // calls into a destroyed popup.
         mHeroModel.AddObserver("ReliveSucceed", this.UpdateHeroInfo);
 
-        mFormationItemValue = new FormationItemValue();
-
         base.Start();
     }
 
@@ -174,9 +174,9 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
         // Toggle 2 is the friendship tab; it is hidden for partners.
         mToggles[2].gameObject.SetActive(!mIsPartner);
 
-        // UpdateHero stores a FormationItemValue in mData, so this cast then yields null and the
-        // hero header stays as it was.
-        mFormationItemValue.hero = mData as HeroValue;
+        // mData holds either a HeroValue or a FormationItemValue; the hero is read from whichever
+        // it is.
+        mFormationItemValue.hero = GetDataHero();
         // All four panels are switched off first so exactly one ends up active for mType.
         mFormationHeroReliveController.gameObject.SetActive(false);
         mFormationHeroStrengthenController.gameObject.SetActive(false);
@@ -251,7 +251,7 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
         // modes skip the lookups.
         if (mGoHeroInfo.activeSelf == true)
         {
-            HeroValue HeroValueData = mData as HeroValue;
+            HeroValue HeroValueData = GetDataHero();
             XmlHero hero = XmlModel.Get<XmlHero>(HeroValueData.hero_id);
             SetHeroName(HeroValueData.hero_name, hero.quality);
             SetReliveLevel(HeroValueData.relive_level);
@@ -262,6 +262,12 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
         }
     }
     
+    private HeroValue GetDataHero()
+    {
+        FormationItemValue itemValue = mData as FormationItemValue;
+        return itemValue != null ? itemValue.hero : mData as HeroValue;
+    }
+
     public void SetHeroName(string value, int quality)
     {
         // The guild logo appears only when the hero name equals the player's nickname and the
@@ -324,8 +330,8 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
 
     public void OnChangeToggle()
     {
-        // Reads mData as a HeroValue again so the tab checks below see the current hero.
-        mFormationItemValue.hero = mData as HeroValue;
+        // Reads the hero from mData again so the tab checks below see the current hero.
+        mFormationItemValue.hero = GetDataHero();
 
         //觉醒
         if (mToggles[0].value == true)
@@ -373,9 +379,8 @@ public class HeroPromotePopup: UIAutoCommitBehaviour
 
             ModelManager.GetModel<DaoHengModel>().HeroTid = this.mFormationItemValue.hero.htid;
             Show(FormationPromoteType.Friendship, mFormationItemValue.hero, gameObject.transform.parent, mHandler, mIsPartner);
-            // Stored as 3 although the friendship toggle is index 2, so a later ResetToggle
-            // selects toggle 3, which must exist.
-            mToggleSelected = 3;
+            // Stored as 2, the friendship toggle index, so a later ResetToggle reselects it.
+            mToggleSelected = 2;
             FormationOpenType = FormationOpenType.Friendship;
         }
     }
