@@ -30,6 +30,7 @@ public class HeroRankReadyController : Controller
 	private bool mIsInit;				//是否开始初始化
 	
 	private int mTime;					//倒數計時
+	private int mPointTime;				//積分賽倒數計時
 	
 	private HeroRankModel mHeroRankModel;
 	
@@ -104,15 +105,17 @@ public class HeroRankReadyController : Controller
 		mLblPointTime.gameObject.SetActive(false);
 		mLblChampionTime.gameObject.SetActive(false);
 		mLblMoney.text = mData.num.ToString();
-		// mTime holds one shared countdown. When both races are running, the champion time
-		// assigned later wins and both labels count down from it.
+		// mTime holds the shared countdown; when both races are running, the champion time
+		// assigned later wins. The point race label counts down from mPointTime.
 		mTime = 0;
+		mPointTime = 0;
 		mSprPointStatus.gameObject.SetActive(mData.pstat == 1);
 		if (mData.pstat == 1)
 		{
 			mLblPointTime.text = "距離積分賽結束:\n[00ff00]" + TimeHelper.GetString(mData.pctime);
 			mLblPointTime.gameObject.SetActive(true);
 			mTime = mData.pctime;
+			mPointTime = mData.pctime;
 			mLblPointStatus.text = "火熱進行中";
 		}
 		else if (mData.pstat == 0)
@@ -164,10 +167,11 @@ public class HeroRankReadyController : Controller
 	void UpdateTimer()
 	{
 		mTime--;
+		mPointTime--;
 		mHeroRankModel.OverTime = mTime;
 		if (mData.pstat == 1)
 		{
-			mLblPointTime.text = "距離積分賽結束:\n[00ff00]" + TimeHelper.GetString(mTime);
+			mLblPointTime.text = "距離積分賽結束:\n[00ff00]" + TimeHelper.GetString(mPointTime);
 		}
 		if (mData.ostat == 1)
 		{
@@ -175,7 +179,7 @@ public class HeroRankReadyController : Controller
 		}
 		// When the countdown reaches zero the labels are hidden and the arena is requested again,
 		// so fresh status data can arrive through Data.
-		if (mTime <= 0)
+		if (mTime <= 0 || (mData.pstat == 1 && mPointTime <= 0))
 		{
 			mLblPointTime.gameObject.SetActive(false);
 			mLblChampionTime.gameObject.SetActive(false);
