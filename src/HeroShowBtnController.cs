@@ -82,6 +82,7 @@ public class HeroShowBtnController : UIScriptBehaviour
             UpdateManager.GetInstance().AddTimerHandler(TimeHandler, 0.001f, -1);
 
             mLblBtnTime.text = string.Empty;
+            UpdateManager.GetInstance().RemoveTimerHandler(ActivityTimeHandler);
             if (acVo.heroShowOnlineVO.cget == 0)
             {
                 mLblTime.text = "[ffff00]" + TimeHelper.GetString(acVo.heroShowOnlineVO.ctime) + "後可領取";
