@@ -499,7 +499,7 @@ public class HeroStrengthenPopup : UIAutoCommitBehaviour
 
         float delay = 0f;
 
-        if (type == 1)
+        if (type == 1 && mMaterialRenders != null)
         {
             // For type 1, each visible material plays a release effect and flies to the card after
             // 0.5s. The 0.9s delay lets those flights of 0.5+0.4s end before the hit plays.
