@@ -114,7 +114,7 @@ public class IDSYQCRAppStorePlatform:MonoBehaviour,IPlatform {
                 ASObject returnParams = new ASObject();
                 returnParams["userId"] = args[2];
                 returnParams["sessionId"] = args[4];
-                returnParams["platform_id"] = "ios_fenvevo";
+                returnParams["platform_id"] = "ios_fenvevo2";
                 returnParams["udid"] = udid;
                 returnParams["appid"] = appid;
                 returnParams["versionid"] = versionid;
