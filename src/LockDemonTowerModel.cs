@@ -130,7 +130,7 @@ public class LockDemonTowerModel : Model
 
     private void ResetTowerCallback(ASObject response, ASObject request)
     {
-        ActionResult result = ObjectHelper.Get<ActionResult>(response);
+        ActionResult result = ObjectHelper.Get<ActionResult>(response["actionResult"]);
         if (result.result == 1)
         {
             Logger.Log("重置玩家的鎖妖塔層數資料轉換完畢！");
