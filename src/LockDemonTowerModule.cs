@@ -221,11 +221,10 @@ public class LockDemonTowerModule : MonoBehaviour
                 recommendWan.gameObject.SetActive(false);
             }
             // Base and special rewards are joined with '|' so at most the first three entries fill
-            // the three slots; each entry must be "bid,id,num" with integers, otherwise int.Parse
-            // throws and the rest of the refresh is skipped. Entries beyond the third are not
-            // shown.
+            // the three slots; empty entries (an empty reward field) are skipped, and each other
+            // entry must be "bid,id,num" with integers. Entries beyond the third are not shown.
             string all = xmlData.base_rewards + "|" + xmlData.special_rewards;
-            string[] allR = all.Split('|');
+            string[] allR = all.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries);
             goods0.gameObject.SetActive(true);
             string[] re0 = allR[0].Split(',');
             ResourceValue rv0 = new ResourceValue();
@@ -262,6 +261,7 @@ public class LockDemonTowerModule : MonoBehaviour
             else
             {
                 goods1.gameObject.SetActive(false);
+                goods2.gameObject.SetActive(false);
             }
             mGoodGrid.Reposition();
 
