@@ -42,6 +42,7 @@ public class LoginController : Controller
             mModel.RemoveObserver("EnterSucceed", OnEnterSucceed);
             mModel.RemoveObserver("EnterFailed", OnEnterFailed);
             mModel.RemoveObserver("CreateCharacter", OnCreateCharacter);
+            mModel.RemoveObserver("SetChannel", OnSetChannel);
             mModel.RemoveObserver("ResetLogin", OnResetLogin);
             mModel.RemoveObserver("UpdateUsernameAfterRegisterSucceed", OnUpdateUsernameAfterRegisterSucceed);
             mModel.RemoveObserver("OnDoEnterGame", OnDoEnterGame);
@@ -256,7 +257,9 @@ public class LoginController : Controller
             if (mModel.ChannelValue.host == string.Empty)
             {
                 yield return new WaitForSeconds(0.3f);
+                mLoader.Dispose();
                 StartCoroutine(LoadChannel());
+                yield break;
             }
             else
             {
@@ -297,8 +300,8 @@ public class LoginController : Controller
     void ShowProtocol()
     {
         GameObject accountEnterWindow = Load("ProtocolWindow");
-        mChannelWindow = Instantiate(accountEnterWindow) as GameObject;
-        PopupManager.AddPopup(mChannelWindow, true, true, transform);
+        GameObject protocolWindow = Instantiate(accountEnterWindow) as GameObject;
+        PopupManager.AddPopup(protocolWindow, true, true, transform);
         mModel.AddOnceObserver("ContinueGame", OnContinueGame);
     }
 
