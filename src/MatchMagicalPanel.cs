@@ -205,7 +205,7 @@ public class MatchMagicalPanel : UIAutoCommitBehaviour
             {
                 mLblSign.text = "已報名";
                 mLblSign.MakePixelPerfect();
-                mBtnSign.isEnabled = false;
+                mBtnSign.isEnabled = true;
             }
             // A daily limit of 0 hides worship entirely and centres the sign button; otherwise the
             // two buttons sit side by side.
