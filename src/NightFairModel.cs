@@ -56,10 +56,14 @@ public class NightFairModel : Model
 
     void DoGetOrCancelCallBack(ASObject response, ASObject request)
     {
-        // Complete is sent first so the popup can show its toast; the response is then handled
-        // like an open response, which refreshes the offer.
-        NotifyAnObserver("Complete", null);
-        OpenCallBack(response, request);
+        // On a successful result Complete is sent so the popup can show its toast; the response
+        // is then handled like an open response, which refreshes the offer.
+        OpenGuaJiShopValue data = ObjectHelper.Get<OpenGuaJiShopValue>(response);
+        if (data != null && ActionResult.Check(data.actionResult))
+        {
+            NotifyAnObserver("Complete", null);
+            OpenCallBack(response, request);
+        }
     }
 
     void Counter()
