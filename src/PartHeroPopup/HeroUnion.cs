@@ -61,12 +61,12 @@ namespace PartHeroPopup
 			{
 				if (i < mDataProvider.Count)
 				{
+					mRenders[i].gameObject.SetActive(true);
 					mRenders[i].Data = mDataProvider[i];
 				}
 				else
 				{
-					// Extra renderers are hidden but never reshown when a longer list comes later,
-					// except newly cloned ones.
+					// Extra renderers are hidden and shown again when a longer list comes later.
 					mRenders[i].gameObject.SetActive(false);
 				}
 			}
