@@ -29,6 +29,21 @@ namespace PartTreasurePopup
 
         List<UITreasureUnionRenderer> mRenderers = new List<UITreasureUnionRenderer>();
 
+        private static bool ContainsUnionId(string group, string id)
+        {
+            int index = group.IndexOf(id);
+            while( index != -1 )
+            {
+                int end = index + id.Length;
+                bool startOk = index == 0 || !char.IsLetterOrDigit(group[index - 1]);
+                bool endOk = end >= group.Length || !char.IsLetterOrDigit(group[end]);
+                if( startOk && endOk )
+                    return true;
+                index = index < group.Length ? group.IndexOf(id, index + 1) : -1;
+            }
+            return false;
+        }
+
         public void SetUnions(string value)
         {
             // value is a comma-separated list of bond ids; an empty string leaves the list as it
@@ -63,13 +78,14 @@ namespace PartTreasurePopup
                 {
                     for( int j = 0; j < xmlHeros.Count; ++j )
                     {
-                        // IndexOf is a substring search on union_id_group, so id "80" also matches
-                        // a group holding "808".
-                        if( xmlHeros[j].union_id_group.IndexOf(ids[i]) != -1 )
+                        // The id must match a whole entry of union_id_group, so id "80" does not
+                        // match a group holding "808".
+                        if( ContainsUnionId(xmlHeros[j].union_id_group, ids[i]) )
                         {
-                            // Add throws when one hero matches two listed ids, since each hero can
-                            // appear only once as a key.
-                            unions.Add(xmlHeros[j], XmlModel.Get<XmlUnion>(ids[i]));
+                            // Each hero can appear only once as a key, so the first listed id
+                            // it matches is kept.
+                            if( !unions.ContainsKey(xmlHeros[j]) )
+                                unions.Add(xmlHeros[j], XmlModel.Get<XmlUnion>(ids[i]));
                         }
                     }
                 }
