@@ -82,7 +82,13 @@ public class RewardPopup : UIAutoCommitBehaviour {
             // Animation plays only when AnimaFlag is 0.
             mAnimation.enabled = AnimaFlag == 0 ;
             GameObject rendererAsset = AssetManager.LoadAtControls("GoodsItemRenderer");
-            // New item renderers are added on every commit and existing ones are not removed.
+            // Existing item renderers are removed, then one is added per item.
+            for (int i = mItemGrid.transform.childCount - 1; i >= 0; i--)
+            {
+                Transform child = mItemGrid.transform.GetChild(i);
+                child.parent = null;
+                Destroy(child.gameObject);
+            }
             for (int i = 0; i < Data.Count; i++)
             {
                 GameObject rendererObj = Instantiate(rendererAsset) as GameObject;
@@ -150,14 +156,15 @@ public class RewardPopup : UIAutoCommitBehaviour {
     /// </summary>
     public void Close( int detail = 2)
     {
-        if( CloseHandler != null )
-        {
-
-            CloseHandler( detail );
-        }
+        EventHandler handler = CloseHandler;
         CloseHandler = null;
         Data = null;
         mInstance = null;
+        if( handler != null )
+        {
+
+            handler( detail );
+        }
         PopupManager.RemovePopup(gameObject, true);
     }
 
