@@ -88,7 +88,7 @@ public class SM910AndroidPlatform : MonoBehaviour, IPlatform
             obj["platformtype"] = platformType;
             obj["platformsource"] = platformSource;
 
-            Config.Channel = sArray[2];
+            Config.Channel = sArray[4];
             if (mHandler != null)
             {
                 mHandler("Sdk_Login", obj);
