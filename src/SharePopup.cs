@@ -100,6 +100,7 @@ public class SharePopup : UIAutoCommitBehaviour
 	
     void OnClickClose()
     {
+		if(CloseHandler != null) CloseHandler(this);
 		GameObject.Destroy(gameObject);
 	}
 
@@ -110,6 +111,8 @@ public class SharePopup : UIAutoCommitBehaviour
         String arg = "99999|" + mSelected + "|" + mShareLabel.text;
 
         PlatformManager.GetInstance().ExtraFunction(arg);
+
+        if(CloseHandler != null) CloseHandler(this);
 
         GameObject.Destroy(gameObject);
     }
