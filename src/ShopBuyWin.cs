@@ -234,13 +234,12 @@ public class ShopBuyWin : MonoBehaviour
 				int temp_gold = mItemShop.gold_cost + i * int.Parse(gold_list[1]);
 				change_gold += temp_gold > int.Parse(gold_list[2]) ? int.Parse(gold_list[2]) : temp_gold;
 				// Uses >=, so the player stops on the unit that reaches the balance. The quantity
-				// is then set to i, which counts from proc_count rather than from zero. After that
-				// the price of the unit before is added to the total.
+				// is then set to the units counted before it, and that unit's price is taken back
+				// out of the total.
 				if (change_gold >= GlobalModel.GetUser().gold)
 				{
-					mInput.value = i.ToString();
-					temp_gold = mItemShop.gold_cost + (i - 1) * int.Parse(gold_list[1]);
-					change_gold += temp_gold > int.Parse(gold_list[2]) ? int.Parse(gold_list[2]) : temp_gold;
+					mInput.value = (i - value.proc_count).ToString();
+					change_gold -= temp_gold > int.Parse(gold_list[2]) ? int.Parse(gold_list[2]) : temp_gold;
 					break;
 				}
 			}
