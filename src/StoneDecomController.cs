@@ -233,7 +233,13 @@ public class StoneDecomController : UIScriptBehaviour
                 }
                 UIGoodsItemRenderer Item = UnityHelper.Get<UIGoodsItemRenderer>(mGrid, "GoodsItemRenderer" + i_GoodsItem.ToString());
                 Item.Data = _item.Value.ToValueByBID();
+                Item.gameObject.SetActive(true);
                 ++i_GoodsItem;
+            }
+            // Slots with no reward in the current selection are hidden.
+            for (; i_GoodsItem < 3; ++i_GoodsItem)
+            {
+                UnityHelper.Get<UIGoodsItemRenderer>(mGrid, "GoodsItemRenderer" + i_GoodsItem.ToString()).gameObject.SetActive(false);
             }
         }
         else
