@@ -676,11 +676,11 @@ public class StoneInsertController : UIScriptBehaviour
 
     public void SetAwakenLevel(int heroID, int level)
     {
-        // Once the effect is shown, later calls return early, so switching heroes keeps the first
-        // hero's effect.
+        // A shown effect is hidden first, so switching heroes does not keep the previous hero's
+        // effect.
         if (mAwakeSkillEffect != null && mAwakeSkillEffect.gameObject.activeSelf == true)
         {
-            return;
+            mAwakeSkillEffect.gameObject.SetActive(false);
         }
         XmlHero heroData = XmlModel.Get<XmlHero>(heroID);
         if (!string.IsNullOrEmpty(heroData.awaken_eff))
