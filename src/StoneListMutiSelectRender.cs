@@ -103,6 +103,11 @@ public class StoneListMutiSelectRender : UIScriptBehaviour
     private void ChangeFilter(int suit, int quality, int type, int level, int star)
     {
         mLayout.DataProvider = mModel.GetStoneByFilter(suit, quality, type, level, star, true);
+
+        if (mData != null && mLayout.DataProvider.Contains(mData))
+        {
+            mLayout.DataProvider.Remove(mData);
+        }
     }
 
     private void OnSmeltSucceed(object data)
