@@ -357,10 +357,14 @@ public class StoneModel : Model
 	}
 
 	/// <summary>
-	/// Removes a gem by id only when its count has reached zero; the list itself must not be null.
+	/// Removes a gem by id only when its count has reached zero; does nothing while the list is null.
 	/// </summary>
 	private void UpdateStone(int tid)
 	{
+		if (mSelectStones == null)
+		{
+			return;
+		}
 		StoneValue stone = this.GetStoneByTID(tid);
 		if (stone != null && stone.num <= 0)
 		{
@@ -370,6 +374,10 @@ public class StoneModel : Model
 
 	private void UpdateSellStone(int tid)
 	{
+		if (mSellStones == null)
+		{
+			return;
+		}
 		StoneCheckValue stone = this.GetSellStoneByTID(tid);
 		if (stone != null && stone.stone.num <= 0)
 		{
