@@ -158,13 +158,13 @@ public class StonePackageController : UIScriptBehaviour {
 			mQualityFilter = popup.GetComponent<UIStoneFilterPopup>();
 			mQualityFilter.onTrigger = OnFilterQuality;
 		}
-		// The popup index is one less than the stored quality, except that 0 stays 0.
-		mQualityFilter.Data = mModel.SelectQuality == 0 ? 0 : mModel.SelectQuality-1;
+		// The popup opens on the stored quality, which is its index; 0 is all.
+		mQualityFilter.Data = mModel.SelectQuality;
 		mQualityFilter.gameObject.SetActive(true);
 	}
 
 	private void OnFilterQuality(string type, object data) {
-		// The value from the popup is stored as is, with no offset undone.
+		// The popup index is the quality and is stored as is.
 		int quality = (int)data;
 		if(mModel.SelectQuality == quality) {
 			return;
