@@ -128,7 +128,8 @@ public class StoneWarehouseController : UIScriptBehaviour
 	
 	private void OnUpgrade()
 	{
-		// Unlike the select screen there is no null check, so a stone must already be selected.
+		// Nothing happens until a stone has been selected.
+		if (mCurSelectItemData == null) return;
 		if (mCurSelectItemData.level >= 30) {
 			LabelAlert.Show("該符石已滿級，無法進行強化",null);
 			return ;
