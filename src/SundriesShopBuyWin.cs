@@ -195,9 +195,9 @@ public class SundriesShopBuyWin : MonoBehaviour
     private void OnInput()
     {
         long num = 0;
-        // Negative typed numbers are kept, as only the upper bound is enforced here.
+        // Typed numbers are held between 0 and mMax.
         long.TryParse(mInput.value, out num);
-        num = Math.Min(num, this.mMax);
+        num = Math.Max(0L, Math.Min(num, this.mMax));
         mInput.value = num.ToString();
         ChangeGoldNum();
     }
