@@ -87,11 +87,13 @@ public class TacticsHelper
 		int currentExp = levelup.lv[value.level -1];
 		int increaseLevel = 0;
 		
-		// Counts how many levels the extra exp would add; the loop reads past the table if the
-		// total exceeds the highest level, and exp is not reduced per step.
+		// Counts how many levels the extra exp would add; the loop stops at the end of the table
+		// if the total exceeds the highest level, and exp is not reduced per step.
 		while (totalExp >= currentExp)
 		{
 			increaseLevel++;
+			if (value.level + increaseLevel - 1 >= levelup.lv.Length)
+				break;
 			currentExp += levelup.lv[value.level + increaseLevel -1];
 		}
 		
