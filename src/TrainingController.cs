@@ -102,13 +102,14 @@ public class TrainingController : MonoBehaviour
 		}
 
 		tv = new TrainningValue ();
-		// AttributeGame and TreasureStone flip sides depending on whether Awake is in the list.
-		tv.dir = Config.Awaken ? 1 : -1;
+		// AttributeGame and TreasureStone flip sides depending on whether Awake and CollectActivity
+		// are in the list.
+		tv.dir = (Config.Awaken == Config.IsHideNewModules) ? 1 : -1;
 		tv.module = "AttributeGame";
 		tv.flag = (data.ext_icon [24] == 1);
 		result.Add (tv);
 		tv = new TrainningValue ();
-		tv.dir = Config.Awaken ? -1 : 1;
+		tv.dir = (Config.Awaken == Config.IsHideNewModules) ? -1 : 1;
 		tv.module = "TreasureStone";
 		tv.isLast = true;
 		result.Add (tv);
