@@ -78,7 +78,7 @@ public class TreasureBasePopup : UIAutoCommitBehaviour
 
         // A treasure that no hero wears always gets a single Confirm button, whatever flags were
         // passed in.
-        if (Data.hero_id == 0)
+        if (Data != null && Data.hero_id == 0)
         {
             mFlags = TreasurePopup.Confirm;
         }
