@@ -196,7 +196,8 @@ public class TreasureBuffController : HeroBuffController
 				}
 			}
 				// Every treasure shows its buff text, activated or not.
-				cl [i].buff = cell.display + "+" + (int.Parse (str) + level * int.Parse (strs4 [1]));
+				int total = int.Parse (strs3 [1]) + level * int.Parse (strs4 [1]);
+				cl [i].buff = cell.display + "+" + ((cell.num_type == 2 || cell.num_type == 3) ? total / 10f + "%" : total.ToString ());
 
 			cl [i].type = "treasure";
 
