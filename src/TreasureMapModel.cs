@@ -99,6 +99,7 @@ public class TreasureMapModel : Model
                 // is just refreshed.
                 if(mIsJoin)
                 {
+                    mIsJoin = false;
                     ModuleManager.Show ("TreasureMap");
                 } else
                 {
