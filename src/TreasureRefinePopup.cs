@@ -177,6 +177,12 @@ public class TreasureRefinePopup : UIAutoCommitBehaviour
     private void OnRefine()
     {
         AudioManager.PlayButtonSound();
+        // A treasure refined up to its limit while the view is open is refined no further.
+        if (Data.refine >= XmlModel.Get<XmlItemTreasure>(Data.item_id).refine_limitlv)
+        {
+            LabelAlert.Show("該寶物精煉已達上限");
+            return;
+        }
         // This is only a client-side check. The request goes out when silver covers the cost
         // exactly.
         if (TreasureHelper.CalculateRefineSilverCost(Data) > GlobalModel.GetUser().silver)
