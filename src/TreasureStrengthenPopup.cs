@@ -263,6 +263,7 @@ public class TreasureStrengthenPopup : UIAutoCommitBehaviour
         {
             mAttribute.SetAddition(Data.refine);
             mAttribute.SetAttributeChange(null);
+            mChangeAttribute = null;
             mAttribute.SetLevel(Data.level);
         }
     }
