@@ -18,6 +18,8 @@ public class UIAddSpriteAtLabel : MonoBehaviour
 	protected string regex = @"\{\S+?\}";
 	protected string imgStr = @"{#}";
 	protected string blank = "   ";
+	private string mSourceText;
+	private string mShownText;
 	/// <summary>
 	/// Strips colour, url and end tags so character indices match the glyphs that are printed.
 	/// </summary>
@@ -77,6 +79,11 @@ public class UIAddSpriteAtLabel : MonoBehaviour
 			mSprites.Clear();
 		}
 		
+		if (mShownText != null && mLabel.text == mShownText)
+		{
+			mLabel.text = mSourceText;
+		}
+		
 		mText = mLabel.text;
 		mText = Regex.Replace(mText, clearRegex, string.Empty);
 
@@ -91,7 +98,9 @@ public class UIAddSpriteAtLabel : MonoBehaviour
 		
 		// The token is replaced in the label text and in mText, so the layout is computed on the
 		// same string the label shows.
+		mSourceText = mLabel.text;
 		mLabel.text = Regex.Replace(mLabel.text, regex, blank);
+		mShownText = mLabel.text;
 
 		mLabel.UpdateNGUIText();
 
