@@ -165,8 +165,7 @@ public class UIArenaItemRenderer : UIItemRenderer {
     }
 
     /// <summary>
-    /// Like CommitData, but leaves the background sprite and guild logo alone and does not check
-    /// the hero lookup for null.
+    /// Like CommitData, but leaves the background sprite and guild logo alone.
     /// </summary>
     private void SetChange(ArenaDefianterInfoValue mData)
     {
@@ -218,7 +217,10 @@ public class UIArenaItemRenderer : UIItemRenderer {
             //全身像
             string[] mHeroArray = data.hero.Split(',');
             XmlHero hero = XmlModel.Get<XmlHero>(mHeroArray[0]);
-            mBody.mainTexture = AssetManager.Load<Texture>(AssetURI.GetHeroPath(hero.body_img));
+            if (hero != null)
+            {
+                mBody.mainTexture = AssetManager.Load<Texture>(AssetURI.GetHeroPath(hero.body_img));
+            }
             //5个头像小图
             for (int i = 1; i < mHeroArr.Length + 1; i++)
             {
