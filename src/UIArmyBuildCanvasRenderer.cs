@@ -47,6 +47,7 @@ public class UIArmyBuildCanvasRenderer : UIItemRenderer
 
             // Silver cost wins when both are set; with neither set the text starts straight with
             // the build points.
+            infoLabel.text = "";
             if (vo.s_cost > 0)
             {
                 icon.spriteName = "daoju_03";
