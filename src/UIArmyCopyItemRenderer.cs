@@ -106,7 +106,10 @@ public class UIArmyCopyItemRenderer : UIItemRenderer
         {
             XmlBpDungeon fuben = XmlModel.Get<XmlBpDungeon>(vo.fuben_id);
             XmlBpDungeon befroe_fuben = XmlModel.Get<XmlBpDungeon>(fuben.before_eliteid);
-            LabelAlert.Show("擊殺" + befroe_fuben.name + "後開啟", null);
+            if (befroe_fuben != null)
+            {
+                LabelAlert.Show("擊殺" + befroe_fuben.name + "後開啟", null);
+            }
         }
     }
 
