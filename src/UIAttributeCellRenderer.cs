@@ -108,8 +108,10 @@ public class UIAttributeCellRenderer : UIItemRenderer
                     }
                 }
 
+                return;
             }
-            // Cleared on every commit so that totals from an earlier item are not carried over.
+            // Cleared on every commit that lists bonuses so that totals from an earlier item are not
+            // carried over.
             mBaceCalls.Clear();
             for (int i = 0; i < attributes.Length; i++)
             {
