@@ -33,7 +33,7 @@ public class UIDayRedPacketItemRenderer : UIItemRenderer
             mLblName.text = string.Format("第{0}天紅包",_data.day);
             // Throws if retv is not a parseable number; the amount is floored, e.g. 99 gold at
             // "0.1" shows 9.
-            mLblGold.text = Mathf.FloorToInt(_data.gold * float.Parse(_data.retv)).ToString();
+            mLblGold.text = Mathf.FloorToInt(_data.gold * float.Parse(_data.retv, System.Globalization.CultureInfo.InvariantCulture)).ToString();
             if (_data.give == 0)
             {
                 mGetLabel.gameObject.SetActive(false);
