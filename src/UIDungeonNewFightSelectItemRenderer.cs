@@ -65,6 +65,7 @@ public class UIDungeonNewFightSelectItemRenderer : UIItemRenderer
             mDataVO = mModel.GetActivityDungeonDataByType(vo.new_type);
             if (mDataVO != null && mDataVO.cost_energy == 1)
             {
+                this.gameObject.SetActive(true);
                 soul.text = vo.general_soul.ToString();
                 silverCoin.text = vo.coins.ToString();
                 if (mDataVO.cost_energy == 1)
