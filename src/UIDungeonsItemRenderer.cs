@@ -66,6 +66,10 @@ public class UIDungeonsItemRenderer : UIItemRenderer
                 // mCurXmlDungeon is set only in CommitData. The click path therefore relies on
                 // CommitData having run for this card.
                 XmlActivityDungeon xmlVo = mCurXmlDungeon as XmlActivityDungeon;
+                if (xmlVo == null)
+                {
+                    return;
+                }
                 if (GlobalModel.GetUser().level < xmlVo.open_lv || vo.cost_energy == 0)
                 {
                     LabelAlert.Show("需" + xmlVo.open_lv + "級開放", null);
@@ -228,10 +232,10 @@ public class UIDungeonsItemRenderer : UIItemRenderer
                  // Event cards are matched to config through new_type, using the server's
                  // dungeon_id. Without a match, the card keeps its previous contents.
                  XmlActivityDungeon xmlVo =  GetDungeonXmlByType(vo.dungeon_id);
+                 mCurXmlDungeon = xmlVo;
                  if(xmlVo == null){
                 	 return;
                  }
-                 mCurXmlDungeon = xmlVo;
                  if (GlobalModel.GetUser().level < xmlVo.open_lv)
                  {
                      dungeonBackground.mainTexture = AssetManager.Load<Texture>(AssetURI.GetDungeonMapPath("cover_image0"));
