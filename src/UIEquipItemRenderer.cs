@@ -124,6 +124,7 @@ public class UIEquipItemRenderer : UIItemRenderer
                 mQuality.text = "[FFFFFF]" + xmlItem.quality.ToString();
                 mLevel.text = value.level.ToString();
                 mLAttribute.text = "[FFFFFF]" + GetLeftAttributeString(EquipHelper.CalculateAttribute(value.GetEquipValue()), value.property_add);
+                mRAttribute.text = "[FFFFFF]" + GetRightAttributeString(EquipHelper.CalculateAttribute(value.GetEquipValue()), value.property_add);
           
                 mBAttribute.text = "[FFFFFF]" + GetBomAttributeString(value.property_add, value.GetEquipValue());
           
