@@ -106,8 +106,8 @@ public class UIFashionItemRenderer : UIItemRenderer
     }
 
     /// <summary>
-    /// This lists every positive stat and counts them in mDttributeIndex; GetAttributeStringTwo and
-    /// GetAttributeStringThree read that count.
+    /// This lists the first three positive stats and counts all of them in mDttributeIndex;
+    /// GetAttributeStringTwo and GetAttributeStringThree read that count.
     /// </summary>
     public string GetAttributeStringOne(XmlDress value)
     {
@@ -115,45 +115,45 @@ public class UIFashionItemRenderer : UIItemRenderer
         mDttributeIndex = 0;
         if (value.base_physical > 0)
         {
-            attribute += "體力+" + value.base_physical + "\n";
+            if (mDttributeIndex < 3) attribute += "體力+" + value.base_physical + "\n";
             mDttributeIndex++;
         }
         if (value.base_strength > 0)
         {
-            attribute += "力量+" + value.base_strength + "\n";
+            if (mDttributeIndex < 3) attribute += "力量+" + value.base_strength + "\n";
             mDttributeIndex++;
         }
         if (value.base_magic > 0)
         {
-            attribute += "法力+" + value.base_magic + "\n";
+            if (mDttributeIndex < 3) attribute += "法力+" + value.base_magic + "\n";
             mDttributeIndex++;
         }
         if (value.base_hp > 0)
         {
-            attribute += "生命+" + value.base_hp + "\n";
+            if (mDttributeIndex < 3) attribute += "生命+" + value.base_hp + "\n";
             mDttributeIndex++;
         }
         if (value.base_magic_defend > 0)
         {
-            attribute += "法防+" + value.base_magic_defend + "\n";
+            if (mDttributeIndex < 3) attribute += "法防+" + value.base_magic_defend + "\n";
             mDttributeIndex++;
         }
         if (value.base_physical_defend > 0)
         {
-            attribute += "物防+" + value.base_physical_defend + "\n";
+            if (mDttributeIndex < 3) attribute += "物防+" + value.base_physical_defend + "\n";
             mDttributeIndex++;
         }
         if (value.base_attack > 0)
         {
-            attribute += "攻擊力+" + value.base_attack + "\n";
+            if (mDttributeIndex < 3) attribute += "攻擊力+" + value.base_attack + "\n";
             mDttributeIndex++;
         }
         return attribute;
     }
 
     /// <summary>
-    /// With three or more stats, this lists the later stats again and keeps raising the count,
-    /// which GetAttributeStringThree then checks against 6.
+    /// With more than three stats, this lists the fourth to sixth ones; the count ends at the total,
+    /// which GetAttributeStringThree then checks against 7.
     /// </summary>
     public string GetAttributeStringTwo(XmlDress value)
     {
@@ -162,35 +162,36 @@ public class UIFashionItemRenderer : UIItemRenderer
         {
             return attribute;
         }
+        mDttributeIndex = (value.base_physical > 0 ? 1 : 0) + (value.base_strength > 0 ? 1 : 0) + (value.base_magic > 0 ? 1 : 0);
         if (value.base_hp > 0)
         {
-            attribute += "生命+" + value.base_hp + "\n";
+            if (mDttributeIndex >= 3 && mDttributeIndex < 6) attribute += "生命+" + value.base_hp + "\n";
             mDttributeIndex++;
         }
         if (value.base_magic_defend > 0)
         {
-            attribute += "法防+" + value.base_magic_defend + "\n";
+            if (mDttributeIndex >= 3 && mDttributeIndex < 6) attribute += "法防+" + value.base_magic_defend + "\n";
             mDttributeIndex++;
         }
         if (value.base_physical_defend > 0)
         {
-            attribute += "物防+" + value.base_physical_defend + "\n";
+            if (mDttributeIndex >= 3 && mDttributeIndex < 6) attribute += "物防+" + value.base_physical_defend + "\n";
             mDttributeIndex++;
         }
         if (value.base_attack > 0)
         {
-            attribute += "攻擊力+" + value.base_attack + "\n";
+            if (mDttributeIndex >= 3 && mDttributeIndex < 6) attribute += "攻擊力+" + value.base_attack + "\n";
             mDttributeIndex++;
         }
         return attribute;
     }
     /// <summary>
-    /// Attack appears here only when the running count has reached 6.
+    /// Attack appears here only when the running count has reached 7.
     /// </summary>
     public string GetAttributeStringThree(XmlDress value)
     {
         string attribute = string.Empty;
-        if (mDttributeIndex < 6)
+        if (mDttributeIndex < 7)
         {
             return attribute;
         }
