@@ -50,8 +50,8 @@ public class UIForgeEquipListItemRenderer : UIItemRenderer
         mLineupTips      = UnityHelper.GetLabel(transform, "LineupTips");
         mAttributeLeft   = UnityHelper.GetLabel(transform, "AttributeLeft");
         mAttributeRight = UnityHelper.GetLabel(transform, "AttributeRight");
-        // This finds the same "AttributeRight" label, so the extra text set later overwrites the
-        // right column.
+        // This finds the same "AttributeRight" label, so the extra text set later is added below
+        // the right column.
         mAttributeExtra = UnityHelper.GetLabel(transform, "AttributeRight");
         mChoose     = UnityHelper.GetButton(transform, "Setup");
         EventDelegate.Add(mChoose.onClick, OnChooseEquip);
@@ -95,7 +95,7 @@ public class UIForgeEquipListItemRenderer : UIItemRenderer
                     EquipHelper.CalculateAttribute(value), value.property_add);
                 mAttributeRight.text = "[4A190A]" + GetRightAttributeString(
                     EquipHelper.CalculateAttribute(value), value.property_add);
-                 mAttributeExtra.text = "[4A190A]" + EquipHelper.GetForgeAttributeString(value);
+                 mAttributeExtra.text += EquipHelper.GetForgeAttributeString(value);
                  mType.spriteName = "equiptype_" + xmlItemArm.minor_type;
 
                 if (value.hpos > 0)
