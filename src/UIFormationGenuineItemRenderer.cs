@@ -74,6 +74,10 @@ public class UIFormationGenuineItemRenderer : UIItemRenderer
                     lvs[i].gameObject.SetActive(true);
                     lvs[i].spriteName = chars[i].ToString();
                 }
+                for (int i = chars.Length; i < lvs.Length; i++)
+                {
+                    lvs[i].gameObject.SetActive(false);
+                }
                 open.gameObject.SetActive(true);
                 lvBg.gameObject.SetActive(false);
                 geunineName.text = string.Empty;
