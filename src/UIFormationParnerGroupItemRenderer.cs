@@ -230,7 +230,11 @@ public class UIFormationParnerGroupItemRenderer : UIItemRenderer {
                     } else {
                         union1.text = "[A4A4A4]"+GetUnionAdd(formationUIds[0]) + "[-]";
                     }
-                    line1.gameObject.SetActive(onLineCount == val.parnerHeadItemData[i].Count);
+                    if (val.parnerHeadItemData.Count == 1) {
+                        line2.gameObject.SetActive(onLineCount == val.parnerHeadItemData[i].Count);
+                    } else {
+                        line1.gameObject.SetActive(onLineCount == val.parnerHeadItemData[i].Count);
+                    }
                     break;
                 case 1:
                     group3.gameObject.SetActive(true);
