@@ -105,7 +105,7 @@ public class UIGodWishingDiscountItemRenderer : UIItemRenderer
         mTime = val.dtype == index ? val.dtime : 0;
         mLblTime.gameObject.SetActive(mTime > 0);
         mLblTime.text = "剩餘時間:\n" + TimeHelper.GetString((int)mTime);
-        UpdateManager.GetInstance().RemoveDelayCall(UpdateTimer);
+        UpdateManager.GetInstance().RemoveTimerHandler(UpdateTimer);
         if (mTime > 0)
         {
             // The interval is one second, and -1 repeats until UpdateTimer or OnDestroy removes
