@@ -385,9 +385,9 @@ public class UIGoodsItemRenderer : UIItemRenderer
         {
             this.mGod.gameObject.SetActive(false);
         }
-        // Relies on CommitData having hidden all slots first and on mStones being non-null; a
-        // prefab without a StoneGrid throws here for any treasure carrying stones.
-        if (value.listStone.Count > 0) {
+        // Relies on CommitData having hidden all slots first; a prefab without a StoneGrid shows
+        // no stones.
+        if (value.listStone.Count > 0 && mStones != null) {
             for (int i = 0; i < value.listStone.Count; ++i) {
                 mStones[i].Data = value.listStone[i];
                 mStones[i].gameObject.SetActive(true);
