@@ -55,9 +55,9 @@ public class UIHandUpBattleNumberRenderer : MonoBehaviour
             {
                 this.transform.localScale = Vector3.one;
                 Vector3 pos = this.transform.localPosition + new Vector3(0, 50, 0);
-                // The rise is not divided by timeScale while the fade is, so at higher speeds the
-                // number fades before it finishes rising.
-                TweenPosition tp = TweenPosition.Begin(this.gameObject, 0.3f, pos);
+                // The rise and the fade are both divided by timeScale, so they finish together at
+                // any speed.
+                TweenPosition tp = TweenPosition.Begin(this.gameObject, 0.3f / timeScale, pos);
 
                 TweenAlpha ta = TweenAlpha.Begin(this.gameObject, 0.3f / timeScale, 0);
 
