@@ -136,14 +136,10 @@ public class UIHeroChallanceFightView : UIAutoCommitBehaviour {
     private void UpdateLucky() {
         int luckyNum = mModel.GetLuckyById(mData.hero_id);
         if (luckyNum > 0) {
-            // Luck lights at most five hearts. Hearts above luckyNum are never reset to Heart_D
-            // when luck is above 0, so a drop from 3 to 1 leaves hearts 2 and 3 lit.
-            for (int i = 1; i <= luckyNum; i++) {
-                if (i > 5) {
-                    break;
-                }
+            // Luck lights at most five hearts. Hearts above luckyNum are reset to Heart_D.
+            for (int i = 1; i <= 5; i++) {
                 UISprite sp = UnityHelper.GetSprite(normalReward, "Lucky/Grid/Sprite" + i);
-                sp.spriteName = "Heart";
+                sp.spriteName = i <= luckyNum ? "Heart" : "Heart_D";
             }
         } else {
             for (int i = 1; i <= 5; i++) {
