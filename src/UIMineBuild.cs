@@ -15,7 +15,8 @@ public class UIMineBuild
         // The user is read here before the flag is hidden.
         UserValue user = GlobalModel.GetUser();
         
-        mFlag.SetActive(false);
+        if (mFlag != null)
+            mFlag.SetActive(false);
     }
 
     protected void OnClickBuild(GameObject go)
