@@ -63,6 +63,22 @@ public class UIPartnerAttributeRenderer : UIItemRenderer
     }
 
     /// <summary>
+    /// Returns the last "threshold:attrs" entry that has a bonus part, or the zero entry if none does.
+    /// </summary>
+    private static string[] LastEntryWithBonus(string[] entries)
+    {
+        for (int k = entries.Length - 1; k >= 0; k--)
+        {
+            string[] parts = entries[k].Split(':');
+            if (parts.Length > 1)
+            {
+                return parts;
+            }
+        }
+        return "0:0,0;0,0".Split(':');
+    }
+
+    /// <summary>
     /// Builds six cells in three up/down pairs, in the order level, advancement, awakening. In each
     /// pair, "up" holds the bonuses already reached, joined with '|', and "down" holds the next
     /// tier. A cell whose level is -1 means the track is maxed out and has no next tier.
@@ -176,7 +192,7 @@ public class UIPartnerAttributeRenderer : UIItemRenderer
                     // maxed state.
                     if (needBreak2)
                     {
-                        last_strengthen = strengthen[strengthen.Length - 1].Split(':');
+                        last_strengthen = LastEntryWithBonus(strengthen);
                         up_value1.id = mList.Count + 1;
                         up_value1.level = -1;
                         up_value1.attributes = up_value1.attributes + "|" + last_strengthen[1];
@@ -241,7 +257,7 @@ public class UIPartnerAttributeRenderer : UIItemRenderer
                     }
                     if (needBreak1)
                     {
-                        last_advanced = advanced[advanced.Length - 1].Split(':');
+                        last_advanced = LastEntryWithBonus(advanced);
                         up_value2.id = mList.Count + 1;
                         up_value2.level = -1;
                         up_value2.attributes = up_value2.attributes + "|" + last_advanced[1];
@@ -304,7 +320,7 @@ public class UIPartnerAttributeRenderer : UIItemRenderer
                     }
                     if (needBreak3)
                     {
-                        last_awaken_lv = awaken_lv[awaken_lv.Length - 1].Split(':');
+                        last_awaken_lv = LastEntryWithBonus(awaken_lv);
                         up_value3.id = mList.Count + 1;
                         up_value3.level = -1;
                         up_value3.attributes = up_value3.attributes + "|" + last_awaken_lv[1];
