@@ -97,11 +97,6 @@ public class UIPartnerHeadItemRenderer : UIItemRenderer
                 eventHandler("ClickHead", mData);
             }
         }
-        else
-        {
-            // This branch runs only when eventHandler is null, so this call throws.
-            eventHandler("ClickHead", mData);
-        }
     }
 
     private void OnClickBuy()
