@@ -26,13 +26,18 @@ public class UISnatchTreasureBodyItemRenderer : UIItemRenderer
 		SnatchTreasureItemValue val = (SnatchTreasureItemValue)mData;
 		
 		GameObject prefab = AssetManager.LoadAtModule ("SnatchTreasureFragItemRenderer", "SnatchTreasure");
+		for (int i = 0; i < mFragBodys.Count; i ++) {
+			Destroy (mFragBodys [i]);
+		}
+		mFragBodys.Clear ();
+		mFrags.Clear ();
 		
 		// Only 3 to 6 fragments have a layout; any other count places no fragments, though the
 		// body and name still show.
 		if (GetPosition (val.frag.Count) != null) {
 			string[] vec2 = GetPosition (val.frag.Count).Split ('|');
-			// Fragments are added on every commit without removing earlier ones, so the lists only
-			// grow while this renderer lives.
+			// Fragments from any earlier commit are destroyed above, so the lists hold only the
+			// current treasure's fragments.
 			for (int i = 0; i < val.frag.Count; i ++) {
 				string[] vec3 = vec2 [i].Split (',');
 				Vector3 vec;
