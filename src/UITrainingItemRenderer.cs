@@ -50,6 +50,7 @@ public class UITrainingItemRenderer : UIItemRenderer
 			mLine.transform.localEulerAngles = ea;
 			mLine.SetActive (!tv.isLast);
 			mFlag.SetActive (tv.flag);
+			mLocker.SetActive (false);
 			var con = XmlModel.Get<XmlOpenConditions>(tv.module);
 			if(con != null)
 			{
