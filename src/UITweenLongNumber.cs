@@ -161,7 +161,7 @@ public class UITweenLongNumber : MonoBehaviour
             {
                 fromStr = fromStr.Replace(match.Value, string.Empty);
             }
-            from = long.Parse(fromStr);
+            from = string.IsNullOrEmpty(fromStr) ? 0 : long.Parse(fromStr);
         }
         if ( from == to )
         {
