@@ -156,7 +156,7 @@ public class UITweenNumber : MonoBehaviour
             {
                 fromStr = fromStr.Replace(match.Value, string.Empty);
             }
-            from = int.Parse(fromStr);
+            from = fromStr == string.Empty ? 0 : int.Parse(fromStr);
         }
         if ( from == to )
         {
