@@ -156,12 +156,12 @@ public class UserController : UIAutoCommitBehaviour
 		UserValue user = mGlobalModel.User;
 		mFamilyWarLogo.Data = user.huid;
 
-        // These offsets differ from the ones in CommitData; whichever of the two ran last decides
-        // where the nickname sits.
+        // These offsets match the ones in CommitData, so the nickname sits in the same place
+        // whichever of the two ran last.
         if (user.huid == "")
-            mNickName.transform.localPosition = new Vector3(-221f, -56f, 0f);
+            mNickName.transform.localPosition = new Vector3(-213f, -196f, 0f);
         else
-            mNickName.transform.localPosition = new Vector3(-191f, -56f, 0f);
+            mNickName.transform.localPosition = new Vector3(-200f, -196f, 0f);
         mFamilyWarLogo.transform.localPosition = new Vector3(mNickName.transform.localPosition.x + mNickName.width + 20, mNickName.transform.localPosition.y + 2, 0);
 
 	}
