@@ -117,6 +117,7 @@ public class VipPrivilegeController : UIScriptBehaviour
             mGridTittle.repositionNow = true;
 
             //内容
+            mListCollection = new ListCollection();
             for (int i = 0; i < vip.Count; i++)
             {
                 if (vip[i].vip_level > 3)
