@@ -303,6 +303,19 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void GuildCopyListsTheKilledStagesWhenNoneIsOpen()
+	{
+		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-copy.json", "Replies/guild-copy-cleared.json"))
+		{
+			const string ROWS = GUILD + "CopyWin/ScrollView/ListContent/";
+			Click(play, "City/AnchorBottom/Navigations/ArmyGroup");
+			Click(play, GUILD + "MainWin/Panel/200003/Btn");
+			Assert.True(Sent(play, "9-64"));
+			Assert.Equal(2, Rows(play, ROWS));
+		}
+	}
+
+	[Fact]
 	public void GroupWarSignsUpRefusesTheAdditionAndWatchesAPreliminaryDay()
 	{
 		using (Play play = Play.ToCity("Replies/guild-manage.json", "Replies/guild-activity.json", "Replies/group-war.json"))
