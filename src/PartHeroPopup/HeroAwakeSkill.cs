@@ -38,12 +38,12 @@ namespace PartHeroPopup
 			{
 				if (i < mDataProvider.Count)
 				{
+					mRenders[i].gameObject.SetActive(true);
 					mRenders[i].Data = mDataProvider[i];
 				}
 				else
 				{
-					// Renderers that received data are not re-activated here, so one hidden by a
-					// shorter list stays hidden.
+					// Extra renderers are hidden and shown again when a longer list comes later.
 					mRenders[i].gameObject.SetActive(false);
 				}
 			}
