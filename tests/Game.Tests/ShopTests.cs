@@ -93,6 +93,27 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ShopBuyWinStopsARisingPriceAtTheGoldHeld()
+	{
+		using (Play play = ToCity("shop-items"))
+		{
+			// 聚財牌 (1002) costs 50 a unit after the 3 bought today; a second unit would reach the 100 gold
+			// held, so the window keeps one unit and its price.
+			string win = SHOP + "ShopBuyWin/Canvas/";
+			play.Do("click City/AnchorBottom/Navigations/Shop");
+			play.Do("wait 0.5");
+			play.Do("click " + SHOP + "Menu/Tab/#1");
+			Until(play, SHOP + "Canvas/ScrollView/ListContent/", "聚財牌");
+			play.Do("click " + SHOP + "Canvas/ScrollView/ListContent/#1/BuyBtn");
+			play.Do("wait 0.5");
+			Assert.Equal("50", Text(play, win + "GoldNum"));
+			play.Do("click " + win + "InputMenu/AddBtn");
+			Assert.Equal("1", play.Find(win + "InputMenu/Input").GetComponent<UIInput>().value);
+			Assert.Equal("50", Text(play, win + "GoldNum"));
+		}
+	}
+
+	[Fact]
 	public void RechargeShowsVipProgressAndChargeOptions()
 	{
 		using (Play play = ToCity("recharge"))
