@@ -412,6 +412,24 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void MatchMagicalReplacesTheLineUpOnceSignedUp()
+	{
+		using (Play play = ToActivity("Replies/match-magical.json", "MatchMagical"))
+		{
+			string sign = MODULES + "MatchMagical/Panel/Bottom/BtnSign";
+			Tap(play, sign);
+			Shows(play, sign, "已報名");
+
+			// Signed up, the button asks to replace the line-up sent with the sign-up.
+			Tap(play, sign);
+			Shows(play, "Alert", "替換掉上一次報名時記入的陣容資料");
+			Tap(play, "Alert/YesButton");
+			Assert.Equal(1, Sent(play, "21-3"));
+			Shows(play, "", "更換成功");
+		}
+	}
+
+	[Fact]
 	public void SnatchTreasureComposesAndSnatchesAFragment()
 	{
 		using (Play play = ToActivity("Replies/snatch-treasure.json", "SnatchTreasure"))
