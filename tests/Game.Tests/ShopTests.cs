@@ -305,6 +305,22 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void NightFairShowsNoSuccessForARefusedPurchase()
+	{
+		using (Play play = Play.ToCity("Replies/night-fair.json", "Replies/night-fair-refused.json"))
+		{
+			string popup = "NightFairPopup(Clone)/";
+			Until(play, "City/AnchorHangUp/Foreground/Top/ShopSale/Red/Label", "2");
+			play.Do("click City/AnchorHangUp/Foreground/Top/ShopSale");
+			Until(play, popup + "CoinBuy", "100");
+			play.Do("click " + popup + "btnGet");
+			play.Do("wait 1");
+			Assert.Equal(1, Sent(play, "42-8 {\"stype\":1}"));
+			Assert.DoesNotContain("購買成功", play.Show());
+		}
+	}
+
+	[Fact]
 	public void LimitShopOffersAfterTheEliteTabAndBuys()
 	{
 		using (Play play = Play.ToCity("Replies/dungeon-elite.json", "Replies/limit-shop.json"))
