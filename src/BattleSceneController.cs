@@ -67,8 +67,8 @@ public class BattleSceneController : UIAutoCommitBehaviour
         }
         else if (mData.action == BattleSceneValue.Action.MOVE_THREE)
         {
-            // Starts two thirds of the way along the full scroll.
-            pos.y = (Config.RealHeight - BackgroundHeight) /3 * 2;
+            // Starts at the beginning of the scroll, so the first step moves forward to one third.
+            pos.y = 0;
         }
         else if (mData.action == BattleSceneValue.Action.MOVE_GUIDE)
         {
