@@ -361,7 +361,7 @@ public class HellBattleController : UIScriptBehaviour
             // An unchosen win buff (tmp_property) during a run comes first. Pending one-click
             // results (quick_view) come next. If is_break is 0, no run is active and the start
             // screen shows. Otherwise the next step comes from last_day_add.
-            if (hellBattle.tmp_property.Count > 0 && hellBattle.is_break != 0)
+            if (hellBattle.tmp_property != null && hellBattle.tmp_property.Count > 0 && hellBattle.is_break != 0)
             {
                 mHellBattleWinBuff.gameObject.SetActive(true);
                 mHellBattleWinBuff.Data = mData;
