@@ -116,7 +116,7 @@ public class HellBattleWinBuffOneClickController : UIScriptBehaviour
 			if(i==2)mProperty.type=16;
 			if(i==3)mProperty.type=17;
 			
-			for(int j=0;j<mTmp.property.Count;j++)
+			for(int j=0;mTmp.property != null && j<mTmp.property.Count;j++)
 			{
 				if(mTmp.property[j].type==mProperty.type)
 				{
