@@ -609,7 +609,7 @@ public class DragonSelectController : Controller {
     }
 
     /// <summary>
-    /// The items list passed in is used directly, not copied, so picks change the caller's list.
+    /// The items list passed in is copied, so picks and a cancel leave the caller's list as it was.
     /// </summary>
     public static void Show(int value = 7, DataTypeEventHandler handler = null, string type = "", ArrayList items = null) {
         if ((mInstance == null)) {
@@ -626,7 +626,7 @@ public class DragonSelectController : Controller {
             mInstance.mSelectItems = new ArrayList();
         }
         else {
-            mInstance.mSelectItems = items;
+            mInstance.mSelectItems = new ArrayList(items);
         }
     }
 
