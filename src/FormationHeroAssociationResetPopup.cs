@@ -70,9 +70,15 @@ public class FormationHeroAssociationResetPopup : UIAutoCommitBehaviour
             // The animation is enabled only when anima is 0.
             mAnimation.enabled = (AnimaFlag == 0);
 
+            // The items of an earlier Show are removed before the new ones are added.
+            for (int i = mItemGrid.transform.childCount - 1; i >= 0; --i)
+            {
+                Transform child = mItemGrid.transform.GetChild(i);
+                child.parent = null;
+                Destroy(child.gameObject);
+            }
+
             GameObject tempPrefab = AssetManager.LoadAtControls("GoodsItemRenderer");
-            // New items are added to the grid on each commit; existing children are not removed
-            // here.
             for (int i = 0; i < Data.Count; i++)
             {
                 var go = UnityEngine.Object.Instantiate(tempPrefab) as GameObject;
