@@ -200,6 +200,18 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void HangUpShowsTheOfflineSpoilsExpAndSilver()
+	{
+		using (Play play = Play.ToCity("Replies/hangup.json", "Replies/hangup-offline.json"))
+		{
+			WaitForStage(play);
+			Assert.Equal("3", play.Find(HANG_UP + "Top/Spoils/Label").GetComponent<UILabel>().text);
+			Assert.Equal("1500", play.Find(HANG_UP + "Top/Soul/Label").GetComponent<UILabel>().text);
+			Assert.Equal("3000", play.Find(HANG_UP + "Top/Silver/Label").GetComponent<UILabel>().text);
+		}
+	}
+
+	[Fact]
 	public void HangUpTimerRunsOutAndTheIdleFightPlaysInTheCity()
 	{
 		using (Play play = Play.ToCity("Replies/hangup.json", "Replies/hangup-fight.json"))
