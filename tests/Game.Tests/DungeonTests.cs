@@ -303,6 +303,23 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void HellBattleRunGoesOnWhenTheStateLeavesOutItsLists()
+	{
+		using (Play play = Play.ToCity("Replies/hell-battle.json", "Replies/hell-battle-lists.json"))
+		{
+			OpenFromHub(play, "Activity", "HellBattle");
+			string hell = MODULES + "HellBattle/";
+			string buff = hell + "HellBattleWinBuff/";
+			// Without the property list the status labels keep their defaults.
+			Until(play, buff + "Grid", "生命加成");
+			Assert.Equal("[0cedde]第3關", Text(play, buff + "Canvas/LabelCopy"));
+			Assert.True(UICamera.Click(play.Find(buff + "Grid").transform.GetChild(0).Find("Btn").gameObject));
+			Until(play, hell + "HellBattleCopyPanel/CopyCanvas/ScrollView", "簡單");
+			Assert.Equal("[f8e406]第[ffffff]3[f8e406]關", Text(play, hell + "HellBattleCopyPanel/CopyCanvas/Tittle/LabelCopy"));
+		}
+	}
+
+	[Fact]
 	public void HellBattlePicksTheOneClickBuffsAndShowsTheOneClickRewards()
 	{
 		using (Play play = Play.ToCity("Replies/hell-battle.json", "Replies/hell-battle-oneclick.json"))
