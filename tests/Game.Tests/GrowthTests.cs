@@ -30,6 +30,23 @@ public class GrowthTests
 		}
 	}
 
+	[Fact]
+	public void FateLightsTheLastOrbAndFreesTheScreen()
+	{
+		using (Play play = Play.ToCity("Replies/fate.json", "Replies/fate-last.json"))
+		{
+			const string FATE = "City/AnchorModule/Fate/";
+			play.Do("click City/AnchorBottom/Navigations/Fate");
+			play.Do("wait 1");
+			Transform ring = play.Find(FATE + "FatePanel/FateMain/FateBall").transform;
+			Assert.True(UICamera.Click(ring.GetChild(3).gameObject));
+			play.Do("wait 3");
+			Assert.Contains("已點亮全部天命", play.Show(FATE + "FatePanel/FateMain/AttributeBackground/AddAttribute"));
+			// Past the table's last orb the ring stops, and the full-screen overlay no longer holds the screen.
+			Assert.False(play.Find(FATE + "Overlay/Overlay").activeSelf);
+		}
+	}
+
 	private const string MORE = "City/AnchorBottom/SubNavigations/More/";
 
 	[Fact]
