@@ -463,4 +463,19 @@ public class EventTwoTests
 			}
 		}
 	}
+
+	[Fact]
+	public void GodWishingTakesAnItemUpdateBeforeItsList()
+	{
+		using (Play play = ToButton("GodWishing", "main-city", "vip-player", "god-wishing", "god-wishing-late"))
+		{
+			const string G = HUB + "GodWishing/";
+			// The first list fails and three wish coins arrive; the header waits for a list.
+			Until(play, () => Count(play, "44-1") == 1, "44-1");
+			play.Do("wait 1");
+			Click(play, G + "Top/Toggles/Pay");
+			Shows(play, G + "Top/Item1", "3");
+			Shows(play, G + "Top/Item2", "15");
+		}
+	}
 }
