@@ -779,4 +779,24 @@ public class GrowthTests
 			Assert.Contains("今日贈送次數已用完", play.Show("Alert"));
 		}
 	}
+
+	[Fact]
+	public void DaoHengOpensOnAHeroAtTheTopLevel()
+	{
+		using (Play play = Play.ToCity("Replies/daoheng.json", "Replies/daoheng-top.json"))
+		{
+			play.Do("click City/AnchorBottom/Navigations/Training");
+			play.Do("wait 1");
+			foreach (UITrainingItemRenderer row in play.Find("City/AnchorModule/Training").GetComponentsInChildren<UITrainingItemRenderer>())
+			{
+				if (((TrainningValue)row.Data).module == "DaoHeng")
+				{
+					Assert.True(UICamera.Click(row.transform.Find("Image").gameObject));
+				}
+			}
+			play.Do("wait 1");
+			// Level 4 has no exp entry of its own; the screen still shows him.
+			Assert.Contains("趙雲的屬性加成", play.Show("City/AnchorModule/DaoHeng/DaoHengCanvas/NatureCanvas"));
+		}
+	}
 }
