@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,9 +11,9 @@ public class PvpTests
 {
 	private const string MODULES = "City/AnchorModule/";
 
-	private static Play ToCity(string replies)
+	private static Play ToCity(params string[] replies)
 	{
-		Play play = Play.Start("Replies/pvp.json", replies);
+		Play play = Play.Start(new[] { "Replies/pvp.json" }.Concat(replies).ToArray());
 		play.Do("wait 1");
 		Tap(play, "Login/Bottom/EnterButton");
 		play.WaitFor(() => play.Find("City") != null, "the city");
@@ -371,6 +372,22 @@ public class PvpTests
 			Tap(play, "Battle/BattleDiamondFinish(Clone)/Button/Confirm");
 			play.Do("wait 1");
 			Assert.Null(play.Find("Battle"));
+		}
+	}
+
+	[Fact]
+	public void DiamondBattleMinesWithNothingToTake()
+	{
+		using (Play play = ToCity("Replies/diamond-battle.json", "Replies/diamond-battle-empty.json"))
+		{
+			Tap(play, "City/AnchorBottom/Navigations/Activity");
+			play.WaitFor(() => Array.Exists(play.Find(MODULES + "Activity").GetComponentsInChildren<UIItemRenderer>(),
+				row => row.Data is ActivityValue data && data.module == "DiamondBattle" && data.time == 0), "the battle info");
+			ClickRow<ActivityValue>(play, MODULES + "Activity", data => data.module == "DiamondBattle", "Image");
+			// The fight is pushed without rewards: it is still replayed.
+			Tap(play, MODULES + "DiamondBattle/Bottom/BtnMine");
+			play.WaitFor(() => Sent(play, "20-1") == 1, "the match and the fight");
+			Shows(play, "Battle/BattleDiamondUserInfo(Clone)/Right/Nickname", "S1-甲");
 		}
 	}
 	[Fact]
