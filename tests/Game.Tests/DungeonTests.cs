@@ -49,7 +49,7 @@ public class DungeonTests
 		play.Do("wait 0.5");
 	}
 
-	private static Play ToDungeons(string replies)
+	private static Play ToDungeons(params string[] replies)
 	{
 		Play play = Play.ToCity(replies);
 		OpenDungeons(play);
@@ -188,6 +188,19 @@ public class DungeonTests
 			Until(play, "", "請先佈陣");
 			Assert.Contains("\"dungeon_id\":250002", Array.Find(play.Requests, line => line.StartsWith("4-12 ")));
 			Assert.Equal("請先佈陣", Text(play, "Alert/Message"));
+		}
+	}
+
+	[Fact]
+	public void DungeonActivityCardOfAKindWithoutConfigIgnoresATap()
+	{
+		using (Play play = ToDungeons("Replies/dungeon-activity.json", "Replies/dungeon-activity-new-kind.json"))
+		{
+			string list = MODULES + "Dungeon/ScrollView/ListContent";
+			play.Do("click " + MODULES + "Dungeon/Tabs/Activity");
+			Until(play, list, "今日剩餘次數：2");
+			ClickRow(play, list, data => data is FubenActivityListVO vo && vo.dungeon_id == 4);
+			Assert.Null(play.Find(MODULES + "Dungeon/DungeonNewFightSelect(Clone)"));
 		}
 	}
 
