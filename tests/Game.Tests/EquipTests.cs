@@ -470,6 +470,21 @@ public class EquipTests
 	}
 
 	[Fact]
+	public void TreasureEvolutionTakesATreasureHoldingACrystal()
+	{
+		using (Play play = Play.ToCity("Replies/equipment.json", "Replies/treasure-evolution.json", "Replies/treasure-evolution-crystal.json"))
+		{
+			Click(play, "City/AnchorBottom/SubNavigations/More/Other");
+			Click(play, "City/AnchorBottom/SubNavigations/More/OtherNavigations/Buttons/TreasureEvoluation", 1);
+			string evo = "City/AnchorModule/TreasureEvoluation";
+			ClickRow(play, evo + "/Bottom/ScrollView/ListContent", 1, "GoodsItemRenderer(Clone)");
+			play.Do("wait 1");
+			ClickRow(play, evo + "/CommonListPopup/Popup/ScrollView/List", 0, "ButtonEvoluation");
+			Assert.Contains("傳國玉璽", play.Show(evo + "/Bottom"));
+		}
+	}
+
+	[Fact]
 	public void CollectionBonusShowsCollectedGear()
 	{
 		using (Play play = ToModule("Equip", "Replies/collection-bonus.json"))
