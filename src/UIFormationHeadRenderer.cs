@@ -91,6 +91,10 @@ public class UIFormationHeadRenderer : UIItemRenderer
                     lvs[i].gameObject.SetActive(true);
                     lvs[i].spriteName = chars[i].ToString();
                 }
+                for (int i = chars.Length; i < lvs.Length; i++)
+                {
+                    lvs[i].gameObject.SetActive(false);
+                }
                 open.gameObject.SetActive(true);
                 border.spriteName = "hero_frame_1";
                 lvGrid.repositionNow = true;
