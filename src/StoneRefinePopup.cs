@@ -71,7 +71,7 @@ public class StoneRefinePopup : UIScriptBehaviour {
 					str += "\n";
 				}
 				var maxValue = GetMaxString(type, staticData.stat_max);
-				str += GetColorString(percent, maxValue.Replace("%", string.Empty));
+				str += GetColorString(maxValue.Contains("%") ? percent*100 : percent, maxValue.Replace("%", string.Empty));
 				str += numType.display_st + "+" + ( numType.num_type == 2 ? percent*100 : (numType.num_type == 3 ? percent*100 : percent));
 				if((numType.num_type == 2 || numType.num_type == 3)) {
 					str += "%";
