@@ -84,7 +84,7 @@ public class UIStonePackageRender : UIItemRenderer
 				// A cu of zero divides by zero.
 				float value = vo.wash_add[i].value / vo.wash_add[i].cu;
 				string maxStr = GetMaxString(vo.wash_add[i].type, xml.stat_max);
-				mAttri.text += GetColorString(value, maxStr.Replace("%", string.Empty));
+				mAttri.text += GetColorString(maxStr.Contains("%") ? value * 100 : value, maxStr.Replace("%", string.Empty));
 				mAttri.text += xmlNumeric.display + ": +" +
 					(xmlNumeric.num_type == 2 ? value * 100 : xmlNumeric.num_type == 3 ? value * 100 : value);
 				if(xmlNumeric.num_type == 2 || xmlNumeric.num_type == 3)
