@@ -65,7 +65,7 @@ public class UIStoneSellRender : UIItemRenderer
 				// Undo the cu scaling before grading, so 300 with cu 100 grades and shows as 3.
 				float value = vo.stone.wash_add[i].value / vo.stone.wash_add[i].cu;
 				string maxStr = GetMaxString(vo.stone.wash_add[i].type, xml.stat_max);
-				mAttri.text += GetColorString(value, maxStr.Replace("%", string.Empty));
+				mAttri.text += GetColorString(maxStr.Contains("%") ? value * 100 : value, maxStr.Replace("%", string.Empty));
 				mAttri.text += xmlNumeric.display + ": +" +
 					(xmlNumeric.num_type == 2 ? value * 100 : xmlNumeric.num_type == 3 ? value * 100 : value);
 				if(xmlNumeric.num_type == 2 || xmlNumeric.num_type == 3)
