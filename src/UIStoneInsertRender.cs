@@ -83,7 +83,7 @@ public class UIStoneInsertRender : UIItemRenderer
 				// and display.
 				float value = vo.wash_add[i].value;
 				string maxStr = GetMaxString(vo.wash_add[i].type, xml.stat_max);
-				mAttri.text += GetColorString(value, maxStr.Replace("%", string.Empty));
+				mAttri.text += GetColorString(maxStr.Contains("%") ? value * 100 : value, maxStr.Replace("%", string.Empty));
 				// num_type 2 and 3 are fractions shown as percentages, e.g. 0.05 shows as 5
 				// followed by %.
 				mAttri.text += xmlNumeric.display + ": +" +
