@@ -147,12 +147,12 @@ public class UIExploreShopRender : UIItemRenderer
                     }
 
                     // The displayed value is value / cu. For num_type 2 or 3 it is shown
-                    // multiplied by 100 with a "%" sign. The colour tier uses the unscaled value
-                    // against stat_max with any "%" removed.
+                    // multiplied by 100 with a "%" sign. The colour tier compares the value, times 100
+                    // when stat_max is a percentage, against stat_max with any "%" removed.
                     float value = data.stone.wash_add[i].value / data.stone.wash_add[i].cu;
                     string maxStr = GetMaxString(data.stone.wash_add[i].type, xml.stat_max);
 
-                    label.text += GetColorString(value, maxStr.Replace("%", string.Empty));
+                    label.text += GetColorString(maxStr.Contains("%") ? value * 100 : value, maxStr.Replace("%", string.Empty));
                     label.text += nXml.display + ": +" + (nXml.num_type == 2 || nXml.num_type == 3 ? value * 100 : value);
 
                     if (nXml.num_type == 2 || nXml.num_type == 3)
