@@ -96,7 +96,7 @@ public class HeroHelper
     /// This counts how many levels the added exp buys. lv[n-1] is the cost of leaving level n, and
     /// costs accumulate. For example, a level-2 hero with 50 exp gains 30; lv[1]=60 is met (80
     /// &gt;= 60), so the next need is 60 + lv[2]. If lv[2]=100, then 160 &gt; 80 and the result is
-    /// 1. The level table must cover every level the exp can reach.
+    /// 1. The count stops at the end of the level table.
     /// </summary>
     public static int CalculateLevelIncrease(HeroValue hero, int exp)
     {
@@ -108,6 +108,10 @@ public class HeroHelper
         while (currentExp >= needExp)
         {
             result += 1;
+            if (hero.hero_level + result - 1 >= xmlHeroLevelUp.lv.Length)
+            {
+                break;
+            }
             needExp += xmlHeroLevelUp.lv[hero.hero_level + result - 1];
         }
 
