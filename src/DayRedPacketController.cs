@@ -65,10 +65,10 @@ public class DayRedPacketController : UIAutoCommitBehaviour
         {
             mItems[i].Data = _data.listInfo[i];
             if(i==0){
-                retvV1 = float.Parse(_data.listInfo[i].retv);
+                retvV1 = float.Parse(_data.listInfo[i].retv, System.Globalization.CultureInfo.InvariantCulture);
             }
             if(i==6){
-                retvV7 = float.Parse(_data.listInfo[i].retv);
+                retvV7 = float.Parse(_data.listInfo[i].retv, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         // A rate of "0.1" displays as 10%.
@@ -100,7 +100,7 @@ public class DayRedPacketController : UIAutoCommitBehaviour
                     _resourceValue.id = 99902;
                     // Same amount the cell shows: spending times the rate, floored, e.g. 250 gold
                     // at "0.1" gives 25.
-                    _resourceValue.num = Mathf.FloorToInt(_info.gold * float.Parse(_info.retv));
+                    _resourceValue.num = Mathf.FloorToInt(_info.gold * float.Parse(_info.retv, System.Globalization.CultureInfo.InvariantCulture));
                     _listRewards.Add(_resourceValue);
                     RewardPopup.Show(_listRewards,null, "恭喜您獲得以下獎勵", 95, 0, "確 定");
                 }
