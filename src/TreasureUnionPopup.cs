@@ -87,8 +87,11 @@ public class TreasureUnionPopup : UIAutoCommitBehaviour
             quality = xmlItemTreasure.quality > 3;
         }
 
-        // Data is read here without a null check, so CommitData requires Data to be set; the null
-        // check above only guards the info block.
+        // Without Data there is nothing more to draw.
+        if (Data == null)
+        {
+            return;
+        }
         if (Data.listStone.Count <= 0)
         {
             // With no gems the stone section is hidden and the set info and stone button move up
