@@ -635,6 +635,23 @@ public class GrowthTests
 	}
 
 	[Fact]
+	public void RuneStoneStorageUpgradeWithNoStone()
+	{
+		using (Play play = Play.ToCity("Replies/rune-stone.json", "Replies/rune-stone-none.json"))
+		{
+			const string STORAGE = "City/AnchorModule/Stone/StoneWarehouseRender(Clone)/";
+			play.Do("click City/AnchorBottom/Navigations/Stone");
+			play.Do("wait 1");
+			play.Do("click City/AnchorModule/Stone/Insert/Bottom/BtnPackage");
+			play.Do("wait 1");
+			// The storage is empty, so no stone is chosen: Upgrade does nothing and the storage stays open.
+			play.Do("click " + STORAGE + "Upgrade");
+			play.Do("wait 1");
+			Assert.NotNull(play.Find(STORAGE + "Upgrade"));
+		}
+	}
+
+	[Fact]
 	public void RuneStoneIdentifyAndRefine()
 	{
 		using (Play play = Play.ToCity("Replies/rune-stone.json"))
