@@ -385,6 +385,28 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void SundriesShopHoldsATypedNegativeQuantityAtZero()
+	{
+		using (Play play = ToCity("sundries-shop"))
+		{
+			string hub = MODULES + "MoreActivity/";
+			play.Do("click City/AnchorTop/SubNavigations/MoreActivity");
+			play.Do("wait 1");
+			UIMoreActivityBtnItemRenderer tab = Array.Find(play.Find(hub).GetComponentsInChildren<UIMoreActivityBtnItemRenderer>(),
+				t => t.Data != null && ((MoreActivityBtnValue)t.Data).moduleName == "SundriesShop");
+			Assert.True(UICamera.Click(tab.gameObject));
+			string rows = hub + "SundriesShop/Goods/ScrollView/ListContent/";
+			string win = hub + "SundriesShop/SundriesShopBuyWin(Clone)/";
+			Until(play, rows, "3/5");
+			play.Do("click " + rows + "#0/Change");
+			play.Do("wait 0.5");
+			play.Do("type " + win + "Canvas/InputMenu/Input -2");
+			Assert.Equal("0", play.Find(win + "Canvas/InputMenu/Input").GetComponent<UIInput>().value);
+			Assert.Equal("0", Text(play, win + "Canvas/GoldNum"));
+		}
+	}
+
+	[Fact]
 	public void ResourceShortcutBuysAndUsesAnEndurancePill()
 	{
 		using (Play play = Play.ToCity("Replies/arena.json", "Replies/resource-shortcut.json"))
