@@ -336,6 +336,30 @@ public class EventTwoTests
 	}
 
 	[Fact]
+	public void DayRedPacketReadsTheDottedRateUnderACommaLocale()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		using (Play play = ToCity("main-city", "day-red-packet"))
+		{
+			try
+			{
+				// A device set to German reads "0.1" as 1 when the culture is not fixed.
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+				play.Do("click " + TOP + "MoreActivity");
+				play.Do("wait 1");
+				PickTab(play, 5301);
+				const string D = HUB + "DayRedPacket/";
+				Until(play, () => Text(play, D + "Top/Tips1").Contains("10%"), "10%");
+				Shows(play, D + "Center/Day2/Gold", "20");
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+		}
+	}
+
+	[Fact]
 	public void BadGoldEggOpensABox()
 	{
 		using (Play play = ToEvent(5601, "main-city", "bad-gold-egg"))
