@@ -6,7 +6,7 @@ using static Play;
 /// <summary>
 /// The events of issue 25, each played from the city of Replies/main-city.json with the job's own replies.
 /// </summary>
-public class EventTwoTests
+public class WelfareEventTests
 {
 	private const string TOP = "City/AnchorTop/SubNavigations/";
 	private const string HUB = "City/AnchorModule/MoreActivity/";
