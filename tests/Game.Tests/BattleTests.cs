@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs of issue 15: the battle scene, the idle battle in the city, the orphan battle modes and the new-player guide.
+/// The battle scene, the idle battle in the city, the orphan battle modes and the new-player guide.
 /// </summary>
 [Collection("Engine")]
 public class BattleTests

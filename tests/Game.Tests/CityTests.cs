@@ -4,7 +4,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The city jobs (issue 14), each played from the city of Replies/main-city.json with the job's own replies.
+/// The city jobs, each played from the city of Replies/main-city.json with the job's own replies.
 /// </summary>
 public class CityTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The dungeon and challenge jobs (issue 19), each played from the city with its own replies.
+/// The dungeon and challenge jobs, each played from the city with its own replies.
 /// </summary>
 public class DungeonTests
 {

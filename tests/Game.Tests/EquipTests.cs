@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The equipment, bag and treasure jobs (issue 18), each played from the city over the player of
+/// The equipment, bag and treasure jobs, each played from the city over the player of
 /// Replies/equipment.json.
 /// </summary>
 public class EquipTests

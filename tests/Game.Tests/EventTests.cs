@@ -4,7 +4,9 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The events of issue 24, each played from the city of Replies/main-city.json with the job's own replies.
+/// The events hub, sign-in, online reward, level and server gifts, hero show, first charge, growth plan, top-up and
+/// spending tiers, power milestones and the seven-day event, each played from the city of Replies/main-city.json with
+/// the job's own replies.
 /// </summary>
 public class EventTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The exploration, training-game and orphan-screen jobs (issue 20), each played from the city with its own replies.
+/// The exploration, training-game and orphan-screen jobs, each played from the city with its own replies.
 /// </summary>
 public class ExploreTests
 {

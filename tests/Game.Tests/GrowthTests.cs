@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The hero growth jobs (issue 17), each played from the city as a player does.</summary>
+/// <summary>The hero growth jobs, each played from the city as a player does.</summary>
 public class GrowthTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The guild jobs (issue 22), each played from the city with the job's own replies.
+/// The guild jobs, each played from the city with the job's own replies.
 /// </summary>
 public class GuildTests
 {

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 
 /// <summary>
-/// The hero jobs (issue 16), each played from the city over the shared hero team of Replies/heroes.json.
+/// The hero jobs, each played from the city over the shared hero team of Replies/heroes.json.
 /// </summary>
 public class HeroTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of player against player, and friends (issue 21), each played from the city with the player of
+/// The jobs of player against player, and friends, each played from the city with the player of
 /// Replies/pvp.json and the job's own replies.
 /// </summary>
 public class PvpTests

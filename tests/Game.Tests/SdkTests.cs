@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>The job platform-sdk: sign-in, pay and log-out through the SDK stand-in.</summary>
+/// <summary>Sign-in, pay and log-out through the SDK stand-in.</summary>
 public class SdkTests
 {
 	private const string BOTTOM = "City/AnchorBottom/";

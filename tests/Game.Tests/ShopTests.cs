@@ -4,7 +4,7 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The shop and recharge jobs (issue 23), each played from the city with its own replies.
+/// The shop and recharge jobs, each played from the city with its own replies.
 /// </summary>
 public class ShopTests
 {

@@ -4,7 +4,9 @@ using Xunit;
 using static Play;
 
 /// <summary>
-/// The events of issue 25, each played from the city of Replies/main-city.json with the job's own replies.
+/// The welfare events: wishing, month cards, VIP welfare, welfare notices, recruit bonus, optional gift, cornucopia, item
+/// change, red envelopes, lucky box, world level, meal and shrine wishing, each played from the city of
+/// Replies/main-city.json with the job's own replies.
 /// </summary>
 public class WelfareEventTests
 {
