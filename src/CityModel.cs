@@ -371,7 +371,7 @@ public class CityModel : Model
         // The place is echoed back so the view knows which monster the result is for. The result
         // stays 0 unless the reply passes the check.
         results["place"] = request["place"];
-        results["result"] = (int)0;
+        results["result"] = 0;
 
         if (ActionResult.Check(response["actionResult"], ActionResult.Type.LABEL))
         {
@@ -384,7 +384,7 @@ public class CityModel : Model
                 results[rewardList[i].type] = int.Parse(rewardList[i].value);
             }
 
-            results["result"] = (int)1;
+            results["result"] = 1;
         }
 
         NotifyAnObserver("HuntMonster", results);

@@ -58,7 +58,7 @@ public class DaoHengController : Controller
         //背景高度
         UITexture Bg = UnityHelper.Get<UITexture>(transform, "Background");
         // The background never shrinks below 960 pixels, so short screens still get full cover.
-        Bg.height = (int)Mathf.Max((int)Config.RealHeight, 960);
+        Bg.height = Mathf.Max((int)Config.RealHeight, 960);
         Bg.transform.localPosition = new Vector3(0, -Config.RealHeight / 2, 0);
 
         //英雄界面

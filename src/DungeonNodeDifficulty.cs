@@ -245,7 +245,7 @@ public class DungeonNodeDifficulty : MonoBehaviour {
         {
             // Detail 1 is the confirm choice of the alert. Any other result leaves the cooldown
             // untouched.
-            case (uint)1:
+            case 1:
                 mModel.DoCleanQuickProc();
                 break;
         }

@@ -123,7 +123,7 @@ public class ExploreModel : Model
     private void RefreshCallback(ASObject response, ASObject request)
     {
         // The message is shown even on success. Only result 1 updates battle_num.
-        ActionResult result = (ActionResult)ObjectHelper.Get<ActionResult>(response["actionResult"]);
+        ActionResult result = ObjectHelper.Get<ActionResult>(response["actionResult"]);
         LabelAlert.Show(result.msg);
         if(result.result == 1)
         {
@@ -143,7 +143,7 @@ public class ExploreModel : Model
         int idx = (int)request["idx"];
         RemoveAdv(idx);
 		mArea.adv_cout = mAdvs.Count;
-        List<ResourceValue> rewards = (List<ResourceValue>)ObjectHelper.Get<List<ResourceValue>>(response["reward"]);
+        List<ResourceValue> rewards = ObjectHelper.Get<List<ResourceValue>>(response["reward"]);
         NotifyAnObserver("MeetingSucceed", rewards);
     }
 

@@ -297,7 +297,7 @@ public class GenuineStrengController : UIAutoCommitBehaviour
 		// is not reshown.
 		if (mCloseHandler != null)
 		{
-			uint data = (uint)1;
+			uint data = 1;
 			mCloseHandler(data);
 			PopupManager.RemovePopup(gameObject);
 			return;

@@ -40,7 +40,7 @@ public partial class GuideController : Controller {
         InitSavePoint();
 		mType = GetType();
 		mUser = GlobalModel.GetUser();
-        mModel = ModelManager.GetModel<GuideModel>() as GuideModel;
+        mModel = ModelManager.GetModel<GuideModel>();
         mModel.AddObserver("ExecuteAction", OnNextAction);
         mModel.AddObserver("DestroyGuide", OnDestroyGuide);
 
@@ -267,7 +267,7 @@ public partial class GuideController : Controller {
     {
         if (mBattleModel == null)
         {
-            mBattleModel = ModelManager.GetModel<BattleModel>() as BattleModel;
+            mBattleModel = ModelManager.GetModel<BattleModel>();
         }
         return mBattleModel;
     }

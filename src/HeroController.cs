@@ -119,7 +119,7 @@ public class HeroController : MonoBehaviour
     private void InitializeEvent()
     {
         mListContent.eventHandler = OnTriggerEvent;
-        mHeroModel = ModelManager.GetModel<HeroModel>() as HeroModel;
+        mHeroModel = ModelManager.GetModel<HeroModel>();
         mHeroModel.AddObserver("ComposeSucceed", OnCombineSucceed);
         mHeroModel.AddObserver("StrengthenSucceed", OnStrengthenSucceed);
         mHeroModel.AddObserver("ReliveSucceed", OnReliveSucceed);
@@ -137,7 +137,7 @@ public class HeroController : MonoBehaviour
     /// </summary>
     private void CheckDebrisFlag()
     {
-        GlobalModel globalModel = ModelManager.GetModel<GlobalModel>() as GlobalModel;
+        GlobalModel globalModel = ModelManager.GetModel<GlobalModel>();
         List<HeroDebrisValue> datas = globalModel.HeroDebris;
         // Only turns the flag on; clearing it is left to OnChangeDebris.
         for (int i = 0; i < datas.Count; i++)
@@ -156,7 +156,7 @@ public class HeroController : MonoBehaviour
     /// </summary>
     private void CheckCollectFlag()
     {
-        GlobalModel    globalModel = ModelManager.GetModel<GlobalModel>() as GlobalModel;
+        GlobalModel    globalModel = ModelManager.GetModel<GlobalModel>();
         DirectValue    direct      = globalModel.GetDirectByID(12093);
         // A missing direct entry counts as below the threshold and shows no flag.
         if (direct == null || direct.num < 10)

@@ -13,7 +13,7 @@ public class HeroModel : Model
     
     public HeroModel()
     {
-        mGlobalModel = ModelManager.GetModel<GlobalModel>() as GlobalModel;
+        mGlobalModel = ModelManager.GetModel<GlobalModel>();
         mGlobalModel.AddObserver("UpdateHero", OnUpdateHero);
 
         mSocketManager = SocketManager.GetInstance();
@@ -74,7 +74,7 @@ public class HeroModel : Model
             // A hero with hpos 1 is also shown by HandUpModel, which is told to refresh.
             if (hero.hpos == 1)
             {
-                HandUpModel handUpModel = ModelManager.GetModel<HandUpModel>() as HandUpModel;
+                HandUpModel handUpModel = ModelManager.GetModel<HandUpModel>();
                 if (handUpModel != null)
                 {
                     handUpModel.NotifyAnObserver("UpdateHandUpOwnerHero");

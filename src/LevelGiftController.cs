@@ -18,7 +18,7 @@ public class LevelGiftController : Controller
 
     protected override void Start()
     {
-        mLevelGiftModel = ModelManager.GetModel<LevelGiftModel>() as LevelGiftModel;
+        mLevelGiftModel = ModelManager.GetModel<LevelGiftModel>();
         // The request goes out before observers are added, so the reply relies on arriving after
         // this frame.
         mLevelGiftModel.DoLevelInfoRequest();

@@ -24,7 +24,7 @@ public class LoginController : Controller
         StartCoroutine(LoadBackground());
         StartCoroutine(LoadLogo());
 
-        mModel = ModelManager.GetModel<LoginModel>() as LoginModel;
+        mModel = ModelManager.GetModel<LoginModel>();
 
         InitView();
         InitEvent();

@@ -418,7 +418,7 @@ public class LoginModel : Model
                 if (sharePlatform == "wechat")
                 {
                     string id = infos[3];
-                    send["stype"] = (int)1;
+                    send["stype"] = 1;
                     send["share_id"] = id;
                     Debug.Log("OnPlatformCallback ----- 请求获取奖励 : " + id);
                 }

@@ -258,7 +258,7 @@ public class PreAnnouncementController : Controller
             GameObject obj = GameObject.Instantiate(go) as GameObject;
             PopupManager.AddPopup(obj, true, false, null);
             obj.transform.localPosition = new Vector3(0, 0, 0);
-            mInstance = obj.GetComponent<PreAnnouncementController>() as PreAnnouncementController;
+            mInstance = obj.GetComponent<PreAnnouncementController>();
         }
     }
     public static void Hide()

@@ -30,7 +30,7 @@ public class RankController : UIAutoCommitBehaviour {
         scrollView = UnityHelper.Get<UIPanel>(transform, "ScrollView");
         // Locates the list inside the scroll view and assigns its row prefab before any data is
         // committed.
-        mListContent = (UIListContent)scrollView.GetComponentInChildren<UIListContent>();
+        mListContent = scrollView.GetComponentInChildren<UIListContent>();
         mListContent.ItemRenderer = AssetManager.LoadAtModule("RankItemRenderer", "Dungeon");
 		EventDelegate.Add(close.onClick, OnCloseHandler);
 

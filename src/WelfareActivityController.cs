@@ -27,9 +27,9 @@ public class WelfareActivityController : UIScriptBehaviour
 			go.transform.localScale = new Vector3(0.95f, 0.95f, 1f);
 		}
 		
-		mModel = ModelManager.GetModel<WelfareActivityModel>() as WelfareActivityModel;
+		mModel = ModelManager.GetModel<WelfareActivityModel>();
 		mModel.AddObserver(WelfareActivityEventType.INIT_SUCCEED, OnInitSucceed);
-		mActivityModel = ModelManager.GetModel<MoreActivityModel>() as MoreActivityModel;
+		mActivityModel = ModelManager.GetModel<MoreActivityModel>();
 		mActivityModel.AddObserver("ChangeActivity", OnChangeActivity);
 		// Called once directly to load the event that is selected when the panel opens.
 		OnChangeActivity(null);
