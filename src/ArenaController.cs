@@ -170,7 +170,7 @@ public class ArenaController : Controller
     {
         // The height is scaled to a 640-wide design. Example: 1136x640 in portrait gives 1136, so
         // the clip height is 769 and its center y is -389.5.
-        float height = 640 * Screen.height / Screen.width;
+        float height = Config.DesignWidth * Screen.height / Screen.width;
         Vector4 tempV4;
         tempV4 = new Vector4();
         Vector4 temp = panel.baseClipRegion;
@@ -516,7 +516,7 @@ public class ArenaController : Controller
         areanEffect.enemyValue = mArenaTargetItem.Data as ArenaDefianterInfoValue;
         areanEffect.myValue = mAreanNowItemValue;
 
-        float height = 640 * Screen.height / Screen.width;
+        float height = Config.DesignWidth * Screen.height / Screen.width;
         areanEffect.height = height - 408;
 
         AudioManager.PlayButtonSound();

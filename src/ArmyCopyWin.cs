@@ -62,7 +62,7 @@ public class ArmyCopyWin : MonoBehaviour{
 
         // Visible height in a 640-wide layout, e.g. 640*1136/640 = 1136 on a 640x1136 screen.
         // Integer math truncates before the float conversion.
-        float height = 640 * Screen.height / Screen.width;
+        float height = Config.DesignWidth * Screen.height / Screen.width;
         Vector4 mPanelClipRegion;
         mPanelClipRegion = new Vector4();
         Vector4 clip = mPanel.baseClipRegion;

@@ -26,7 +26,7 @@ public class ArmyDynamicWin : MonoBehaviour {
 
         // Visible height in a 640-wide layout minus 265 for the header; e.g. 1136 - 265 = 871,
         // giving a clip height of 881.
-        float height = (640 * Screen.height / Screen.width) - 265;
+        float height = (Config.DesignWidth * Screen.height / Screen.width) - 265;
         Vector4 mPanelClipRegion;
         
         mPanelClipRegion = mPanel.baseClipRegion;

@@ -37,7 +37,7 @@ public class ArmyGroupListWin : MonoBehaviour
 	{
 		// Integer division happens before the cast, so the height is truncated; for a 640x1136
 		// screen this gives 1136.
-		float num = (float)(640 * Screen.height / Screen.width);
+		float num = (float)(Config.DesignWidth * Screen.height / Screen.width);
 		Vector4 baseClipRegion;
 		baseClipRegion.x = this.panel.baseClipRegion.x;
 		baseClipRegion.z = this.panel.baseClipRegion.z;

@@ -606,7 +606,7 @@ public class BecomeStrongController : Controller {
     private void OnChangeEveryday() {
 		// The height is scaled to a 640-wide layout. The integer division runs before the float
 		// conversion, so 640×640/960 gives 426.
-		float height = 640 * Screen.height / Screen.width;
+		float height = Config.DesignWidth * Screen.height / Screen.width;
 		mList.DataProvider = null;
 		float y = 0;
         if (mTabEveryday.value == true) {
@@ -633,7 +633,7 @@ public class BecomeStrongController : Controller {
     }
 
 	private void OnChangeAchievement() {
-		float height = 640 * Screen.height / Screen.width;
+		float height = Config.DesignWidth * Screen.height / Screen.width;
 		mList.DataProvider = null;
         if(mTabAchievement.value == true) {
             mList.ItemRenderer = Load("AchievementItemRenderer");

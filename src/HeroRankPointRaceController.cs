@@ -510,7 +510,7 @@ public class HeroRankPointRaceController : Controller
     {
         // The height in a 640-wide reference frame comes from the screen's aspect ratio. For
         // example, a 1280x720 screen gives 640*720/1280 = 360. Integer division rounds it down.
-        int height = 640 * Screen.height / Screen.width;
+        int height = Config.DesignWidth * Screen.height / Screen.width;
         Vector4 origin = new Vector4();
         origin.x = mListPanel.baseClipRegion.x;
         origin.z = mListPanel.baseClipRegion.z;

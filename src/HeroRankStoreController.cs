@@ -70,7 +70,7 @@ public class HeroRankStoreController : Controller
 	{		
 		// The height is scaled to a 640-wide layout, using integer math before the float
 		// conversion. At 1136x640 this gives 640*640/1136 = 360.
-		float realHeight = 640 * Screen.height / Screen.width;
+		float realHeight = Config.DesignWidth * Screen.height / Screen.width;
 		Vector4 region;
 		region = new Vector4();		
 		Vector4 oldRegion = mPanel.baseClipRegion;

@@ -43,7 +43,7 @@ public class HeroRankTopBattleReportController : Controller
 		
 	void InitializeData()
 	{
-		float realHeight = 640 * Screen.height / Screen.width;
+		float realHeight = Config.DesignWidth * Screen.height / Screen.width;
 		Vector4 region;
 		region = new Vector4();		
 		Vector4 oldRegion = mPanel.baseClipRegion;

@@ -130,7 +130,7 @@ public class ShopController : Controller
 		// The screen height in 640-wide UI units, used to stretch the scroll view's clip area to
 		// the device's aspect ratio. At 1136x640 this gives 640*640/1136 ≈ 360, so w = 360-300+30
 		// = 90 and y = -45.
-		float height = (640) * Screen.height/(Screen.width);
+		float height = Config.DesignWidth * Screen.height/(Screen.width);
 		Vector4 range;//    裁剪框坐标和宽高
 		range = new Vector4();
 		Vector4 range2 = mGoodsPanel.baseClipRegion;//    记录原有值

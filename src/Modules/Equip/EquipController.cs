@@ -149,7 +149,7 @@ namespace Modules.Equip
 
 			// Height of a 640-wide design scaled to the screen ratio, e.g. 1136 for a 640x1136
 			// screen.
-			float height = 640 * Screen.height / Screen.width;
+			float height = Config.DesignWidth * Screen.height / Screen.width;
 			Vector4 mPanelRegion = new Vector4();
 			Vector4 tmp = mPanel.baseClipRegion;
 			mPanelRegion.x = tmp.x;
