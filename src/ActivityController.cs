@@ -134,7 +134,7 @@ public class ActivityController : MonoBehaviour {
         item = new ActivityValue();
         item.dir = 1;
         item.module = "DragonQuest";
-        item.flag = value.ext_icon[30] > 0;
+        item.flag = value.ext_icon[UserExtIconType.THE_DRAGON_KING] > 0;
         list.Add(item);
 
         item = new ActivityValue();
@@ -163,7 +163,7 @@ public class ActivityController : MonoBehaviour {
         item = new ActivityValue();
         item.dir = -1;
         item.module = "Explore";
-        item.flag = value.ext_icon[14] > 0;
+        item.flag = value.ext_icon[(int)ADD_ONS.EXPLORE] > 0;
         list.Add(item);
 
         item = new ActivityValue();

@@ -476,7 +476,7 @@ public class CityController : Controller
 		bool isMailHint = user.ext_icon[2] > 0;
 		bool isChatHint = user.ext_icon[3] > 0;
 		bool isActivityHint = user.ext_icon[4] > 0 || user.ext_icon[5] > 0 || user.ext_icon[6] > 0 || user.ext_icon[10] > 0 || user.ext_icon[15] > 0 || user.ext_icon[16] > 0;
-		bool isTrainingHint = user.ext_icon[7] > 0 || user.ext_icon[8] > 0 || user.ext_icon[14] > 0;
+		bool isTrainingHint = user.ext_icon[7] > 0 || user.ext_icon[8] > 0 || user.ext_icon[(int)ADD_ONS.EXPLORE] > 0;
 		bool isGiftHint = user.ext_icon[9] > 0;
 		bool isMoreActivity = user.ext_icon[11] > 0;
 		bool isDungeonHint = user.ext_icon[13] > 0;
