@@ -85,7 +85,7 @@ public class TimerAndTableTests
 		Stopwatch clock = Stopwatch.StartNew();
 		while (XmlModel.GetAll<XmlAwakeLevelUp>().Count == 0 && clock.Elapsed.TotalSeconds < 10)
 		{
-			EngineLoop.Frame(1f / 30f);
+			EngineLoop.Frame(GameHost.FrameTime);
 			Thread.Sleep(10);
 		}
 
