@@ -55,8 +55,8 @@ public class CityController : Controller
 					if (list [i].push_everyday <= 0) {
 						NotificationHelper.NotificationMessage(list [i].push_desc, int.Parse(array [0]), int.Parse(array [1]), true);
 					} else {
-						int num = int.Parse(array [0]);
-						int num2 = int.Parse(array [1]);
+						int hour = int.Parse(array [0]);
+						int minute = int.Parse(array [1]);
 						DateTime now = DateTime.Now;
 						// DayOfWeek.ToString yields English day names, so the match against mWeek
 						// only works while those strings stay in English. mWeek starts on Monday,
@@ -67,17 +67,17 @@ public class CityController : Controller
 								// with push_everyday 5 the offset is 5 - 3 = 2, giving Friday.
 								// With push_everyday 1 it is 1 - 3 = -2, which becomes 5 after
 								// adding 7, giving next Monday.
-								int num3 = list [i].push_everyday - (j + 1);
+								int daysAhead = list [i].push_everyday - (j + 1);
 								// A weekday already gone this week, or today when this hour/minute
 								// test holds, is moved a full week ahead so the reminder is never
 								// set in the past.
-								if (num3 < 0 || (num3 == 0 && now.Hour >= num && now.Minute >= num2)) {
-									num3 += 7;
+								if (daysAhead < 0 || (daysAhead == 0 && now.Hour >= hour && now.Minute >= minute)) {
+									daysAhead += 7;
 								}
 								// Built from today's date at the configured hour and minute with
 								// seconds zeroed, then shifted by the day offset. The final false
 								// appears to make it a one-shot rather than a repeat.
-								DateTime pushTime = new DateTime (now.Year, now.Month, now.Day, num, num2, 0).AddDays ((double)num3);
+								DateTime pushTime = new DateTime (now.Year, now.Month, now.Day, hour, minute, 0).AddDays ((double)daysAhead);
 								NotificationHelper.NotificationMessage (list [i].push_desc, pushTime, false);
 							}
 						}

@@ -279,9 +279,9 @@ public class DungeonModel : Model
 			this.mExtraReward = array2;
 			// The server reply does not carry the node or difficulty, so they are read back from
 			// the request that was sent.
-			int num3 = (int)request["npc_id"];
+			int npcId = (int)request["npc_id"];
 			this.mMopUpReward.difficulty = (int)request["type_army"];
-			this.UpdateMopUpSuccess(num3, this.mMopUpReward.difficulty);
+			this.UpdateMopUpSuccess(npcId, this.mMopUpReward.difficulty);
 			this.NotifyAnObserver("QuickBattleRewardResult", 3);
 		}
 	}
@@ -709,13 +709,13 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response["actionResult"], true))
 		{
-			int num = (int)request["is_gold"];
+			int isGold = (int)request["is_gold"];
 			// The reward is looked up with the star id stored before this response, so this lookup
 			// must stay ahead of the overwrite of starGetRewardStateAndId a few lines below.
 			XmlCollectStar xmlCollectStar = XmlModel.Get<XmlCollectStar>(this.mCollectStarData.starGetRewardStateAndId);
 			ResourceValue resourceValue;
 			// A positive is_gold selects the config's second reward; zero selects the first.
-			if (num > 0)
+			if (isGold > 0)
 			{
 				resourceValue = this.GetResourceValue(xmlCollectStar.reward2);
 			}
@@ -754,19 +754,19 @@ public class DungeonModel : Model
 	{
 		if (ActionResult.Check(response, true))
 		{
-			int num = (int)request["dungeon_id"];
-			int num2 = (int)request["npc_id"];
+			int dungeonId = (int)request["dungeon_id"];
+			int npcId = (int)request["npc_id"];
 			foreach (object obj in this.mGeneralDungeonList)
 			{
 				FubenDungeonListVO fubenDungeonListVO = (FubenDungeonListVO)obj;
 				// Only the first matching node is reset, and its observer gets that node object.
 				// Nothing is notified when no node matches.
-				if (fubenDungeonListVO.dungeon_id == num)
+				if (fubenDungeonListVO.dungeon_id == dungeonId)
 				{
 					foreach (object obj2 in fubenDungeonListVO.npc_info)
 					{
 						DungeonNpcArmyInfoVO dungeonNpcArmyInfoVO = (DungeonNpcArmyInfoVO)obj2;
-						if (dungeonNpcArmyInfoVO.npc_id == num2)
+						if (dungeonNpcArmyInfoVO.npc_id == npcId)
 						{
 							// fight is the count of fights used, so 0 restores all of the node's
 							// daily attempts.

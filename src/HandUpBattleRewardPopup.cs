@@ -53,29 +53,29 @@ public class HandUpBattleRewardPopup : UIAutoCommitBehaviour
 				{
 					// Reward text is "bid,id,num" entries joined by '|'; each entry needs three
 					// integers or int.Parse throws.
-					string[] array = handUpLeaveValue.reward.Split(new char[]
+					string[] entries = handUpLeaveValue.reward.Split(new char[]
 					{
 						'|'
 					});
 					List<ResourceValue> list = new List<ResourceValue>();
-					for (int i = 0; i < array.Length; i++)
+					for (int i = 0; i < entries.Length; i++)
 					{
-						string[] array2 = array[i].Split(new char[]
+						string[] fields = entries[i].Split(new char[]
 						{
 							','
 						});
-						int bid = int.Parse(array2[0]);
-						int num = int.Parse(array2[1]);
-						int num2 = int.Parse(array2[2]);
+						int bid = int.Parse(fields[0]);
+						int id = int.Parse(fields[1]);
+						int count = int.Parse(fields[2]);
 						if (list.Count > 0)
 						{
 							// Merges entries by id alone, keeping the bid of the first entry seen,
 							// so equal ids under different bids are added together.
 							for (int j = 0; j < list.Count; j++)
 							{
-								if (list[j].id == num)
+								if (list[j].id == id)
 								{
-									list[j].num += num2;
+									list[j].num += count;
 									break;
 								}
 								// On the last element with no match, the entry is appended as new.
@@ -84,8 +84,8 @@ public class HandUpBattleRewardPopup : UIAutoCommitBehaviour
 									ResourceValue item = new ResourceValue
 									{
 										bid = bid,
-										id = num,
-										num = num2
+										id = id,
+										num = count
 									};
 									list.Add(item);
 									break;
@@ -97,8 +97,8 @@ public class HandUpBattleRewardPopup : UIAutoCommitBehaviour
 							ResourceValue item2 = new ResourceValue
 							{
 								bid = bid,
-								id = num,
-								num = num2
+								id = id,
+								num = count
 							};
 							list.Add(item2);
 						}

@@ -214,25 +214,25 @@ public class HandUpBattleSceneController : UIAutoCommitBehaviour
 	public UnityEngine.Vector3 GetBottomCardPosition(int pos)
 	{
 		// pos is 1-based on a 3-wide grid: pos 5 is row 1, column 1, giving (0, 0).
-		int num = (pos - 1) / 3;
-		int num2 = (pos - 1) % 3;
+		int row = (pos - 1) / 3;
+		int column = (pos - 1) % 3;
 		return new UnityEngine.Vector3
 		{
-			x = HandUpBattleSceneController.BottomCardPosition.x + (float)num2 * HandUpBattleSceneController.HorizontalGap,
-			y = HandUpBattleSceneController.BottomCardPosition.y - (float)num * HandUpBattleSceneController.VerticalGap
+			x = HandUpBattleSceneController.BottomCardPosition.x + (float)column * HandUpBattleSceneController.HorizontalGap,
+			y = HandUpBattleSceneController.BottomCardPosition.y - (float)row * HandUpBattleSceneController.VerticalGap
 		};
 	}
 
 	public UnityEngine.Vector3 GetTopCardPosition(int pos, int index)
 	{
-		int num = (pos - 1) / 3;
-		int num2 = (pos - 1) % 3;
+		int row = (pos - 1) / 3;
+		int column = (pos - 1) % 3;
 		UnityEngine.Vector3 result = default(UnityEngine.Vector3);
 		UnityEngine.Vector3 movePosition = this.GetMovePosition(index);
-		result.x = HandUpBattleSceneController.TopCardPosition.x + (float)num2 * HandUpBattleSceneController.HorizontalGap;
+		result.x = HandUpBattleSceneController.TopCardPosition.x + (float)column * HandUpBattleSceneController.HorizontalGap;
 		// Converted into backdrop space by subtracting the scroll position for the given step
 		// index.
-		result.y = Config.RealHeight / 2f - HandUpBattleSceneController.TopCardPosition.y + (float)num * HandUpBattleSceneController.VerticalGap;
+		result.y = Config.RealHeight / 2f - HandUpBattleSceneController.TopCardPosition.y + (float)row * HandUpBattleSceneController.VerticalGap;
 		return result - movePosition;
 	}
 

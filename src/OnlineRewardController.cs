@@ -161,25 +161,25 @@ public class OnlineRewardController : Controller
 
     private string SetLeftTime(int time)
     {
-        int num1 = time / 3600;
-        int num2 = (time / 60) % 60;
-        int num3 = time % 60;
+        int hours = time / 3600;
+        int minutes = (time / 60) % 60;
+        int seconds = time % 60;
         string str = string.Empty;
-        if (num1 < 10)
+        if (hours < 10)
         {
             str += "0";
         }
-        str = str + num1 + ":";
-        if (num2 < 10)
+        str = str + hours + ":";
+        if (minutes < 10)
         {
             str += "0";
         }
-        str = str + num2 + ":";
-        if (num3 < 10)
+        str = str + minutes + ":";
+        if (seconds < 10)
         {
             str += "0";
         }
-        str += num3;
+        str += seconds;
 
         return str;
     }
