@@ -29,21 +29,6 @@ namespace PartTreasurePopup
 
         List<UITreasureUnionRenderer> mRenderers = new List<UITreasureUnionRenderer>();
 
-        private static bool ContainsUnionId(string group, string id)
-        {
-            int index = group.IndexOf(id);
-            while( index != -1 )
-            {
-                int end = index + id.Length;
-                bool startOk = index == 0 || !char.IsLetterOrDigit(group[index - 1]);
-                bool endOk = end >= group.Length || !char.IsLetterOrDigit(group[end]);
-                if( startOk && endOk )
-                    return true;
-                index = index < group.Length ? group.IndexOf(id, index + 1) : -1;
-            }
-            return false;
-        }
-
         public void SetUnions(string value)
         {
             // value is a comma-separated list of bond ids; an empty string leaves the list as it
@@ -80,7 +65,7 @@ namespace PartTreasurePopup
                     {
                         // The id must match a whole entry of union_id_group, so id "80" does not
                         // match a group holding "808".
-                        if( ContainsUnionId(xmlHeros[j].union_id_group, ids[i]) )
+                        if( Array.IndexOf(xmlHeros[j].union_id_group.Split(','), ids[i]) != -1 )
                         {
                             // Each hero can appear only once as a key, so the first listed id
                             // it matches is kept.

@@ -757,16 +757,8 @@ public class GrowthTests
 		using (Play play = Play.ToCity("Replies/daoheng.json"))
 		{
 			const string DAOHENG = "City/AnchorModule/DaoHeng/DaoHengCanvas/";
-			play.Do("click City/AnchorBottom/Navigations/Training");
-			play.Do("wait 1");
-			foreach (UITrainingItemRenderer row in play.Find("City/AnchorModule/Training").GetComponentsInChildren<UITrainingItemRenderer>())
-			{
-				if (((TrainningValue)row.Data).module == "DaoHeng")
-				{
-					Assert.True(UICamera.Click(row.transform.Find("Image").gameObject));
-				}
-			}
-			play.Do("wait 1");
+			Play.OpenFromHub(play, "Training", "DaoHeng");
+			play.Do("wait 0.5");
 			// Nobody chose a hero: the first owned one (Zhao Yun, level 1, 50 of 200) is shown.
 			Assert.Contains("27-1 {}", play.Requests);
 			Assert.Contains("LabelExp label=\"50/200\"", play.Show(DAOHENG + "Bottom"));
@@ -802,16 +794,8 @@ public class GrowthTests
 	{
 		using (Play play = Play.ToCity("Replies/daoheng.json", "Replies/daoheng-top.json"))
 		{
-			play.Do("click City/AnchorBottom/Navigations/Training");
-			play.Do("wait 1");
-			foreach (UITrainingItemRenderer row in play.Find("City/AnchorModule/Training").GetComponentsInChildren<UITrainingItemRenderer>())
-			{
-				if (((TrainningValue)row.Data).module == "DaoHeng")
-				{
-					Assert.True(UICamera.Click(row.transform.Find("Image").gameObject));
-				}
-			}
-			play.Do("wait 1");
+			Play.OpenFromHub(play, "Training", "DaoHeng");
+			play.Do("wait 0.5");
 			// Level 4 has no exp entry of its own; the screen still shows him.
 			Assert.Contains("趙雲的屬性加成", play.Show("City/AnchorModule/DaoHeng/DaoHengCanvas/NatureCanvas"));
 		}

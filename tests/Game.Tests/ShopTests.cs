@@ -348,17 +348,23 @@ public class ShopTests
 		}
 	}
 
+	/// <summary>Opens the events hub from the city and picks the sundries shop's tab.</summary>
+	private static void OpenSundriesShop(Play play, string hub)
+	{
+		play.Do("click City/AnchorTop/SubNavigations/MoreActivity");
+		play.Do("wait 1");
+		UIMoreActivityBtnItemRenderer tab = Array.Find(play.Find(hub).GetComponentsInChildren<UIMoreActivityBtnItemRenderer>(),
+			t => t.Data != null && ((MoreActivityBtnValue)t.Data).moduleName == "SundriesShop");
+		Assert.True(UICamera.Click(tab.gameObject));
+	}
+
 	[Fact]
 	public void SundriesShopBuysAQuantityAfterARefusal()
 	{
 		using (Play play = ToCity("sundries-shop"))
 		{
 			string hub = MODULES + "MoreActivity/";
-			play.Do("click City/AnchorTop/SubNavigations/MoreActivity");
-			play.Do("wait 1");
-			UIMoreActivityBtnItemRenderer tab = Array.Find(play.Find(hub).GetComponentsInChildren<UIMoreActivityBtnItemRenderer>(),
-				t => t.Data != null && ((MoreActivityBtnValue)t.Data).moduleName == "SundriesShop");
-			Assert.True(UICamera.Click(tab.gameObject));
+			OpenSundriesShop(play, hub);
 			string shop = hub + "SundriesShop/";
 			string rows = shop + "Goods/ScrollView/ListContent/";
 			Until(play, rows, "3/5");
@@ -390,11 +396,7 @@ public class ShopTests
 		using (Play play = ToCity("sundries-shop"))
 		{
 			string hub = MODULES + "MoreActivity/";
-			play.Do("click City/AnchorTop/SubNavigations/MoreActivity");
-			play.Do("wait 1");
-			UIMoreActivityBtnItemRenderer tab = Array.Find(play.Find(hub).GetComponentsInChildren<UIMoreActivityBtnItemRenderer>(),
-				t => t.Data != null && ((MoreActivityBtnValue)t.Data).moduleName == "SundriesShop");
-			Assert.True(UICamera.Click(tab.gameObject));
+			OpenSundriesShop(play, hub);
 			string rows = hub + "SundriesShop/Goods/ScrollView/ListContent/";
 			string win = hub + "SundriesShop/SundriesShopBuyWin(Clone)/";
 			Until(play, rows, "3/5");
