@@ -118,7 +118,7 @@ public class ColorConfig
 	/// Converts an HSL value to its equivalent RGB value.
 	/// h, s, l and value should be between 0 and 1 inclusive.
 	/// </summary>
-	/// <returns>The RGB equivalent of the given HSL value.  r, g, b and the output value will be between 0 and 255 inclusive.</returns>
+	/// <returns>The RGB equivalent of the given HSL value.  r, g, b and the output value will be between 0 and 1 inclusive.</returns>
     public static Color HslToRgb( double h, double s, double l )
     {
         double r = 0;
@@ -189,6 +189,6 @@ public class ColorConfig
         else
             b = p;
 
-        return new Color( ( ( float )r * 255 ), ( ( float )g * 255 ), ( ( float )b * 255 ) );
+        return new Color( ( float )r, ( float )g, ( float )b );
     }
 }
