@@ -34,6 +34,10 @@ public class HandUpBattleRewardPopup : UIAutoCommitBehaviour
 
 	private void OnClickConfirm()
 	{
+		if (this.mHandler != null)
+		{
+			this.mHandler(string.Empty, null);
+		}
 		PopupManager.RemovePopup(base.gameObject, true);
 	}
 
