@@ -31,6 +31,10 @@ public class TowerRewardPopup : UIAutoCommitBehaviour
 	
 	private void OnClickConfirm()
 	{
+		if (mHandler != null)
+		{
+			mHandler(string.Empty, null);
+		}
         PopupManager.RemovePopup(gameObject);
 	}
 	
