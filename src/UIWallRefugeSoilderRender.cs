@@ -31,6 +31,9 @@ public class UIWallRefugeSoilderRender : UIItemRenderer
 					Start();
 				}
 				
+				// Value runs 0 to 100, as on the expedition row: 45 gives slider 0.45 and "45%".
+				mSlider.value = value / 100f;
+				mCount.text = (value / 100f).ToString("P0");
 				mValue = value;
 			}
 		}
