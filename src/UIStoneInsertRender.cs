@@ -79,9 +79,9 @@ public class UIStoneInsertRender : UIItemRenderer
 					mAttri.text += "\n";
 				}
 				
-				// Unlike the package and sell rows, this value is not divided by cu before grading
-				// and display.
-				float value = vo.wash_add[i].value;
+				// Stored value is scaled by cu; dividing gives the real stat, as in the package and
+				// sell rows, e.g. 500 / 100 = 5.
+				float value = vo.wash_add[i].value / vo.wash_add[i].cu;
 				string maxStr = GetMaxString(vo.wash_add[i].type, xml.stat_max);
 				mAttri.text += GetColorString(maxStr.Contains("%") ? value * 100 : value, maxStr.Replace("%", string.Empty));
 				// num_type 2 and 3 are fractions shown as percentages, e.g. 0.05 shows as 5
