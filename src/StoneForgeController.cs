@@ -102,9 +102,8 @@ public class StoneForgeController : UIScriptBehaviour
 	{
 		if (mListPopup != null)
 		{
-			mListPopup.gameObject.SetActive(false);
-			// The reference is dropped after hiding, so ShowListPopup instantiates a fresh popup
-			// next time and the hidden one stays in the scene.
+			// Destroyed, so ShowListPopup instantiates a fresh popup next time and none pile up.
+			UnityEngine.Object.Destroy(mListPopup.gameObject);
 			mListPopup = null;
 		}
 	}

@@ -720,6 +720,32 @@ public class GrowthTests
 	}
 
 	[Fact]
+	public void RuneStoneForgeListLeavesNoHiddenCopyWhenClosed()
+	{
+		using (Play play = Play.ToCity("Replies/rune-stone.json"))
+		{
+			const string FORGE = "City/AnchorModule/Stone/Forge/";
+			const string LIST = "City/AnchorModule/Stone/StoneListPopup(Clone)";
+			play.Do("click City/AnchorBottom/Navigations/Stone");
+			play.Do("wait 1");
+			play.Do("click City/AnchorModule/Stone/Menu/TabForge");
+			play.Do("wait 1");
+			// Backing out of the stone list, then picking the White Tiger stone from it, each leave no list behind.
+			play.Do("click " + FORGE + "Stones/Stone1");
+			play.Do("wait 1");
+			play.Do("click " + LIST + "/Top/Back");
+			play.Do("wait 1");
+			Assert.Null(play.Find(LIST));
+			play.Do("click " + FORGE + "Stones/Stone1");
+			play.Do("wait 1");
+			play.Do("click " + LIST + "/ScrollView/ListContent/StonePutOnRender(Clone)/Insert");
+			play.Do("wait 1");
+			Assert.Null(play.Find(LIST));
+			Assert.Contains("攻擊+50", play.Show(FORGE + "Attributes/Label1"));
+		}
+	}
+
+	[Fact]
 	public void RuneStoneShop()
 	{
 		using (Play play = Play.ToCity("Replies/rune-stone.json"))
