@@ -211,14 +211,14 @@ public class StoneIdentifyController : UIScriptBehaviour
     }
 
     /// <summary>
-    /// The popup is only hidden, but the reference is cleared, so the next ShowListPopup loads and
-    /// adds a fresh instance.
+    /// The popup is destroyed and the reference cleared, so the next ShowListPopup loads and adds a
+    /// fresh instance.
     /// </summary>
     private void CloseListPopup()
     {
         if (mListPopup != null)
         {
-            mListPopup.gameObject.SetActive(false);
+            UnityEngine.Object.Destroy(mListPopup.gameObject);
             mListPopup = null;
         }
     }
