@@ -251,9 +251,8 @@ public class EquipPromotePopup : UIAutoCommitBehaviour {
 					return;
 				}
 				XmlItemTreasure xmlItem=XmlModel.Get<XmlItemTreasure>((mData as TreasureValue).item_id);
-				// Strengthen is blocked once refine reaches level_max; the refine level is the
-				// field compared.
-				if((mData as TreasureValue).refine >= xmlItem.level_max){
+				// Strengthen is blocked once the treasure's level reaches level_max.
+				if((mData as TreasureValue).level >= xmlItem.level_max){
 					LabelAlert.Show("該寶物強化已達上限");
 					ResetToggle();
 					return;

@@ -384,6 +384,21 @@ public class EquipTests
 	}
 
 	[Fact]
+	public void TreasureStrengthenTabStopsAtTheTreasureLevel()
+	{
+		using (Play play = ToModule("Bag", "Replies/treasure-maxed.json"))
+		{
+			// The seal at its strengthen cap, never refined: refining opens, the strengthen tab is refused.
+			ClickChild(play, BAG + "/Menu/Tab", 1);
+			ClickRow(play, BAG + "/ListPanel/List", 0, "ButtonRefine");
+			Click(play, PROMOTE + "/TabPanel/Strengthen");
+			Assert.Contains("該寶物強化已達上限", play.Show(""));
+			Assert.Equal(string.Empty, play.Show(PROMOTE + "/TreasureStrengthenView"));
+			Assert.Contains("Succinct toggle=True", play.Show(PROMOTE + "/TabPanel"));
+		}
+	}
+
+	[Fact]
 	public void DressStrengthensAndTakesOffTheWornDress()
 	{
 		using (Play play = ToModule("Hero", "Replies/dress.json"))
