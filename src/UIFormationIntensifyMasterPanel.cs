@@ -528,17 +528,16 @@ public class UIFormationIntensifyMasterPanel : UIScriptBehaviour
     }
     public void Show()
     {
-        // Setting the first tab on and then off, when it was not already on, passes through NGUI's
-        // change handling before the panel becomes active.
+        // The panel is made active first, so that turning the first tab on also turns off the tab
+        // last left on (NGUI's group only reaches enabled toggles).
+        this.gameObject.SetActive(true);
         if (mToggles != null && mToggles.Length > 0)
         {
             if (!mToggles[0].value)
             {
                 mToggles[0].Set(true);
-                mToggles[0].Set(false);
             }
         }
-        this.gameObject.SetActive(true);
     }
     public void Hide()
     {

@@ -240,6 +240,27 @@ public class EquipTests
 	}
 
 	[Fact]
+	public void IntensifyMasterReopensOnTheFirstTab()
+	{
+		using (Play play = ToModule("Formation", "Replies/equip-promote.json"))
+		{
+			string button = "City/AnchorModule/Formation/Lineup/HeroPanel/HeroAttribute/Attribute/IntensifyMaster";
+			string panel = "City/AnchorModule/Formation/FormationIntensifyMasterPanel(Clone)";
+			// Left on the refine tab, the panel is opened again while shown, then closed and opened.
+			Click(play, button);
+			Click(play, panel + "/Top/EquipRefine");
+			Click(play, button);
+			Assert.Contains("EquipStrength toggle=True", play.Show(panel + "/Top"));
+			Assert.Contains("Progress/Label label=\"8/10\"", play.Show(panel + "/Equip/Grid"));
+			Click(play, panel + "/Top/EquipRefine");
+			Click(play, panel + "/Close");
+			Click(play, button);
+			Assert.Contains("EquipRefine toggle=False", play.Show(panel + "/Top"));
+			Assert.Contains("裝備強化大師0級", play.Show(panel + "/Attribute"));
+		}
+	}
+
+	[Fact]
 	public void EquipWashRollsAndKeepsExtraStats()
 	{
 		using (Play play = Play.ToCity("Replies/equipment.json", "Replies/equip-wash.json"))
