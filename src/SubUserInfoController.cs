@@ -30,8 +30,8 @@ public class SubUserInfoController : UIAutoCommitBehaviour
 	protected SubUserInfoType mType;
 	
 	/// <summary>
-	/// Last values shown, kept so the next refresh can show the signed change. Both start at zero,
-	/// so no change is shown until a value differs from the last one shown.
+	/// Last values shown, kept so the next refresh can show the signed change. Both start at zero;
+	/// the first refresh shows no change, as its labels are still empty.
 	/// </summary>
 	private long mCurPower = 0;
 	private long mCurSilver = 0;
@@ -86,11 +86,10 @@ public class SubUserInfoController : UIAutoCommitBehaviour
 	protected override void CommitData()
 	{
 		UserValue User = mGlobalModel.User;
-		mWarPower.text = StringHelper.FormatNumber(User.battle_num);
 
-        // Power is compared after its label is written, so the empty check only skips when
-        // formatting gave an empty string. Example: 1200 to 1150 shows red "50", because the minus
-        // sign is stripped and the colour carries the direction.
+        // Power is compared before its label is written, so the very first refresh, while the
+        // label is still empty, shows no change indicator. Example: 1200 to 1150 shows red "50",
+        // because the minus sign is stripped and the colour carries the direction.
         if (mWarPower.text != string.Empty &&
             User.battle_num != mCurPower)
         {
@@ -105,6 +104,7 @@ public class SubUserInfoController : UIAutoCommitBehaviour
                     TweenScale.Begin(mWarPower.gameObject, 0.2f, new Vector3(0.7f, 0.7f, 0.7f));
                 });
         }
+		mWarPower.text = StringHelper.FormatNumber(User.battle_num);
 
         // Silver is compared before its label is written, so the very first refresh, while the
         // label is still empty, shows no change indicator.

@@ -391,4 +391,22 @@ public class CityTests
 			Assert.Contains("獎勵已領過", play.Show("Alert"));
 		}
 	}
+
+	[Fact]
+	public void TopBarShowsNoPowerGainOnFirstShowButALaterOne()
+	{
+		using (Play play = ToCity("main-city", "top-bar-power"))
+		{
+			string bar = MODULES + "Shop/SubUserInfoBattle(Clone)/";
+			play.WaitFor(() => GlobalModel.GetUser().battle_num == 12345, "the power");
+			play.Do("click " + BOTTOM + "Navigations/Shop");
+			play.Do("wait 0.5");
+			Assert.Equal("1.2萬", Text(play, bar + "PowerValue"));
+			Assert.Equal("", Text(play, bar + "PowerAdd"));
+			// The goods tab's reply is followed by a push raising the power by 55.
+			play.Do("click " + MODULES + "Shop/Menu/Tab/#1");
+			play.Do("wait 0.5");
+			Assert.Equal(ColorConfig.GreenString + "55", Text(play, bar + "PowerAdd"));
+		}
+	}
 }
